@@ -1,0 +1,7 @@
+namespace Component.DigitalAssistant.Models
+{
+    public class DigitalAssistantNavigationArgs
+    {
+        public bool RestartConversation { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Diagnostics.CodeAnalysis;
+
+using Xamarin.Forms.Xaml;
+
+namespace Component.Wellbeing.NormeVan.Forms.Resources.Themes.Modern
+{ 
+  [XamlCompilation(XamlCompilationOptions.Compile)]
+  [ExcludeFromCodeCoverage]
+  public partial class ThemableResources
+  {
+    public ThemableResources()
+    {
+      // Loads the XAML-compiled styles; without this call the theme has no resources.
+      InitializeComponent();
+    }
+  }
+}

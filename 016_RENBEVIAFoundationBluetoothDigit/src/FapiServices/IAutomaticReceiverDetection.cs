@@ -1,0 +1,34 @@
+using FapiAccessLayer.Abstractions;
+using FapiProtocol.Core.Contracts;
+using System.Collections.Generic;
+using RENBEVIA.Foundation.Bluetooth.DigitalAssistant.Abstractions.Models;
+
+namespace RENBEVIA.Foundation.Bluetooth.DigitalAssistant.FapiServices
+{
+    /// <summary>
+    /// Request and result pair for automatic receiver detection. The result call writes the
+    /// detected values into the context after the request has executed.
+    /// </summary>
+    internal interface IAutomaticReceiverDetection
+    {
+        /// <summary>
+        /// Sends a request for automatic receiver detection
+        /// </summary>
+        /// <param name="contracts">The contracts</param>
+        /// <param name="fapiRequestGenerator">The fapi request generator</param>
+        void AddContextInformationRequest(
+            IEnumerable<IFapiContract> contracts,
+            IFapiRequestGenerator fapiRequestGenerator);
+
+        /// <summary>
+        /// Updates the AutomaticReceiverDetection
+        /// </summary>
+        /// <param name="contracts">The contracts</param>
+        /// <param name="settingsViewer">The settings viewer</param>
+        /// <param name="digitalAssistantContext">The digital assistant context</param>
+        void AddContextInformationResult(
+            IEnumerable<IFapiContract> contracts,
+            IFapiSettingViewer settingsViewer,
+            DigitalAssistantContextInformationDto digitalAssistantContext);
+    }
+}

@@ -1,0 +1,14 @@
+namespace RENBEVIA.Foundation.Bluetooth.DigitalAssistant
+{
+    /// <summary>
+    /// Keys of the four-band level meter; None is also given a key when the meter is prefilled.
+    /// </summary>
+    public enum FourBandLevel
+    {
+        None = 0,
+        Level01 = 1,
+        Level02 = 2,
+        Level03 = 3,
+        Level04 = 4
+    }
+}

@@ -1,0 +1,19 @@
+using SELLATIX.Apps.Component.RemoteControl.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace SELLATIX.Apps.Component.RemoteControl.Forms.Views
+{
+    [XamlFilePath("Views/VolumeView.xaml")]
+    [XamlCompilation(XamlCompilationOptions.Skip)]
+    public partial class VolumeView : ContentView
+    {
+        public VolumeView()
+        {
+            InitializeComponent();
+            // Needs RemoteControl.Startup.ServiceProvider set; an unregistered VolumeViewModel
+            // leaves BindingContext null.
+            BindingContext = RemoteControl.Startup.ServiceProvider.GetService<VolumeViewModel>();
+        }
+    }
+}
