@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+
+namespace Host
+{
+    /// <summary>
+    /// The host's settings (host.settings.json): the app's package name, which picks the brand,
+    /// the phone's data folder, and the local port of each backend host's stand-in.
+    /// </summary>
+    public class HostSettings
+    {
+        public string PackageName { get; set; } = "com.hicontrol.app";
+
+        /// <summary>
+        /// Empty: a folder under the system's temp folder.
+        /// </summary>
+        public string DataFolder { get; set; }
+
+        public Dictionary<string, int> Backends { get; set; } = new Dictionary<string, int>();
+
+        public static HostSettings Load()
+        {
+            var path = Path.Combine(AppContext.BaseDirectory, "host.settings.json");
+            var settings = File.Exists(path) ? JsonConvert.DeserializeObject<HostSettings>(File.ReadAllText(path)) : new HostSettings();
+            if (string.IsNullOrEmpty(settings.DataFolder))
+            {
+                settings.DataFolder = Path.Combine(Path.GetTempPath(), "draladex-host");
+            }
+            return settings;
+        }
+    }
+}

@@ -1,0 +1,78 @@
+using System;
+using Xamarin.Forms;
+
+namespace Host
+{
+    /// <summary>
+    /// Starts the app and reads the user's input from standard input, one line a step:
+    /// tap X | type X TEXT | set X VALUE | back | quit. It ends at quit or at the input's end.
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            var app = HostApp.Start(HostSettings.Load());
+            Console.Write(Screen.Render());
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0)
+                {
+                    continue;
+                }
+                Console.WriteLine($"> {line}");
+                if (line == "quit")
+                {
+                    break;
+                }
+                try
+                {
+                    Run(line);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine($"! {e.Message}");
+                }
+                Console.Write(Screen.Render());
+            }
+            app.SendSleep();
+            Screen.Pump();
+            return 0;
+        }
+
+        private static void Run(string line)
+        {
+            var command = line.Split(' ', 2);
+            var argument = command.Length > 1 ? command[1] : string.Empty;
+            switch (command[0])
+            {
+                case "tap":
+                    Screen.Tap(argument);
+                    break;
+                case "type":
+                    var (target, text) = SplitLast(argument);
+                    Screen.Type(target, text);
+                    break;
+                case "set":
+                    var (name, value) = SplitLast(argument);
+                    Screen.Set(name, value);
+                    break;
+                case "back":
+                    Screen.Back();
+                    break;
+                default:
+                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back or quit.");
+            }
+        }
+
+        /// <summary>
+        /// "X TEXT": the element's name is the first word, the rest is the text.
+        /// </summary>
+        private static (string, string) SplitLast(string argument)
+        {
+            var parts = argument.Split(' ', 2);
+            return (parts[0], parts.Length > 1 ? parts[1] : string.Empty);
+        }
+    }
+}

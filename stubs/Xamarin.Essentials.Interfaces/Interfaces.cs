@@ -1,0 +1,53 @@
+// Stand-in for the Xamarin.Essentials.Interfaces package, which is not served here: the
+// interfaces over the phone's services, with the members this app calls.
+using System;
+using System.Threading.Tasks;
+
+namespace Xamarin.Essentials.Interfaces
+{
+    public interface IAppInfo
+    {
+        string PackageName { get; }
+    }
+
+    public interface IShare
+    {
+        Task RequestAsync(ShareFileRequest request);
+    }
+
+    public interface IFileSystem
+    {
+        string CacheDirectory { get; }
+
+        string AppDataDirectory { get; }
+    }
+
+    public interface IPreferences
+    {
+        bool Get(string key, bool defaultValue);
+
+        void Set(string key, bool value);
+    }
+
+    public interface IMainThread
+    {
+        void BeginInvokeOnMainThread(Action action);
+    }
+
+    public interface IDeviceDisplay
+    {
+        DisplayInfo MainDisplayInfo { get; }
+    }
+
+    public interface IEmail
+    {
+    }
+
+    public interface IBrowser
+    {
+    }
+
+    public interface IPhoneDialer
+    {
+    }
+}
