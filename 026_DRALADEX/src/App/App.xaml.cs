@@ -35,6 +35,7 @@ namespace DRALADEX
             DRALADEX.Branding.Startup.ConfigureServices(services);
             Component.Onboarding.Forms.Startup.ConfigureServices(services);
             Core.DebugPages.Startup.ConfigureServices(services);
+            services.AddTransient<HomePage>();
             Services = services.BuildServiceProvider();
             Configure().GetAwaiter().GetResult();
         }
@@ -67,6 +68,7 @@ namespace DRALADEX
             await Services.GetRequiredService<IConfigurationService>().SetConfiguration(Localization.ConfigurationKeys.LocalizationBrand, brand?.GetType().Name);
             Component.Onboarding.Forms.Startup.Configure(Services);
             Core.DebugPages.Startup.Configure(Services);
+            Services.GetRequiredService<IViewRepository>().Register<HomePage>(HomePage.Path);
             await Services.GetRequiredService<INavigationService>().SetRootView(Core.DebugPages.Startup.DebugPagePath, new NavigationParameters(), false);
         }
 
