@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using DigitalAssistant.Backend;
 using Xamarin.Forms;
 
 namespace Host
@@ -11,7 +13,13 @@ namespace Host
     {
         public static int Main(string[] args)
         {
-            var app = HostApp.Start(HostSettings.Load());
+            var settings = HostSettings.Load();
+            // The backend stand-ins listen on the ports that the settings map their hosts to.
+            foreach (var port in DigitalAssistantBackend.HostNames.Where(settings.Backends.ContainsKey).Select(host => settings.Backends[host]).Distinct())
+            {
+                new DigitalAssistantBackend(port).Start();
+            }
+            var app = HostApp.Start(settings);
             Console.Write(Screen.Render());
             string line;
             while ((line = Console.ReadLine()) != null)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using DRALADEX;
 using Host;
@@ -14,12 +15,15 @@ namespace FrontEnd.Tests
     /// </summary>
     public static class TestApp
     {
-        public static App Start(string dataFolder = null, string packageName = "com.hicontrol.app", Action<IServiceCollection> registrations = null, Action<App> beforeStart = null)
+        /// <param name="backends">Backend host names and the ports of the stand-ins the test started.</param>
+        public static App Start(string dataFolder = null, string packageName = "com.hicontrol.app", Action<IServiceCollection> registrations = null, Action<App> beforeStart = null,
+            Dictionary<string, int> backends = null)
         {
             var settings = new HostSettings
             {
                 PackageName = packageName,
                 DataFolder = dataFolder ?? NewDataFolder(),
+                Backends = backends ?? new Dictionary<string, int>(),
             };
             return HostApp.Start(settings, registrations, beforeStart);
         }

@@ -58,7 +58,6 @@ namespace Phone.Platform
                 }
                 else
                 {
-                    request.Headers.Host = request.RequestUri.Authority;
                     request.RequestUri = new UriBuilder(request.RequestUri) { Scheme = "http", Host = "127.0.0.1", Port = port }.Uri;
                 }
                 return base.SendAsync(request, cancellationToken);

@@ -220,17 +220,17 @@ namespace Component.DigitalAssistant.Facade
             var oldGraph = await _digitalAssistantAdapter.GetConfiguration<List<NodeSource>>("DialogEngineGraph");
             var standardNodeTexts = await _digitalAssistantAdapter.GetConfiguration<StandardNodeTexts>("StandardNodeTexts");
             var dialogGraphRequestModel = await GetDialogGraphRequestInfo();
+            var graphInfoFromPipeline = await _dialogGraphService.GetGraph(dialogGraphRequestModel, fullGraph: true);
             // Without device data the graph is used only for this session: it is not cached, usage
-            // is not tracked, and it always starts at DialogStart, skipping the introduction.
-            if (dialogGraphRequestModel.IsHiDataUnAvailable())
+            // is not tracked, and it always starts at DialogStart, skipping the introduction. When
+            // no graph came, the cached one is used as below.
+            if (dialogGraphRequestModel.IsHiDataUnAvailable() && graphInfoFromPipeline?.Graph != null)
             {
-                var graphInfo = await _dialogGraphService.GetGraph(dialogGraphRequestModel, trackIfNewGraph: true);
-                var backupNodeFactory = new NodeFactory(_dialogEngineChatFacade, _chatContentHandler, graphInfo.StandardNodeTexts, _logAdapter, _noSolutionHandler, _dataTrackingService);
-                var root = await _dialogEngineService.CreateDialogRoot(backupNodeFactory, graphInfo.Graph, "DialogStart");
+                var backupNodeFactory = new NodeFactory(_dialogEngineChatFacade, _chatContentHandler, graphInfoFromPipeline.StandardNodeTexts, _logAdapter, _noSolutionHandler, _dataTrackingService);
+                var root = await _dialogEngineService.CreateDialogRoot(backupNodeFactory, graphInfoFromPipeline.Graph, "DialogStart");
                 _dialogRoot = root;
                 return;
             }
-            var graphInfoFromPipeline = await _dialogGraphService.GetGraph(dialogGraphRequestModel, trackIfNewGraph: true);
             // A null graph (for example an unchanged ETag or a failed request) falls back to the
             // cached graph and its texts. If neither exists, _dialogRoot keeps its previous value,
             // which is null on the first run.
@@ -302,10 +302,10 @@ namespace Component.DigitalAssistant.Facade
         private async Task<SettingsMenu> GetSettingsMenuItem(bool isDebugMode = false)
         {
             var menuEntryFactory = new MenuEntryFactory(_digitalAssistantAdapter, _hearingSystemAdapter, _digitalAssistantUsageTracker, _dataTrackingService, _chatContentHandler, _logAdapter);
-            SettingsMenuOptions debugOptions = isDebugMode ? SettingsMenuOptions.Debugging : SettingsMenuOptions.None;
+            SettingsMenuOptions debugOptions = isDebugMode ? SettingsMenuOptions.AddDebugEntries : SettingsMenuOptions.None;
             // The revert entry is offered only once an original fitting map has been stored
             // locally.
-            SettingsMenuOptions settingsChanged = await ShouldAddRevertSettingsMenu() ? SettingsMenuOptions.Revert : SettingsMenuOptions.None;
+            SettingsMenuOptions settingsChanged = await ShouldAddRevertSettingsMenu() ? SettingsMenuOptions.AddRevertEntry : SettingsMenuOptions.None;
             // These are flags, so debug and revert options can be combined.
             SettingsMenuOptions settingsOptions = debugOptions | settingsChanged;
             return new SettingsMenu(
@@ -431,14 +431,19 @@ namespace Component.DigitalAssistant.Facade
                 originalFittingSettings[digitalAssistantGuid] = firstFitting;
             }
 
-            // If neither branch added an entry and the cloud has none for this id, the indexer
-            // throws KeyNotFoundException.
             await StoreOriginalFittingSettings(originalFittingSettings, digitalAssistantGuid);
         }
 
+        /// <summary>
+        /// Stores nothing when there is no entry for this id (neither branch added one and the
+        /// cloud has none).
+        /// </summary>
         private async Task StoreOriginalFittingSettings(Dictionary<string, OriginalFittingSetting> originalFittingSettings, string digitalAssistantGuid)
         {
-            var originalFittingSetting = originalFittingSettings[digitalAssistantGuid];
+            if (!originalFittingSettings.TryGetValue(digitalAssistantGuid, out var originalFittingSetting))
+            {
+                return;
+            }
             await _cloudPersistencyService.StoreOriginalFittingSetting(digitalAssistantGuid, originalFittingSetting);
             await _digitalAssistantAdapter.SetConfiguration("originalFittingSettings", originalFittingSettings);
         }

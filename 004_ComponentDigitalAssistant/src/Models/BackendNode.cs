@@ -239,9 +239,9 @@ namespace Component.DigitalAssistant.Models
 
             // Active audio sources ask whether to adapt to the new streaming type; Unknown is
             // taken as a lost connection; anything else means streaming stopped.
-            if (streamingSource == StreamingSource.Phone ||
-                streamingSource == StreamingSource.StreamedMedia ||
-                streamingSource == StreamingSource.IncallAndStreamedMedia)
+            if (streamingSource == StreamingSource.Telephone ||
+                streamingSource == StreamingSource.TV ||
+                streamingSource == StreamingSource.Audio)
             {
                await _nodeFactory.ShouldExecuteStreamingTypeChangeNode.Process(context);
             }

@@ -34,6 +34,7 @@ namespace DRALADEX
             Localization.Startup.ConfigureServices(services);
             DRALADEX.Branding.Startup.ConfigureServices(services);
             Component.Onboarding.Forms.Startup.ConfigureServices(services);
+            Component.DigitalAssistant.Forms.Startup.ConfigureServices(services);
             Core.DebugPages.Startup.ConfigureServices(services);
             services.AddTransient<HomePage>();
             Services = services.BuildServiceProvider();
@@ -67,6 +68,7 @@ namespace DRALADEX
             var brand = await Services.GetRequiredService<IActiveBrandProvider>().GetActiveBrand();
             await Services.GetRequiredService<IConfigurationService>().SetConfiguration(Localization.ConfigurationKeys.LocalizationBrand, brand?.GetType().Name);
             Component.Onboarding.Forms.Startup.Configure(Services);
+            Component.DigitalAssistant.Forms.Startup.Configure(Services);
             Core.DebugPages.Startup.Configure(Services);
             Services.GetRequiredService<IViewRepository>().Register<HomePage>(HomePage.Path);
             await Services.GetRequiredService<INavigationService>().SetRootView(Core.DebugPages.Startup.DebugPagePath, new NavigationParameters(), false);

@@ -1,0 +1,23 @@
+namespace Component.DigitalAssistant.Configuration.Therapy
+{
+    /// <summary>
+    /// Frequency points of the air-conduction audiogram. Same members and values as the device
+    /// layer's AirConditionFrequencyPoints (017), which this part cannot reference (017 references
+    /// this part), so the device bridge casts one into the other.
+    /// </summary>
+    public enum AirConditionFrequencyPoints
+    {
+        None = 0,
+        Frequency125Hz = 1,
+        Frequency250Hz = 2,
+        Frequency500Hz = 3,
+        Frequency750Hz = 4,
+        Frequency1000Hz = 5,
+        Frequency1500Hz = 6,
+        Frequency2000Hz = 7,
+        Frequency3000Hz = 8,
+        Frequency4000Hz = 9,
+        Frequency6000Hz = 10,
+        Frequency8000Hz = 11
+    }
+}
