@@ -141,6 +141,15 @@ namespace FrontEnd.Tests
             }
         }
 
+        [Fact]
+        public void SubBrandsAreTheAppsBrandsAndTheDefaultIsTheActiveOne()
+        {
+            var subBrands = TestApp.Start(packageName: "com.co.app").Get<DRALADEX.Branding.Services.ISubBrandService>();
+
+            Assert.Equal(new[] { 24, 1002 }, subBrands.GetSupportedBrands().Select(brand => brand.DisplayId).OrderBy(id => id));
+            Assert.Equal(1002, subBrands.GetDefaultBrand().DisplayId);
+        }
+
         private class AwareView : ContentView, INavigatedAware
         {
             public int Received { get; private set; }

@@ -4,7 +4,7 @@ using Component.Branding;
 namespace DRALADEX.Branding.Services
 {
     /// <summary>
-    /// Resolves brands from the namespace named by the package's second segment.
+    /// Lists this app's brands and the one the package names.
     /// </summary>
     public interface ISubBrandService
     {

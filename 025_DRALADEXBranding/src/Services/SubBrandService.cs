@@ -11,17 +11,20 @@ namespace DRALADEX.Branding.Services
     public class SubBrandService : ISubBrandService
     {
         private readonly IAppInfo _appInfo;
+        private readonly IActiveBrandProvider _activeBrandProvider;
         private readonly ILogger<SubBrandService> _logger;
         public SubBrandService(IAppInfo appInfo,
+            IActiveBrandProvider activeBrandProvider,
             ILogger<SubBrandService> logger)
         {
             _appInfo = appInfo;
+            _activeBrandProvider = activeBrandProvider;
             _logger = logger;
         }
 
         /// <summary>
-        /// Creates every brand type in the namespace "DRALADEX.Branding.Brand.&lt;package
-        /// segment&gt;" and collects their BrandInfo. Returns an empty list when no type matches.
+        /// Creates every brand type in the namespace "DRALADEX.Branding.Brand", where this app's
+        /// brands live, and collects their BrandInfo.
         /// </summary>
         public List<BrandInfo> GetSupportedBrands()
         {
@@ -31,11 +34,9 @@ namespace DRALADEX.Branding.Services
             var supportedBrands = new List<BrandInfo>();
             var brandFolder = "Brand";
             var assembleyName = "DRALADEX.Branding";
-            // Types with no namespace make Namespace.Equals throw, so every type in this assembly
-            // must sit in a namespace.
             var types = Assembly.GetExecutingAssembly()
                 .GetTypes()
-                .Where(t => t.Namespace.Equals($"{assembleyName}.{brandFolder}.{packageName}",
+                .Where(t => string.Equals(t.Namespace, $"{assembleyName}.{brandFolder}",
                     StringComparison.OrdinalIgnoreCase))
                 .ToList();
 
@@ -54,23 +55,16 @@ namespace DRALADEX.Branding.Services
             return supportedBrands;
         }
 
+        /// <summary>
+        /// The brand the package names, as the active brand provider picks it.
+        /// </summary>
         public BrandInfo GetDefaultBrand()
         {
             var packageName = _appInfo.PackageName.Split('.')[1];
             _logger.LogInformation("GetDefaultBrand - Packagename - " + packageName);
 
-            string nameSpace = "DRALADEX.Branding";
-            string brandFolder = "Brand";
-
-            // For the segment "co" this gives the type "DRALADEX.Branding.Brand.co.Defaultco". The
-            // alias map used by ActiveBrandProvider is not applied here.
-            var defaultBrandFileName = $"Default{packageName}";
-            // Throws when the type is missing, since the lookup runs with throwOnError set.
-            // Nothing is caught here.
-            var defaultBrand = (IBrand)Activator.CreateInstance(
-                typeof(ActiveBrandProvider)
-                        .Assembly
-                        .GetType(nameSpace + "." + brandFolder + "." + packageName + "." + defaultBrandFileName, true, true));
+            // The provider completes synchronously.
+            var defaultBrand = _activeBrandProvider.GetActiveBrand().GetAwaiter().GetResult();
             _logger.LogInformation($"GetDefaultBrand - ActiveBrand {defaultBrand} with Brandinfo {defaultBrand.BrandInfo}.");
             return defaultBrand.BrandInfo;
         }
