@@ -1,4 +1,3 @@
-using Component.Contracts.Interfaces;
 using Component.Contracts.Models;
 using Component.Wellbeing.Contracts.Models;
 using System;
