@@ -2,6 +2,10 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace Component.Wellbeing.NormeVan
 {
+    // Contracts.Models.ColorKey below is the app's Component.Contracts.Models.ColorKey, not the
+    // sibling Component.Wellbeing.Contracts namespace.
+    using Contracts = global::Component.Contracts;
+
     /// <summary>
     /// Colors used for Branding in the NormeVan component.
     /// </summary>

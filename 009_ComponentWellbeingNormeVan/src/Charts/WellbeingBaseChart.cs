@@ -185,7 +185,7 @@ namespace Component.Wellbeing.NormeVan.Charts
         /// </summary>
         protected void SetCurrentSelectedIntervalForDailyGraph()
         {
-            if (CurrentHistorySelection == HistoricPeriod.Day && Entries.Count() > 1)
+            if (CurrentHistorySelection == HistoricPeriod.ThreeTimesOfToday && Entries.Count() > 1)
             {
                 var selectedInterval = _dateTimeProvider.Now;
 
@@ -301,13 +301,19 @@ namespace Component.Wellbeing.NormeVan.Charts
 
                 paint.Color = SecondaryTextColor.ToSKColor();
 
-                // Value axis labels are in hours; MaxValue is truncated to an integer.
-                canvas.DrawText($"{(int) MaxValue}h", leftMargin + YAxisTextMargin, HeaderHeight,
+                // Value axis labels are in hours unless a chart formats them otherwise; MaxValue
+                // is truncated to an integer.
+                canvas.DrawText(FormatAxisValue((int) MaxValue), leftMargin + YAxisTextMargin, HeaderHeight,
                     paint);
-                canvas.DrawText("0h", leftMargin + YAxisTextMargin, origin,
+                canvas.DrawText(FormatAxisValue(0), leftMargin + YAxisTextMargin, origin,
                     paint);
             }
         }
+
+        /// <summary>
+        /// The text of a value axis label: whole hours.
+        /// </summary>
+        protected virtual string FormatAxisValue(int value) => $"{value}h";
 
         protected void DrawFooter(SKCanvas canvas, string[] labels, SKRect[] labelSizes, SKPoint[] points,
             SKSize itemSize, int height, float footerHeight)
@@ -349,7 +355,7 @@ namespace Component.Wellbeing.NormeVan.Charts
 
             // In the Year view bars are packed from the left instead of centred in the leftover
             // width.
-            if (CurrentHistorySelection == HistoricPeriod.Year)
+            if (CurrentHistorySelection == HistoricPeriod.LastTwelveMonths)
                 margin = 0;
 
             for (var i = 0; i < Entries.Count(); i++)

@@ -110,7 +110,7 @@ namespace Component.Wellbeing.NormeVan.Charts
 
             var margin = width - entriesWidth;
 
-            if (CurrentHistorySelection == HistoricPeriod.Year)
+            if (CurrentHistorySelection == HistoricPeriod.LastTwelveMonths)
                 margin = 0;
 
             for (var i = 0; i < FastMovementEntries.Count(); i++)

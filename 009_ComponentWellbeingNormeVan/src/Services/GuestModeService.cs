@@ -1,4 +1,3 @@
-using Component.ADB2CAuthorization;
 using Component.Contracts;
 using Component.Wellbeing.NormeVan.Interfaces;
 using Component.Wellbeing.NormeVan.ViewModel;
@@ -35,7 +34,7 @@ namespace Component.Wellbeing.NormeVan.Services
             // Throws if the branding holds no feature requirements, so this call fails too.
             var wellbeingFeatureRequirements = await _wellbeingFeatureRequirementsService.GetWellbeingFeatureRequirements();
 
-            DateTime latestSignIn = await _configurationService.GetConfiguration<DateTime>(Component.ADB2CAuthorization.ConfigurationKeys.Adb2CUserSignedInDate);
+            DateTime latestSignIn = await _configurationService.GetConfiguration<DateTime>(Contracts.ConfigurationKeys.Adb2CUserSignedInDate);
             // A missing sign-in date reads as default(DateTime), which counts as not logged in.
             bool isLoggedIn = latestSignIn != default;
             return wellbeingFeatureRequirements.LoginRequired && !isLoggedIn;

@@ -4,7 +4,6 @@ using Component.Contracts;
 using Component.Wellbeing.NormeVan.Helper;
 using Component.Wellbeing.NormeVan.Services;
 using Component.Wellbeing.NormeVan.ViewModel.ActivityDisplay;
-using RENBEVIA.Foundation.UI;
 
 namespace Component.Wellbeing.NormeVan.ViewModel
 {

@@ -4,7 +4,6 @@ using Component.HearingAidConnection.Abstractions;
 using Component.Wellbeing.Contracts.Services;
 using Microsoft.Extensions.Logging;
 using System.Threading.Tasks;
-using Component.ADB2CAuthorization.Forms;
 using Component.Wellbeing.Contracts.Models;
 using FeatureStatus = Component.Contracts.Models.FeatureStatus;
 

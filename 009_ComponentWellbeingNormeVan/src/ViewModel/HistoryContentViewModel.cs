@@ -130,13 +130,13 @@ namespace Component.Wellbeing.NormeVan.ViewModel
 
             switch (historicPeriod)
             {
-                case HistoricPeriod.ToDay:
+                case HistoricPeriod.ThreeTimesOfToday:
                     return GenerateThreeTimesOfTodayLabel(activityRecord);
 
                 case HistoricPeriod.LastSevenDays:
                     return GenerateLastSevenDaysLabel(activityRecord);
 
-                case HistoricPeriod.CalendarWeek:
+                case HistoricPeriod.LastFourWeeks:
                     return GenerateCalendarWeekLabel(activityRecord);
 
                 case HistoricPeriod.LastTwelveMonths:
@@ -228,7 +228,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel
                 currentHistoryEntries
                     .Select(entry =>
                         GenerateSingleEntry(entry, entry.Equals(currentHistoryEntries.Last()) &&
-                                                   CurrentHistorySelection != HistoricPeriod.ToDay, activity))
+                                                   CurrentHistorySelection != HistoricPeriod.ThreeTimesOfToday, activity))
                     .ToList());
 
             // A zero-value entry is always appended after the real records, drawn in the secondary
@@ -250,7 +250,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel
             // use the alternate estimate color. A null record gets the activity's normal color.
             if (activityRecord != null && activityRecord.IsEstimated)
             {
-                barColor = activity == Activity.GentleActivities
+                barColor = activity == Activity.ModerateMovement
                     ? _alternateEstimateActivityColor
                     : _estimateActivityColor;
             }
@@ -258,19 +258,19 @@ namespace Component.Wellbeing.NormeVan.ViewModel
             {
                 switch (activity)
                 {
-                    case Activity.HearingActivity:
+                    case Activity.Wearing:
                         barColor = _hearingActivityColor;
                         break;
-                    case Activity.GentleActivities:
+                    case Activity.ModerateMovement:
                         barColor = _physicalActivityColor;
                         break;
-                    case Activity.FastActivities:
+                    case Activity.FastMovement:
                         barColor = _alternatePhysicalActivityColor;
                         break;
-                    case Activity.SocialActivity:
+                    case Activity.Social:
                         barColor = _socialActivityColor;
                         break;
-                    case Activity.StepCounter:
+                    case Activity.Steps:
                         barColor = _stepCounterColor;
                         break;
                     default:

@@ -102,7 +102,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel
             // Set after the guest check so a guest never briefly starts on a period they cannot
             // view.
             CurrentHistorySelection = GuestModeActive
-                ? HistoricPeriod.ToDay
+                ? HistoricPeriod.ThreeTimesOfToday
                 : _initialLoggedInHistorySelection;
         }
 
@@ -150,7 +150,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel
                 {
                     // Guests selecting any period other than today get the login popup and the
                     // selection stays unchanged.
-                    if (GuestModeActive && historicPeriod != HistoricPeriod.ToDay)
+                    if (GuestModeActive && historicPeriod != HistoricPeriod.ThreeTimesOfToday)
                     {
                         await _guestModeService.ShowGuestModePopup();
                     }

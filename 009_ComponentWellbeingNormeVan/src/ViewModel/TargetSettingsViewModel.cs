@@ -238,14 +238,14 @@ namespace Component.Wellbeing.NormeVan.ViewModel
 
             if (_normeVanCategory == NormeVanCategory.PhysicalActivity)
             {
-                var inPhysicalActivity = _wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.InPhysicalActivity);
-                var inWalking = _wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.InWalking);
+                var inPhysicalActivity = _wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.ModerateMovement);
+                var inWalking = _wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.FastMovement);
 
                 overallActivity = inPhysicalActivity.Duration.TotalMilliseconds + inWalking.Duration.TotalMilliseconds;
             }
             else if (_normeVanCategory == NormeVanCategory.HearingActivity)
             {
-                var hearingTime = _wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.HearingDevice);
+                var hearingTime = _wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.Wearing);
 
                 overallActivity = hearingTime.Duration.TotalMilliseconds;
             }

@@ -9,6 +9,9 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
     {
         private sealed partial class s
         {
+            internal object[] parentValues;
+            internal ControlTemplates root;
+
             private const string LegendColorKey = "Wellbeing.History_HearingActivity_Chart_Legend_PrimaryColor";
             private const string LegendLabelStyleKey = "Wellbeing.ChartActivityModerateLabelStyle";
 

@@ -8,11 +8,13 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources {
     public partial class ControlTemplates : global::Xamarin.Forms.ResourceDictionary {
 
         private sealed partial class l {
+            internal object[] parentValues;
+            internal ControlTemplates root;
 
             internal object LoadDataTemplate() {
                 global::Xamarin.Forms.Label __Label1 = new global::Xamarin.Forms.Label();
                 string __String1 = "\uE904";
-                global::Component.Wellbeing.NormeVan.Helper.InfoPopupType __Type1 = global::Component.Wellbeing.NormeVan.Helper.InfoPopupType.TalkTime;
+                global::Component.Wellbeing.NormeVan.Helper.InfoPopupType __Type1 = global::Component.Wellbeing.NormeVan.Helper.InfoPopupType.SocialActivityInfo;
                 global::Xamarin.Forms.TapGestureRecognizer __TapGestureRecognizer1 = new global::Xamarin.Forms.TapGestureRecognizer();
                 global::Xamarin.Forms.Label __Label2 = new global::Xamarin.Forms.Label();
                 global::Xamarin.Forms.StackLayout __StackLayout1 = new global::Xamarin.Forms.StackLayout();
@@ -76,7 +78,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources {
                 __Label2.SetValue(global::Xamarin.Forms.Label.TextProperty, __String1);
                 __TapGestureRecognizer1.SetBinding(global::Xamarin.Forms.TapGestureRecognizer.CommandProperty, new global::Xamarin.Forms.TemplateBinding("BindingContext.ActivityTileInfoIconCommand"));
                 // The popup type is passed as a fixed parameter. The bound command receives
-                // TalkTime and uses it to pick which explanation to show.
+                // SocialActivityInfo and uses it to pick which explanation to show.
                 __TapGestureRecognizer1.SetValue(global::Xamarin.Forms.TapGestureRecognizer.CommandParameterProperty, __Type1);
                 __TapGestureRecognizer1.SetValue(global::Xamarin.Forms.TapGestureRecognizer.NumberOfTapsRequiredProperty, 1);
                 __Label2.GestureRecognizers.Add(__TapGestureRecognizer1);

@@ -7,6 +7,14 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 {
     public partial class ControlTemplates : ResourceDictionary
     {
+        private sealed partial class p
+        {
+            internal object[] parentValues;
+            internal ControlTemplates root;
+
+            internal object LoadDataTemplate() => CreateDistanceAndCaloriesTile();
+        }
+
         private const string InfoIconGlyph = "\uE904";
 
         internal static Frame CreateDistanceAndCaloriesTile()
@@ -38,7 +46,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
             var distanceHeader = CreateTileHeader(
                 "WellbeingNormeVan_Distance_Walked_Info_Title",
                 "Wellbeing.StepsDetails_PrimaryTextColor",
-                InfoPopupType.DistanceWalked);
+                InfoPopupType.DistanceWalkedInfo);
             Grid.SetRow(distanceHeader, 0);
             Grid.SetColumn(distanceHeader, 0);
             grid.Children.Add(distanceHeader);
@@ -54,7 +62,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
             var caloriesHeader = CreateTileHeader(
                 "WellbeingNormeVan_Calories_Burned_Info_Title",
                 "Wellbeing.FastActivity_Tile_PrimaryTextColor",
-                InfoPopupType.CaloriesBurned);
+                InfoPopupType.CaloriesBurnedInfo);
             Grid.SetRow(caloriesHeader, 2);
             Grid.SetColumn(caloriesHeader, 0);
             grid.Children.Add(caloriesHeader);

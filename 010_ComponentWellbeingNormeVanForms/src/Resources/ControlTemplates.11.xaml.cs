@@ -7,8 +7,11 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 {
     public partial class ControlTemplates
     {
-        private sealed partial class ActivityLegendTemplate
+        private sealed partial class q
         {
+            internal object[] parentValues;
+            internal ControlTemplates root;
+
             private const string LegendIconStyleKey = "Wellbeing.ActivityChartModerateLegendIconStyle";
             private const string LegendLabelStyleKey = "Wellbeing.ChartActivityModerateLabelStyle";
             private const string ModerateColorKey = "Wellbeing.History_ModerateActivity_Chart_Legend_PrimaryColor";

@@ -8,6 +8,9 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources {
     public partial class ControlTemplates : Xamarin.Forms.ResourceDictionary {
         
         private sealed partial class r {
+            internal object[] parentValues;
+            internal ControlTemplates root;
+
             
             private const string SocialActivityLevelPath = "BindingContext.SocialActivityLevel";
             

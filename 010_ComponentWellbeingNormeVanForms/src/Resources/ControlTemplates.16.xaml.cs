@@ -8,6 +8,9 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 	{
 		private sealed partial class t
 		{
+			internal object[] parentValues;
+			internal ControlTemplates root;
+
 			internal object LoadDataTemplate()
 			{
 				// Row 0 holds the step legend, row 1 the optional average legend.
@@ -84,10 +87,9 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 				// The whole second row collapses when ShouldShowAverageDataLegend is false, since
 				// both rows are Auto height.
 				averageLegendView.SetBinding(VisualElement.IsVisibleProperty, new TemplateBinding("BindingContext.ShouldShowAverageDataLegend"));
-				// The template is fetched from the application-wide resources when this method
-				// runs, so it must already be registered there; a missing key throws
-				// KeyNotFoundException.
-				averageLegendView.ControlTemplate = (ControlTemplate)Application.Current.Resources["Wellbeing.AverageDataLegendField"];
+				// The template is fetched from this dictionary when this method runs, as the
+				// sibling legends do.
+				averageLegendView.ControlTemplate = (ControlTemplate)root["Wellbeing.AverageDataLegendField"];
 				grid.Children.Add(averageLegendView);
 
 				return grid;

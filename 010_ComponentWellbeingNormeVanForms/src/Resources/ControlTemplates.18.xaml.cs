@@ -8,6 +8,8 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources {
     public partial class ControlTemplates : ResourceDictionary {
 
         private sealed partial class u {
+            internal object[] parentValues;
+            internal ControlTemplates root;
 
             internal object LoadDataTemplate() {
                 var root = new StackLayout() {

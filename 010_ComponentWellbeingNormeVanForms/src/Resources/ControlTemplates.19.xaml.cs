@@ -7,6 +7,8 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources {
     public partial class ControlTemplates : global::Xamarin.Forms.ResourceDictionary {
 
         private sealed partial class v {
+            internal object[] parentValues;
+            internal ControlTemplates root;
 
             /// <summary>
             /// Builds the tile: a themed frame holding a 3x3 grid, with header, divider and

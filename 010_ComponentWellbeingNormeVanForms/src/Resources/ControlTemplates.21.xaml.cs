@@ -7,10 +7,16 @@ using Xamarin.Forms.Xaml;
 
 namespace Component.Wellbeing.NormeVan.Forms.Resources
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [ExcludeFromCodeCoverage]
     public partial class ControlTemplates : ResourceDictionary
     {
+        private sealed partial class w
+        {
+            internal object[] parentValues;
+            internal ControlTemplates root;
+
+            internal object LoadDataTemplate() => CreateActivityMenuTile();
+        }
+
         private static Frame CreateActivityMenuTile()
         {
             var frame = new Frame();
@@ -62,7 +68,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
                 AutomationId = "TA-ActivityTileHeader",
                 HorizontalOptions = LayoutOptions.Start
             };
-            nameScope.RegisterName("ActivityTileHeader", headerLabel);
+            ((INameScope)nameScope).RegisterName("ActivityTileHeader", headerLabel);
             // An existing StyleId is kept. The registered name is only a fallback.
             if (headerLabel.StyleId == null)
             {
@@ -124,13 +130,6 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 
             frame.Content = grid;
             return frame;
-        }
-
-        private static BindingBase ColorBinding(string colorKey)
-        {
-            // ProvideValue is called with no service provider, so ColorExtension must build its
-            // binding without one.
-            return ((IMarkupExtension<BindingBase>)new ColorExtension { ColorKey = colorKey }).ProvideValue(null);
         }
 
         private static BindingBase TemplateBinding(string path)

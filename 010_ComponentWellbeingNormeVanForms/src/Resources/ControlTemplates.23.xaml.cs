@@ -10,6 +10,9 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
     {
         private sealed partial class y
         {
+            internal object[] parentValues;
+            internal ControlTemplates root;
+
             /// <summary>
             /// Builds a fresh visual tree on each call, so every templated tile gets its own
             /// controls, name scope and bindings.

@@ -8,7 +8,9 @@ using Xamarin.Forms.Xaml;
 namespace Component.Wellbeing.NormeVan.Forms.Resources {
     public partial class ControlTemplates : global::Xamarin.Forms.ResourceDictionary {
 
-        private sealed partial class BannerAreaTemplate {
+        private sealed partial class aa {
+            internal object[] parentValues;
+            internal ControlTemplates root;
 
             /// <summary>
             /// Builds the banner area by hand: a two-row grid whose first row holds three notice

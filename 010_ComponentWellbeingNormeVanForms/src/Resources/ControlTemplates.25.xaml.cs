@@ -4,6 +4,14 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 {
 	public partial class ControlTemplates : ResourceDictionary
 	{
+		private sealed partial class ab
+		{
+			internal object[] parentValues;
+			internal ControlTemplates root;
+
+			internal object LoadDataTemplate() => LoadTileFrameTemplate();
+		}
+
 		private static object LoadTileFrameTemplate()
 		{
 			// Dynamic references let the frame pick up style and height set later, such as the

@@ -9,8 +9,11 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 {
     public partial class ControlTemplates : ResourceDictionary
     {
-        private sealed partial class HearingTileTemplate
+        private sealed partial class m
         {
+            internal object[] parentValues;
+            internal ControlTemplates root;
+
             /// <summary>
             /// Builds one fresh visual tree per call, so each tile that uses this template owns its
             /// own elements. Nothing is shared between instances.
@@ -84,7 +87,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
                 infoTap.SetBinding(TapGestureRecognizer.CommandProperty, infoCommandBinding);
                 // The parameter is fixed here, so the bound command always receives the hearing
                 // popup type, whichever view model supplies the command.
-                infoTap.CommandParameter = InfoPopupType.Hearing;
+                infoTap.CommandParameter = InfoPopupType.HearingActivityInfo;
                 infoTap.NumberOfTapsRequired = 1;
                 infoIcon.GestureRecognizers.Add(infoTap);
                 headerLayout.Children.Add(infoIcon);

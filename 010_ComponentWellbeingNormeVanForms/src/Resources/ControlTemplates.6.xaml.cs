@@ -2,11 +2,16 @@
 
 namespace Component.Wellbeing.NormeVan.Forms.Resources
 {
-	[global::Xamarin.Forms.Xaml.XamlCompilation(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-	[global::Xamarin.Forms.Xaml.XamlFilePath("Resources/ControlTemplates.xaml")]
-	[global::System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
 	public partial class ControlTemplates : global::Xamarin.Forms.ResourceDictionary
 	{
+		private sealed partial class n
+		{
+			internal object[] parentValues;
+			internal ControlTemplates root;
+
+			internal object LoadDataTemplate() => root.LoadActivityStepsTileTemplate();
+		}
+
 		/// <summary>
 		/// Builds the step-count tile as a Frame-rooted tree; the returned object is meant to serve
 		/// as a control template body, so every data binding goes through TemplateBinding to the
@@ -93,7 +98,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 			infoTap.SetBinding(global::Xamarin.Forms.TapGestureRecognizer.CommandProperty, new global::Xamarin.Forms.TemplateBinding("BindingContext.ActivityTileInfoIconCommand"));
 			// The parameter tells the shared info command which popup to open, so the same command
 			// can serve other tiles with other popup types.
-			infoTap.CommandParameter = global::Component.Wellbeing.NormeVan.Helper.InfoPopupType.StepCounter;
+			infoTap.CommandParameter = global::Component.Wellbeing.NormeVan.Helper.InfoPopupType.StepCounterInfo;
 			infoTap.NumberOfTapsRequired = 1;
 			infoIcon.GestureRecognizers.Add(infoTap);
 			headerLayout.Children.Add(infoIcon);

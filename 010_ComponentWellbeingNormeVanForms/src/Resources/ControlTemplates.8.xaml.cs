@@ -10,6 +10,9 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
     {
         private sealed partial class o
         {
+            internal object[] parentValues;
+            internal ControlTemplates root;
+
             /// <summary>
             /// Builds the activity tile in code: a two-column grid, 75/25 star widths, where the
             /// left column holds title and minutes rows for moderate and fast activity and the
@@ -82,7 +85,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
                 moderateInfoIcon.SetDynamicResource(Label.TextColorProperty, "Wellbeing.FastActivity_Tile_PrimaryTextColor");
                 var moderateInfoTap = new TapGestureRecognizer
                 {
-                    CommandParameter = InfoPopupType.ModerateActivityTile,
+                    CommandParameter = InfoPopupType.ModerateActivity,
                     NumberOfTapsRequired = 1
                 };
                 // The command is resolved through the templated parent's BindingContext, so both
@@ -156,7 +159,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
                 // FastActivityTile tells the shared command which explanation popup to open.
                 var fastInfoTap = new TapGestureRecognizer
                 {
-                    CommandParameter = InfoPopupType.FastActivityTile,
+                    CommandParameter = InfoPopupType.FastActivity,
                     NumberOfTapsRequired = 1
                 };
                 fastInfoTap.SetBinding(TapGestureRecognizer.CommandProperty, new TemplateBinding("BindingContext.ActivityTileInfoIconCommand"));

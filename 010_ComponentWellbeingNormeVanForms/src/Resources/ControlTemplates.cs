@@ -5,6 +5,11 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 	using System.Reflection;
 	using Xamarin.Forms;
 
+	/// <summary>
+	/// Item control templates used to globally style items across the application. This is the
+	/// compiled form of the dictionary: each template's loader is a nested class whose body stands
+	/// in one of the ControlTemplates.* pieces.
+	/// </summary>
 	[Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
 	[ExcludeFromCodeCoverage]
 	[Xamarin.Forms.Xaml.XamlFilePath("Resources/ControlTemplates.xaml")]

@@ -2,21 +2,11 @@ using System.Diagnostics;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Component.Wellbeing.NormeVan.Forms.Startup;
 using Component.Wellbeing.NormeVan.Forms.Views.Activity;
 using Component.Wellbeing.NormeVan.Forms.Converters;
-using Component.Wellbeing.NormeVan.Forms.Helper;
 using Component.Wellbeing.NormeVan.Forms.Extensions;
-using Component.Wellbeing.NormeVan.Forms.Pages;
 using Component.Wellbeing.NormeVan.Forms.Views.StepCounter;
-using Component.Wellbeing.NormeVan.CampaignDialog.Forms;
-using Component.Wellbeing.NormeVan.Forms.CustomControls;
 using Component.Core.Forms.CustomControls;
-using Component.Wellbeing.NormeVan.Navigation;
-using Component.Wellbeing.NormeVan.ViewModel.Healthe;
-using Component.Wellbeing.NormeVan.Forms.Views.SmartCoach;
-using Component.Wellbeing.NormeVan.Forms.Views.DurationLogging;
-using Component.Wellbeing.NormeVan.Forms.Views.Hearing;
 using Component.Wellbeing.NormeVan.Forms.Views.SocialActivity;
 using Component.Wellbeing.NormeVan.Helper;
 
@@ -24,6 +14,11 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 {
     public partial class ControlTemplates : ResourceDictionary
     {
+        private sealed partial class k
+        {
+            internal object LoadDataTemplate() => LoadActivityTileTemplate();
+        }
+
         /// <summary>
         /// Builds the activity tile in code. Every binding path starts with "BindingContext." and
         /// is resolved through the templated parent, so the tile only shows data when the host's
@@ -89,11 +84,11 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
             // character.
             infoIcon.Text = "\uE904";
 
-            // The command receives InfoPopupType.Activity, which lets one shared info command
+            // The command receives InfoPopupType.MovementInfo, which lets one shared info command
             // serve several tiles.
             var infoTap = new TapGestureRecognizer
             {
-                CommandParameter = InfoPopupType.Activity,
+                CommandParameter = InfoPopupType.MovementInfo,
                 NumberOfTapsRequired = 1
             };
             infoTap.SetBinding(TapGestureRecognizer.CommandProperty, TemplatedBinding("BindingContext.ActivityTileInfoIconCommand"));

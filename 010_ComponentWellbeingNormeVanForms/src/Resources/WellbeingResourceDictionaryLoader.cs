@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Threading.Tasks;
 using Component.Contracts;
-using Component.Contracts.Annotations;
+using JetBrains.Annotations;
 using Component.Contracts.Models;
 using Component.Wellbeing.NormeVan.Forms.Resources.Themes;
 using Xamarin.Forms;

@@ -1,4 +1,3 @@
-using Component.Wellbeing.NormeVan.Forms.Common;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,6 +1,5 @@
 using Component.Contracts.Commands;
 using Component.Wellbeing.NormeVan.ViewModel;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -12,6 +12,12 @@ namespace Component.Wellbeing.NormeVan.Forms.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HistoryView : ContentView
     {
+        public HistoryView()
+        {
+            // Builds the period tabs, the legend and the chart in code.
+            InitializeComponent();
+        }
+
         private void InitializeComponent()
         {
             var controlTemplates = new ControlTemplates();
@@ -28,10 +34,10 @@ namespace Component.Wellbeing.NormeVan.Forms.Views
                     new ColumnDefinition { Width = GridLength.Star }
                 }
             };
-            periodGrid.Children.Add(CreatePeriodButton(0, "TA-TodayButton", HistoricPeriod.Day, "WellbeingNormeVan_HistoryChart_Period_Day", false));
-            periodGrid.Children.Add(CreatePeriodButton(1, "TA-WeekButton", HistoricPeriod.Week, "WellbeingNormeVan_HistoryChart_Period_Week", true));
-            periodGrid.Children.Add(CreatePeriodButton(2, "TA-MonthButton", HistoricPeriod.Month, "WellbeingNormeVan_HistoryChart_Period_Month", true));
-            periodGrid.Children.Add(CreatePeriodButton(3, "TA-YearButton", HistoricPeriod.Year, "WellbeingNormeVan_HistoryChart_Period_Year", true));
+            periodGrid.Children.Add(CreatePeriodButton(0, "TA-TodayButton", HistoricPeriod.ThreeTimesOfToday, "WellbeingNormeVan_HistoryChart_Period_Day", false));
+            periodGrid.Children.Add(CreatePeriodButton(1, "TA-WeekButton", HistoricPeriod.LastSevenDays, "WellbeingNormeVan_HistoryChart_Period_Week", true));
+            periodGrid.Children.Add(CreatePeriodButton(2, "TA-MonthButton", HistoricPeriod.LastFourWeeks, "WellbeingNormeVan_HistoryChart_Period_Month", true));
+            periodGrid.Children.Add(CreatePeriodButton(3, "TA-YearButton", HistoricPeriod.LastTwelveMonths, "WellbeingNormeVan_HistoryChart_Period_Year", true));
 
             var periodFrame = new Frame
             {
@@ -45,9 +51,9 @@ namespace Component.Wellbeing.NormeVan.Forms.Views
             Grid.SetRow(legendView, 1);
             legendView.SetBinding(BindingContextProperty, "HistoryContentViewModel");
             legendView.ControlTemplate = (ControlTemplate)controlTemplates["Wellbeing.StepCounterHistoryChartLegend"];
-            legendView.Triggers.Add(CreateLegendTrigger(NormeVanCategory.Physical, (ControlTemplate)controlTemplates["Wellbeing.PhysicalHistoryChartLegend"]));
-            legendView.Triggers.Add(CreateLegendTrigger(NormeVanCategory.Social, (ControlTemplate)controlTemplates["Wellbeing.SocialHistoryChartLegend"]));
-            legendView.Triggers.Add(CreateLegendTrigger(NormeVanCategory.Hearing, (ControlTemplate)controlTemplates["Wellbeing.HearingHistoryChartLegend"]));
+            legendView.Triggers.Add(CreateLegendTrigger(NormeVanCategory.PhysicalActivity, (ControlTemplate)controlTemplates["Wellbeing.PhysicalHistoryChartLegend"]));
+            legendView.Triggers.Add(CreateLegendTrigger(NormeVanCategory.SocialActivity, (ControlTemplate)controlTemplates["Wellbeing.SocialHistoryChartLegend"]));
+            legendView.Triggers.Add(CreateLegendTrigger(NormeVanCategory.HearingActivity, (ControlTemplate)controlTemplates["Wellbeing.HearingHistoryChartLegend"]));
             legendView.Triggers.Add(CreateLegendTrigger(NormeVanCategory.StepCounter, (ControlTemplate)controlTemplates["Wellbeing.StepCounterHistoryChartLegend"]));
 
             var headerGrid = new Grid

@@ -1,6 +1,5 @@
 using Component.Wellbeing.NormeVan.Forms.Resources;
 using Xamarin.CommunityToolkit.Converters;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -34,10 +34,10 @@ public class HearingActivityHistoryContentViewModel : HistoryContentViewModel
     /// </summary>
     internal static readonly IDictionary<HistoricPeriod, int> DefaultMaxValuesPerHistoricPeriod = new Dictionary<HistoricPeriod, int>
     {
-        { HistoricPeriod.Today, 1 },
-        { HistoricPeriod.Week, 1 },
-        { HistoricPeriod.TwoWeeks, 1 },
-        { HistoricPeriod.Month, 1 }
+        { HistoricPeriod.ThreeTimesOfToday, 1 },
+        { HistoricPeriod.LastSevenDays, 1 },
+        { HistoricPeriod.LastFourWeeks, 1 },
+        { HistoricPeriod.LastTwelveMonths, 1 }
     };
 
     public int MaxHour
@@ -69,7 +69,7 @@ public class HearingActivityHistoryContentViewModel : HistoryContentViewModel
 
     protected override void PrepareActivityChart(WellbeingData wellbeingData, HistoricPeriod historicPeriod)
     {
-        var currentHistoryEntries = WellbeingHistoricData.ForHistoricPeriod(CurrentHistorySelection, Activity.HearingActivity);
+        var currentHistoryEntries = WellbeingHistoricData.ForHistoricPeriod(CurrentHistorySelection, Activity.Wearing);
 
         // The summary text uses the current selection, while the axis maximum uses the period
         // passed in; both should normally match.
@@ -80,7 +80,7 @@ public class HearingActivityHistoryContentViewModel : HistoryContentViewModel
 
     protected override async Task<Chart> DrawActivityChart()
     {
-        var chartEntries = GenerateEntries(Activity.HearingActivity);
+        var chartEntries = GenerateEntries(Activity.Wearing);
 
         var chart = new WellbeingHearingActivityHistoryChart(MobileDeviceDensity, _deviceInformationService.IsSmallDevice(),
             _localizationService, ColorRepository, DateTimeProvider, _cultureInfoService, _fallbackFontProvider)
@@ -120,10 +120,10 @@ public class HearingActivityHistoryContentViewModel : HistoryContentViewModel
     {
         // Today shows the single record for today, while other periods show the sum of all their
         // entries.
-        if (CurrentHistorySelection == HistoricPeriod.Today)
+        if (CurrentHistorySelection == HistoricPeriod.ThreeTimesOfToday)
         {
             // The today record is not null-checked before its duration is read.
-            var todayActivityRecord = WellbeingHistoricData.ForActualPeriod(ActualPeriod.Today, Activity.HearingActivity);
+            var todayActivityRecord = WellbeingHistoricData.ForActualPeriod(ActualPeriod.Today, Activity.Wearing);
             HearingTimeDisplayViewModel.UpdateForOverview(todayActivityRecord.Duration);
         }
         else
@@ -137,7 +137,7 @@ public class HearingActivityHistoryContentViewModel : HistoryContentViewModel
     
     private void SetSelectedHistoryChartMaxHour(HistoricPeriod historicPeriod)
     {
-        var currentHistoryEntries = WellbeingHistoricData.ForHistoricPeriod(historicPeriod, Activity.HearingActivity);
+        var currentHistoryEntries = WellbeingHistoricData.ForHistoricPeriod(historicPeriod, Activity.Wearing);
 
         if (!currentHistoryEntries.Any())
         {

@@ -33,7 +33,7 @@ public class HearingActivityTileContentViewModel : TileContentViewModel
         _colorRepository = colorRepository;
         DailyProgressViewModel = dailyProgressViewModel;
         TileType = TileType.HearingActivity;
-        ActivityType = Activity.HearingActivity;
+        ActivityType = Activity.Wearing;
         _hearingActivityDisplayViewModel = hearingActivityDisplayViewModel;
         _hearingActivityTargetDisplayViewModel = hearingActivityTargetDisplayViewModel;
     }
@@ -71,8 +71,8 @@ public class HearingActivityTileContentViewModel : TileContentViewModel
         await base.InitializeInfoPopupViewModel(infoPopupType);
 
         InfoPopupViewModel.InitializeInfoPopup(
-            LocalizationService.GetLocalizedString(AppResources.WellbeingNormeVan_Hearing_Info_Title),
-            LocalizationService.GetLocalizedString(AppResources.WellbeingNormeVan_Hearing_Info_Content)
+            LocalizationService.GetLocalizedString(LocalizationConstants.WellbeingHearingInfoPopupTitle),
+            LocalizationService.GetLocalizedString(LocalizationConstants.WellbeingHearingInfoPopupContent)
         );
     }
 }

@@ -20,8 +20,8 @@ public abstract class ActivityTargetSettingsTimeIntervalsBase : List<TargetSetti
         // then stored under the same null unit.
         if (localizationService != null)
         {
-            _localizedHoursAbbrevation = localizationService.GetLocalizedString(AppResources.WellbeingNormeVan_TimeFormatShort_Hours);
-            _localizedMinutesAbbrevation = localizationService.GetLocalizedString(AppResources.WellbeingNormeVan_TimeFormatShort_Minutes);
+            _localizedHoursAbbrevation = localizationService.GetLocalizedString(NormeVan.Helper.LocalizationConstants.WellbeingNormeVanTimeFormatShortHours);
+            _localizedMinutesAbbrevation = localizationService.GetLocalizedString(NormeVan.Helper.LocalizationConstants.WellbeingNormeVanTimeFormatShortMinutes);
         }
     }
 

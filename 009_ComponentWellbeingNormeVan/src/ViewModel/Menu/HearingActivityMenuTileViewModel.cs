@@ -84,7 +84,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.Menu
             // Only the use-duration activity counts; the null check above keeps the previous
             // progress in place.
             var durationForSelectedPeriod =
-                wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.UseDuration).Duration;
+                wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.Wearing).Duration;
             await DailyProgressViewModel.Update(durationForSelectedPeriod, _progressBarForegroundColor);
         }
     }

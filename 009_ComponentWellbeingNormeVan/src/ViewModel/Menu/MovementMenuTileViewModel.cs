@@ -81,9 +81,9 @@ namespace Component.Wellbeing.NormeVan.ViewModel.Menu
             }
 
             var durationForModeratePhysicalActivity =
-                wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.ModerateIntensity).Duration;
+                wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.ModerateMovement).Duration;
             var durationForHighPhysicalActivity =
-                wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.HighIntensity).Duration;
+                wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.FastMovement).Duration;
 
             // Example: 25 min moderate and 5 min fast give 30 min of progress toward the target.
             await DailyProgressViewModel.Update(

@@ -41,7 +41,7 @@ public class SocialMenuTileViewModel : MenuTileViewModel
     {
         // Falls back to the low-level label until the first update sets a value, so the tile never
         // shows an empty text.
-        get => _dailyActivity ?? (_dailyActivity = _localizationService.GetLocalizedString(AppResources.WellbeingNormeVan_Social_Low_Level));
+        get => _dailyActivity ?? (_dailyActivity = _localizationService.GetLocalizedString(LocalizationConstants.WellbeingNormeVanSocialLowLevel));
         set => SetValue(ref _dailyActivity, value);
     }
 
@@ -52,22 +52,22 @@ public class SocialMenuTileViewModel : MenuTileViewModel
         // A missing record for today counts as level 0, which shows the same label as the low
         // level.
         var wellbeingLevel =
-            wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.SocialActivity)?.Level ?? LevelDefault;
+            wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.Social)?.Level ?? LevelDefault;
 
         switch (wellbeingLevel)
         {
             case LevelDefault:
             case LevelLow:
-                DailyActivity = _localizationService.GetLocalizedString(AppResources.WellbeingNormeVan_Social_Low_Level);
+                DailyActivity = _localizationService.GetLocalizedString(LocalizationConstants.WellbeingNormeVanSocialLowLevel);
                 break;
             case LevelMedium:
-                DailyActivity = _localizationService.GetLocalizedString(AppResources.WellbeingNormeVan_Social_Medium_Level);
+                DailyActivity = _localizationService.GetLocalizedString(LocalizationConstants.WellbeingNormeVanSocialMediumLevel);
                 break;
             case LevelHigh:
-                DailyActivity = _localizationService.GetLocalizedString(AppResources.WellbeingNormeVan_Social_High_Level);
+                DailyActivity = _localizationService.GetLocalizedString(LocalizationConstants.WellbeingNormeVanSocialHighLevel);
                 break;
             case LevelVeryHigh:
-                DailyActivity = _localizationService.GetLocalizedString(AppResources.WellbeingNormeVan_Social_VeryHigh_Level);
+                DailyActivity = _localizationService.GetLocalizedString(LocalizationConstants.WellbeingNormeVanSocialVeryHighLevel);
                 break;
             default:
                 // Any level outside 0 to 4 throws, so a new level value needs a new case and label

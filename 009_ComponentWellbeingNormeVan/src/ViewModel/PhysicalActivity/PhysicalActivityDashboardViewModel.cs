@@ -4,7 +4,6 @@ using Component.Contracts;
 using Component.Contracts.Commands;
 using Component.Contracts.Models;
 using Component.Wellbeing.NormeVan.Helper;
-using Component.Wellbeing.NormeVan.View;
 using Component.Wellbeing.NormeVan.ViewModel;
 using Component.Wellbeing.Contracts;
 using Component.Wellbeing.Contracts.Models;

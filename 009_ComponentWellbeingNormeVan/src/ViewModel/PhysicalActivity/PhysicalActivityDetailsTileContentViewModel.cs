@@ -56,9 +56,9 @@ namespace Component.Wellbeing.NormeVan.ViewModel.PhysicalActivity
 
             // Only today's records are read, whatever history period is selected elsewhere.
             var moderateMovementDuration =
-                wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.ModerateIntensity).Duration;
+                wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.ModerateMovement).Duration;
             var fastMovementDuration =
-                wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.HighIntensity).Duration;
+                wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.FastMovement).Duration;
 
             DailyModerateMovementDisplayViewModel.UpdateForOverview(moderateMovementDuration);
             DailyFastMovementDisplayViewModel.UpdateForOverview(fastMovementDuration);
@@ -92,7 +92,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.PhysicalActivity
         {
             InfoPopupViewModel.InitializeInfoPopup(
                 title: LocalizationService.GetLocalizedString("WellbeingNormeVan_Activity_Moderate_Tile_Title"),
-                infoMessage: LocalizationService.GetLocalizedString("Wellbeing_Movement_Moderate_Info")
+                content: LocalizationService.GetLocalizedString("Wellbeing_Movement_Moderate_Info")
             );
         }
 
@@ -100,7 +100,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.PhysicalActivity
         {
             InfoPopupViewModel.InitializeInfoPopup(
                 title: LocalizationService.GetLocalizedString("WellbeingNormeVan_Activity_Fast_Tile_Title"),
-                infoMessage: LocalizationService.GetLocalizedString("Wellbeing_Movement_Fast_Info")
+                content: LocalizationService.GetLocalizedString("Wellbeing_Movement_Fast_Info")
             );
         }
     }

@@ -36,10 +36,10 @@ namespace Component.Wellbeing.NormeVan.ViewModel.PhysicalActivity
         internal static readonly IDictionary<HistoricPeriod, int> DefaultMaxValuesPerHistoricPeriod =
             new Dictionary<HistoricPeriod, int>
             {
-                {HistoricPeriod.Today, 1},
-                {HistoricPeriod.Week, 1},
-                {HistoricPeriod.Month, 1},
-                {HistoricPeriod.Quarter, 1}
+                {HistoricPeriod.ThreeTimesOfToday, 1},
+                {HistoricPeriod.LastSevenDays, 1},
+                {HistoricPeriod.LastFourWeeks, 1},
+                {HistoricPeriod.LastTwelveMonths, 1}
             };
 
         private PhysicalActivitySumDisplayViewModel _fastMovementDisplayViewModel;
@@ -100,8 +100,8 @@ namespace Component.Wellbeing.NormeVan.ViewModel.PhysicalActivity
             }
 
             CalculateMovementDurationForGivenHistoricPeriod(
-                wellbeingData.ForHistoricPeriod(CurrentHistorySelection, Activity.ModerateIntensity),
-                wellbeingData.ForHistoricPeriod(CurrentHistorySelection, Activity.HighIntensity)
+                wellbeingData.ForHistoricPeriod(CurrentHistorySelection, Activity.ModerateMovement),
+                wellbeingData.ForHistoricPeriod(CurrentHistorySelection, Activity.FastMovement)
             );
 
             SetSelectedHistoryChartMaxHour(historicPeriod);
@@ -124,8 +124,8 @@ namespace Component.Wellbeing.NormeVan.ViewModel.PhysicalActivity
 
             if (WellbeingHistoricData != null)
             {
-                var moderateMovementRecords = GenerateEntries(Activity.ModerateIntensity);
-                var fastMovementRecords = GenerateEntries(Activity.HighIntensity);
+                var moderateMovementRecords = GenerateEntries(Activity.ModerateMovement);
+                var fastMovementRecords = GenerateEntries(Activity.FastMovement);
 
                 chart.CurrentHistorySelection = CurrentHistorySelection;
                 chart.Entries = moderateMovementRecords;
@@ -185,14 +185,14 @@ namespace Component.Wellbeing.NormeVan.ViewModel.PhysicalActivity
             IEnumerable<ActivityRecord> fastMovementHistoricRecords
         )
         {
-            if (CurrentHistorySelection == HistoricPeriod.Today)
+            if (CurrentHistorySelection == HistoricPeriod.ThreeTimesOfToday)
             {
                 var moderateMovementDurationForSelectedPeriod =
-                    WellbeingHistoricData.ForActualPeriod(ActualPeriod.Today, Activity.ModerateIntensity);
+                    WellbeingHistoricData.ForActualPeriod(ActualPeriod.Today, Activity.ModerateMovement);
                 ModerateMovementDisplayViewModel.UpdateForHistory(moderateMovementDurationForSelectedPeriod.Duration);
 
                 var fastMovementDurationForSelectedPeriod =
-                    WellbeingHistoricData.ForActualPeriod(ActualPeriod.Today, Activity.HighIntensity);
+                    WellbeingHistoricData.ForActualPeriod(ActualPeriod.Today, Activity.FastMovement);
                 FastMovementDisplayViewModel.UpdateForHistory(fastMovementDurationForSelectedPeriod.Duration);
             }
             else
@@ -230,8 +230,8 @@ namespace Component.Wellbeing.NormeVan.ViewModel.PhysicalActivity
             }
 
             var moderateMovementRecords =
-                WellbeingHistoricData.ForHistoricPeriod(historicPeriod, Activity.ModerateIntensity);
-            var fastMovementRecords = WellbeingHistoricData.ForHistoricPeriod(historicPeriod, Activity.HighIntensity);
+                WellbeingHistoricData.ForHistoricPeriod(historicPeriod, Activity.ModerateMovement);
+            var fastMovementRecords = WellbeingHistoricData.ForHistoricPeriod(historicPeriod, Activity.FastMovement);
 
             // DefaultIfEmpty with an empty record yields a zero duration, so Max does not throw on
             // a period with no data.

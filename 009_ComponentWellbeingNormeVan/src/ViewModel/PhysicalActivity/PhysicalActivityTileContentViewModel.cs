@@ -73,9 +73,9 @@ namespace Component.Wellbeing.NormeVan.ViewModel.PhysicalActivity
             }
 
             var moderateMovementDurationForSelectedPeriod =
-                wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.ModerateIntensity);
+                wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.ModerateMovement);
             var fastMovementDurationForSelectedPeriod =
-                wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.HighIntensity);
+                wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.FastMovement);
 
             // Both intensities count toward one target: 20 min moderate plus 10 min fast gives 30
             // min of progress.
@@ -93,7 +93,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.PhysicalActivity
             await base.InitializeInfoPopupViewModel(infoPopupType);
             InfoPopupViewModel.InitializeInfoPopup(
                 title: LocalizationService.GetLocalizedString("WellbeingNormeVan_Movement_Moderate_Title"),
-                infoMessage: LocalizationService.GetLocalizedString("Wellbeing_Movement_General_Info")
+                content: LocalizationService.GetLocalizedString("Wellbeing_Movement_General_Info")
             );
         }
     }

@@ -4,13 +4,11 @@ using Component.Contracts;
 using Component.Contracts.Commands;
 using Component.Contracts.Models;
 using Component.Wellbeing.NormeVan.Models;
-using Component.Wellbeing.NormeVan.View;
 using Component.Wellbeing.NormeVan.ViewModel.Settings;
 using Component.Wellbeing.Contracts;
 using Component.Wellbeing.Contracts.Models;
 using Component.Wellbeing.Contracts.Services;
 using Component.HearingAidConnection.Abstractions;
-using Component.HearingAidConnection.Abstractions.Configuration;
 using Component.Command;
 using Component.Wellbeing.NormeVan.Extensions;
 

@@ -9,7 +9,6 @@ using Component.Wellbeing.NormeVan.Helper;
 using Component.Wellbeing.NormeVan.Models;
 using Component.Wellbeing.Contracts;
 using Component.Wellbeing.Contracts.Models;
-using Component.HearingAidConnection.Abstractions.Configuration;
 
 namespace Component.Wellbeing.NormeVan.ViewModel.Settings
 {

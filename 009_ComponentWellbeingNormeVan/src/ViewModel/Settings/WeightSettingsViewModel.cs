@@ -8,7 +8,6 @@ using Component.Wellbeing.NormeVan.Extensions;
 using Component.Wellbeing.NormeVan.Helper;
 using Component.Wellbeing.NormeVan.Models;
 using Component.Wellbeing.Contracts.Models;
-using Component.HearingAidConnection.Abstractions.Configuration;
 
 namespace Component.Wellbeing.NormeVan.ViewModel.Settings
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Component.Wellbeing.NormeVan.Extensions;
-using Component.Wellbeing.NormeVan.Style;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Globalization;
@@ -61,9 +60,9 @@ namespace Component.Wellbeing.NormeVan.ViewModel.SocialActivity
                 return;
             }
 
-            if (historicPeriod == HistoricPeriod.Day)
+            if (historicPeriod == HistoricPeriod.ThreeTimesOfToday)
             {
-                SocialActivityLevel = wellbeingData.ForActualPeriod(ActualPeriod.RollingDay, Activity.Social)?.Level ?? 0;
+                SocialActivityLevel = wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.Social)?.Level ?? 0;
             }
             else
             {

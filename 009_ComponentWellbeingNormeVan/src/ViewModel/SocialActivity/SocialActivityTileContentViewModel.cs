@@ -47,7 +47,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.SocialActivity
             }
 
             // A missing rolling-day record counts as level 0.
-            Level = wellbeingData.ForActualPeriod(ActualPeriod.RollingDay, Activity.Social)?.Level ?? 0;
+            Level = wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.Social)?.Level ?? 0;
 
             ProgressBarViewModel?.Update(Level, SocialActivityMaxProgressValue);
 

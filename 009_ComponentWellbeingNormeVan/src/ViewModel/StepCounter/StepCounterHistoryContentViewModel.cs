@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Component.Wellbeing.NormeVan.Extensions;
-using Component.Wellbeing.NormeVan.Style;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
@@ -27,10 +26,10 @@ namespace Component.Wellbeing.NormeVan.ViewModel.StepCounter
         /// </summary>
         internal static readonly IDictionary<HistoricPeriod, int> DefaultMaxValuesPerHistoricPeriod = new Dictionary<HistoricPeriod, int>()
         {
-            {HistoricPeriod.Day, 1000},
-            {HistoricPeriod.Week, 1000},
-            {HistoricPeriod.Month, 1000},
-            {HistoricPeriod.ThreeMonths, 1000}
+            {HistoricPeriod.ThreeTimesOfToday, 1000},
+            {HistoricPeriod.LastSevenDays, 1000},
+            {HistoricPeriod.LastFourWeeks, 1000},
+            {HistoricPeriod.LastTwelveMonths, 1000}
         };
 
         private readonly IDeviceInformationService _deviceInformationService;
@@ -92,9 +91,9 @@ namespace Component.Wellbeing.NormeVan.ViewModel.StepCounter
             uint stepCountTotal;
 
             // The Day total comes from the rolling-day value and not from the summed day records.
-            if (historicPeriod == HistoricPeriod.Day)
+            if (historicPeriod == HistoricPeriod.ThreeTimesOfToday)
             {
-                ActivityRecord stepCountRecord = wellbeingData.ForActualPeriod(ActualPeriod.RollingDay, Activity.StepCount);
+                ActivityRecord stepCountRecord = wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.Steps);
                 stepCountTotal = stepCountRecord.StepCount;
             }
             else
@@ -102,7 +101,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.StepCounter
                 // Reads CurrentHistorySelection, not the historicPeriod parameter, while the
                 // maximum below uses historicPeriod. The two must agree, or the total and the
                 // scale come from different periods.
-                ICollection<ActivityRecord> stepCountCountActivityRecords = wellbeingData.ForHistoricPeriod(CurrentHistorySelection, Activity.StepCount);
+                ICollection<ActivityRecord> stepCountCountActivityRecords = wellbeingData.ForHistoricPeriod(CurrentHistorySelection, Activity.Steps);
                 stepCountTotal = CalculateStepCountForGivenHistoricPeriod(stepCountCountActivityRecords);
             }
 
@@ -119,7 +118,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.StepCounter
 
         protected override async Task<Chart> DrawActivityChart()
         {
-            ObservableCollection<Entry> entries = GenerateEntries(Activity.StepCount);
+            ObservableCollection<Entry> entries = GenerateEntries(Activity.Steps);
 
             WellbeingStepCounterHistoryChart result = new WellbeingStepCounterHistoryChart(
                 MobileDeviceDensity, _deviceInformationService.IsSmallDevice(), 
@@ -163,7 +162,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.StepCounter
 
             // An empty period gives a blank record, so Max does not throw and the result is the
             // blank record's step count.
-            return (int)WellbeingHistoricData.ForHistoricPeriod(historicPeriod, Activity.StepCount).DefaultIfEmpty(new ActivityRecord()).Max(e => e.StepCount);
+            return (int)WellbeingHistoricData.ForHistoricPeriod(historicPeriod, Activity.Steps).DefaultIfEmpty(new ActivityRecord()).Max(e => e.StepCount);
         }
 
         // returns the nearest value that is at least the value specified by maxSteps and a multiple of a power of 10 (if maxSteps == 5243, then it will return 6000; if maxSteps == 928, then it will return 1000)

@@ -60,7 +60,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.StepCounter
             }
 
             // Convert.ToInt32 throws OverflowException if the step count is above int.MaxValue.
-            int stepCount = System.Convert.ToInt32(wellbeingData.ForActualPeriod(ActualPeriod.RollingDay, Activity.StepCount).StepCount);
+            int stepCount = System.Convert.ToInt32(wellbeingData.ForActualPeriod(ActualPeriod.Today, Activity.Steps).StepCount);
             await DailyProgressViewModel.Update(stepCount, _progressBarForegroundColor);
         }
 

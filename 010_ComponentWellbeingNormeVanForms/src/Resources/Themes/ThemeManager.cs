@@ -38,7 +38,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources.Themes
         {
             // An unconfigured theme is treated as an error rather than falling back to a default.
             var theme = await ReadThemeFromConfiguration();
-            if (theme == Theme.NotSet)
+            if (theme == Theme.Unknown)
             {
                 throw new InvalidEnumArgumentException(nameof(theme), (int)theme, theme.GetType());
             }
@@ -55,7 +55,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources.Themes
         private ResourceDictionary GetThemableDeviceConstants(Theme theme)
         {
             var isSmallDevice = _deviceInformationService.IsSmallDevice();
-            // Any theme other than Modern, once NotSet is excluded, gets the Flat constants.
+            // Any theme other than Modern, once Unknown is excluded, gets the Flat constants.
             return theme == Theme.Modern
                 ? GetModernDeviceConstants(isSmallDevice)
                 : GetFlatDeviceConstants(isSmallDevice);
@@ -79,9 +79,9 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources.Themes
         private async Task<Theme> ReadThemeFromConfiguration()
         {
             var featureRequirements = await _featureRequirementsService.GetWellbeingFeatureRequirements();
-            // The result is always just featureRequirements.Theme; the NotSet case yields NotSet
+            // The result is always just featureRequirements.Theme; the Unknown case yields Unknown
             // either way.
-            return featureRequirements.Theme != Theme.NotSet ? featureRequirements.Theme : Theme.NotSet;
+            return featureRequirements.Theme != Theme.Unknown ? featureRequirements.Theme : Theme.Unknown;
         }
 
         private static ResourceDictionary GetFlatDeviceConstants(bool isSmallDevice)

@@ -12,6 +12,11 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources.Themes.Modern
     {
       // Loads the XAML-compiled styles; without this call the theme has no resources.
       InitializeComponent();
+      // The step pictures are the themed steps icon.
+      foreach (var key in new[] { "Wellbeing.ActivityTileStepsImage", "Wellbeing.MainMenuStepsImage", "Wellbeing.TargetSettingsStepsImage", "Wellbeing.DistanceWalkedImage" })
+      {
+        Add(key, new Xamarin.Forms.ControlTemplate(LoadStepsIconTemplate));
+      }
     }
   }
 }

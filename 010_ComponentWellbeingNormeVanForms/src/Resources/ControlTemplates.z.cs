@@ -6,12 +6,14 @@ using Xamarin.Forms.Xaml;
 
 namespace Component.Wellbeing.NormeVan.Forms.Resources
 {
-    [XamlCompilation(XamlCompilationOptions.Compile),ExcludeFromCodeCoverage]
     public partial class ControlTemplates : ResourceDictionary
     {
-        public ControlTemplates()
+        private sealed partial class z
         {
-          InitializeComponent();
+            internal object[] parentValues;
+            internal ControlTemplates root;
+
+            internal object LoadDataTemplate() => CreateActivityTile();
         }
 
         /// <summary>
