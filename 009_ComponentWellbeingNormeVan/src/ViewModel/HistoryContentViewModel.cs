@@ -41,6 +41,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel
         private System.Drawing.Color _hearingActivityColor;
         private System.Drawing.Color _physicalActivityColor;
         private bool _shouldShowAverageDataLegend;
+        private NormeVanCategory _chartType;
         private System.Drawing.Color _socialActivityColor;
         private System.Drawing.Color _stepCounterColor;
         private WellbeingData _wellbeingHistoricData;
@@ -63,7 +64,15 @@ namespace Component.Wellbeing.NormeVan.ViewModel
             set => SetValue(ref _shouldShowAverageDataLegend, value);
         }
 
-        public NormeVanCategory ChartType { get; set; }
+        /// <summary>
+        /// Notifies, since the history view picks its legend by it after the content view model is
+        /// bound.
+        /// </summary>
+        public NormeVanCategory ChartType
+        {
+            get => _chartType;
+            set => SetValue(ref _chartType, value);
+        }
 
         protected HistoryContentViewModel(IUiThreadService uiThreadService,
             ILocalizationService localizationService,
