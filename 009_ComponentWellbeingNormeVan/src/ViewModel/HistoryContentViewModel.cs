@@ -41,6 +41,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel
         private System.Drawing.Color _hearingActivityColor;
         private System.Drawing.Color _physicalActivityColor;
         private bool _shouldShowAverageDataLegend;
+        private NormeVanCategory _chartType;
         private System.Drawing.Color _socialActivityColor;
         private System.Drawing.Color _stepCounterColor;
         private WellbeingData _wellbeingHistoricData;
@@ -63,7 +64,15 @@ namespace Component.Wellbeing.NormeVan.ViewModel
             set => SetValue(ref _shouldShowAverageDataLegend, value);
         }
 
-        public NormeVanCategory ChartType { get; set; }
+        /// <summary>
+        /// Notifies, since the history view picks its legend by it after the content view model is
+        /// bound.
+        /// </summary>
+        public NormeVanCategory ChartType
+        {
+            get => _chartType;
+            set => SetValue(ref _chartType, value);
+        }
 
         protected HistoryContentViewModel(IUiThreadService uiThreadService,
             ILocalizationService localizationService,
@@ -130,13 +139,13 @@ namespace Component.Wellbeing.NormeVan.ViewModel
 
             switch (historicPeriod)
             {
-                case HistoricPeriod.ToDay:
+                case HistoricPeriod.ThreeTimesOfToday:
                     return GenerateThreeTimesOfTodayLabel(activityRecord);
 
                 case HistoricPeriod.LastSevenDays:
                     return GenerateLastSevenDaysLabel(activityRecord);
 
-                case HistoricPeriod.CalendarWeek:
+                case HistoricPeriod.LastFourWeeks:
                     return GenerateCalendarWeekLabel(activityRecord);
 
                 case HistoricPeriod.LastTwelveMonths:
@@ -228,7 +237,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel
                 currentHistoryEntries
                     .Select(entry =>
                         GenerateSingleEntry(entry, entry.Equals(currentHistoryEntries.Last()) &&
-                                                   CurrentHistorySelection != HistoricPeriod.ToDay, activity))
+                                                   CurrentHistorySelection != HistoricPeriod.ThreeTimesOfToday, activity))
                     .ToList());
 
             // A zero-value entry is always appended after the real records, drawn in the secondary
@@ -250,7 +259,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel
             // use the alternate estimate color. A null record gets the activity's normal color.
             if (activityRecord != null && activityRecord.IsEstimated)
             {
-                barColor = activity == Activity.GentleActivities
+                barColor = activity == Activity.ModerateMovement
                     ? _alternateEstimateActivityColor
                     : _estimateActivityColor;
             }
@@ -258,19 +267,19 @@ namespace Component.Wellbeing.NormeVan.ViewModel
             {
                 switch (activity)
                 {
-                    case Activity.HearingActivity:
+                    case Activity.Wearing:
                         barColor = _hearingActivityColor;
                         break;
-                    case Activity.GentleActivities:
+                    case Activity.ModerateMovement:
                         barColor = _physicalActivityColor;
                         break;
-                    case Activity.FastActivities:
+                    case Activity.FastMovement:
                         barColor = _alternatePhysicalActivityColor;
                         break;
-                    case Activity.SocialActivity:
+                    case Activity.Social:
                         barColor = _socialActivityColor;
                         break;
-                    case Activity.StepCounter:
+                    case Activity.Steps:
                         barColor = _stepCounterColor;
                         break;
                     default:
