@@ -1,5 +1,6 @@
 using System;
 using DRALADEX;
+using HearingAidSimulation;
 using Microsoft.Extensions.DependencyInjection;
 using Phone.Platform;
 using Rg.Plugins.Popup.Services;
@@ -10,7 +11,7 @@ namespace Host
 {
     /// <summary>
     /// Does the phone's part: installs the platform stand-in and starts the App with the
-    /// stand-ins' registrations.
+    /// stand-ins' registrations, with the simulated pair of hearing aids connected.
     /// </summary>
     public static class HostApp
     {
@@ -25,9 +26,11 @@ namespace Host
             var app = new App(services =>
             {
                 PhonePlatform.Register(services, settings.Backends);
+                HearingAidSimulator.Register(services);
                 moreRegistrations?.Invoke(services);
             });
             Application.Current = app;
+            app.Services.GetRequiredService<HearingAidSimulator>();
             beforeStart?.Invoke(app);
             app.SendStart();
             Screen.Pump();

@@ -250,10 +250,10 @@ namespace RENBEVIA.Foundation.Bluetooth.DigitalAssistant
         }
 
         /// <summary>
-        /// The tuple's gotValue comes from the response decoder, so a successful write can still
-        /// yield gotValue false when the device gives no usable source.
+        /// The tuple's IsStreaming comes from the response decoder, so a successful write can still
+        /// yield IsStreaming false when the device gives no usable source.
         /// </summary>
-        public async Task<(bool gotValue, ActiveStreamedSource source)> GetStreamingStatusAsync(Side side, CancellationToken cancellationToken)
+        public async Task<(bool IsStreaming, ActiveStreamedSource ActiveStreamedSource)> GetStreamingStatusAsync(Side side, CancellationToken cancellationToken)
         {
             SanityCheck(side);
 

@@ -15,6 +15,12 @@ namespace RENBEVIA.Foundation.Bluetooth.DigitalAssistant
         RicMClicmoldLong = 7,
         RicPClicmoldLong = 8,
         EarMoldSPLong = 9,
-        EarMoldDic = 10
+        EarMoldDic = 10,
+        CRTough = 11,
+        RicManipulator = 12,
+        Shape1 = 13,
+        Shape2 = 14,
+        Simple = 15,
+        CToneHole = 16
     }
 }

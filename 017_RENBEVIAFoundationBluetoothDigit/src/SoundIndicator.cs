@@ -6,6 +6,8 @@ namespace RENBEVIA.Foundation.Bluetooth.DigitalAssistant
     public enum SoundIndicator : byte
     {
         Beep = 0,
-        NoBeep = 1
+        NoBeep = 1,
+        On = Beep,
+        Off = NoBeep
     }
 }

@@ -4,8 +4,7 @@ using System.Linq;
 using FapiAccessLayer.Abstractions;
 using FapiProtocol.Core.Contracts;
 using RENBEVIA.Foundation.Bluetooth.DigitalAssistant.Abstractions.Models;
-using static FapiAccessLayer.ProductFapiConfiguration.ChannelGain;
-using static FapiAccessLayer.ProductFapiService.ChannelGain;
+using FapiAccessLayer.ProductFapiService.ChannelGain;
 using static RENBEVIA.Foundation.Logger.Log;
 
 namespace RENBEVIA.Foundation.Bluetooth.DigitalAssistant.FapiServices
@@ -96,7 +95,7 @@ namespace RENBEVIA.Foundation.Bluetooth.DigitalAssistant.FapiServices
 				// Each answer ID is cast to uint in an unchecked context, so a negative ID such as
 				// -1 becomes 4294967295 rather than throwing.
 				var value = (uint)values.ElementAt(i);
-				result.Add(Abstractions.Models.GainValue.Create(value));
+				result.Add(GainValue.Create(value));
 			}
 			return result;
 		}

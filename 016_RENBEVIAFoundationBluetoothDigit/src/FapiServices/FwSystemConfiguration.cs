@@ -53,7 +53,7 @@ namespace RENBEVIA.Foundation.Bluetooth.DigitalAssistant.FapiServices
 
             // The brand value goes through int so it can be cast to the foundation's EnumBrand;
             // this relies on both enums sharing the same numeric values.
-            digitalAssistantContext.BrandIdentifier = (Foundation.Shared.Abstractions.EnumBrand)(int)settingsViewer
+            digitalAssistantContext.BrandIdentifier = (EnumBrand)(int)settingsViewer
                 .SelectService<SettingViewer_4_0>()
                 .BrandIdentifier
                 .Value;

@@ -35,7 +35,7 @@ namespace RENBEVIA.Foundation.Bluetooth.DigitalAssistant.FapiServices
 
             // Single throws if the device lists the service twice; the All check above already
             // guarantees at least one match.
-            byte majorVersion = contractsArray.Single(x => x.Id == Details.Service.Id).Version.Major;
+            int majorVersion = contractsArray.Single(x => x.Id == Details.Service.Id).Version.Major;
 
             // Every major version falls to the default branch, so all devices are addressed
             // through the 3.0 interface.
@@ -66,7 +66,7 @@ namespace RENBEVIA.Foundation.Bluetooth.DigitalAssistant.FapiServices
                 return;
             }
 
-            byte majorVersion = contractsArray.Single(x => x.Id == Details.Service.Id).Version.Major;
+            int majorVersion = contractsArray.Single(x => x.Id == Details.Service.Id).Version.Major;
 
             switch (majorVersion)
             {

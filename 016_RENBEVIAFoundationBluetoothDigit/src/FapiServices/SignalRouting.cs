@@ -166,7 +166,7 @@ namespace RENBEVIA.Foundation.Bluetooth.DigitalAssistant.FapiServices
         /// Returns only the enable flag and active source, reading the two settings queued by
         /// AddStreamingStatusRequest.
         /// </summary>
-        public (bool sbssEnable, ActiveStreamedSource sbssActiveStreamedsource) GetStreamingStatusResult(
+        public (bool isStreaming, ActiveStreamedSource activeStreamedSource) GetStreamingStatusResult(
             IEnumerable<IFapiContract> contracts,
             IFapiSettingViewer settingsViewer)
         {

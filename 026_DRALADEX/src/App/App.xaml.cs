@@ -9,6 +9,8 @@ using Component.Core.Navigation;
 using Component.Core.Services;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
+using RENBEVIA.Foundation.Bluetooth.DigitalAssistant;
+using RENBEVIA.Foundation.Locator.Basic;
 using RENBEVIA.Foundation.Logger;
 using Xamarin.Forms;
 
@@ -35,6 +37,7 @@ namespace DRALADEX
             DRALADEX.Branding.Startup.ConfigureServices(services);
             Component.Onboarding.Forms.Startup.ConfigureServices(services);
             Core.DebugPages.Startup.ConfigureServices(services);
+            DigitalAssistantBase.Init(new BasicServiceCollection(services));
             services.AddTransient<HomePage>();
             Services = services.BuildServiceProvider();
             Configure().GetAwaiter().GetResult();
