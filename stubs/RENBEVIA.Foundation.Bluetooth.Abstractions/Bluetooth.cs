@@ -79,7 +79,7 @@ namespace RENBEVIA.Foundation.Bluetooth.Abstractions
     {
     }
 
-    public interface IExtensionFactory<out T> where T : IExtension
+    public interface IExtensionFactory<T> where T : IExtension
     {
         T GetExtension(IHearingSystem hearingSystem, params object[] arguments);
     }

@@ -51,8 +51,8 @@ namespace RENBEVIA.Foundation.Bluetooth.DigitalAssistant.FapiServices
 
             var serviceVersion = fapiServicesContractsExeptMessages.Single(x => x.Id == Service.Id).Version;
 
-            // The brand value goes through int so it can be cast to the foundation's EnumBrand;
-            // this relies on both enums sharing the same numeric values.
+            // The brand value goes through int so it can be cast to EnumBrand; this relies on the
+            // device's brand identifiers matching the enum's numeric values.
             digitalAssistantContext.BrandIdentifier = (EnumBrand)(int)settingsViewer
                 .SelectService<SettingViewer_4_0>()
                 .BrandIdentifier
