@@ -11,7 +11,7 @@ namespace Host
 {
     /// <summary>
     /// Does the phone's part: installs the platform stand-in and starts the App with the
-    /// stand-ins' registrations, with the simulated pair of hearing aids connected.
+    /// stand-ins' registrations; once the App runs, the simulated pair of hearing aids connects.
     /// </summary>
     public static class HostApp
     {
@@ -30,9 +30,10 @@ namespace Host
                 moreRegistrations?.Invoke(services);
             });
             Application.Current = app;
-            app.Services.GetRequiredService<HearingAidSimulator>();
             beforeStart?.Invoke(app);
             app.SendStart();
+            Screen.Pump();
+            app.Services.GetRequiredService<HearingAidSimulator>().ConnectPair();
             Screen.Pump();
             return app;
         }

@@ -1,7 +1,8 @@
-// Stand-in for the phone's Bluetooth and the hearing-aid connection: a simulated left/right pair,
-// selected and connected from the start, offered as the selected Bluetooth hearing system (there
-// is no acoustic system), with the connection state, the phone's Bluetooth switch and controls for
-// tests and the host (connect, disconnect, select, the simulated clock).
+// Stand-in for the phone's Bluetooth and the hearing-aid connection: a simulated left/right pair
+// that the host selects and connects once the app runs (ConnectPair), offered as the selected
+// Bluetooth hearing system (there is no acoustic system), with the connection state, the phone's
+// Bluetooth switch and controls for tests and the host (connect, disconnect, select, the simulated
+// clock).
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -24,9 +25,6 @@ namespace HearingAidSimulation
         {
             Pair = new SimulatedHearingSystem(services, new SimulatedHearingInstrument(Side.Left, "SIM0001L"), new SimulatedHearingInstrument(Side.Right, "SIM0001R"));
             Pair.DeviceState().ConnectionStatusChanged += (sender, args) => UpdateConnectionState();
-            BleHearingSystem = Pair;
-            _connectionState = State();
-            Log.Message($"Hearing system {string.Join(", ", Pair.Sides.Select(Pair.ToString))} selected, {_connectionState}.", "Simulator");
         }
 
         public event EventHandler<BleHearingSystemChangedEventArgs> BleHearingSystemChanged;
@@ -79,9 +77,22 @@ namespace HearingAidSimulation
             AdapterStateChanged?.Invoke(this, on ? AdapterState.On : AdapterState.Off);
         }
 
-        public void Connect(Side side) => Pair.Instrument(side)["ConnectionStatus"] = (double)ConnectionStatus.Connected;
+        /// <summary>
+        /// What the phone does when the pair comes into reach: selects it, then connects the master
+        /// side and the other side.
+        /// </summary>
+        public void ConnectPair()
+        {
+            Select(Pair);
+            foreach (var side in Pair.Sides.OrderBy(side => side != Pair.MasterSide))
+            {
+                Connect(side);
+            }
+        }
 
-        public void Disconnect(Side side) => Pair.Instrument(side)["ConnectionStatus"] = (double)ConnectionStatus.Disconnected;
+        public void Connect(Side side) => SetConnectionStatus(side, ConnectionStatus.Connected);
+
+        public void Disconnect(Side side) => SetConnectionStatus(side, ConnectionStatus.Disconnected);
 
         /// <summary>
         /// Selects the pair (again) or, with null, deselects it.
@@ -94,7 +105,7 @@ namespace HearingAidSimulation
                 return;
             }
             BleHearingSystem = system;
-            Log.Message(system == null ? "Hearing system deselected." : "Hearing system selected.", "Simulator");
+            Log.Message(system == null ? "Hearing system deselected." : $"Hearing system {string.Join(", ", system.Sides.Select(system.ToString))} selected.", "Simulator");
             (old as SimulatedHearingSystem)?.RaiseSelectionStatusChanged(SelectionStatus.Deselected);
             system?.RaiseSelectionStatusChanged(SelectionStatus.Selected);
             BleHearingSystemChanged?.Invoke(this, new BleHearingSystemChangedEventArgs { OldHearingSystem = old, NewHearingSystem = system });
@@ -128,6 +139,12 @@ namespace HearingAidSimulation
                 return ConnectionState.Disconnected;
             }
             return system.Sides.All(side => system.DeviceState().GetConnectionStatus(side) == ConnectionStatus.Connected) ? ConnectionState.Connected : ConnectionState.DeviceMainConnected;
+        }
+
+        private void SetConnectionStatus(Side side, ConnectionStatus status)
+        {
+            Log.Message($"{Pair.ToString(side)} {status}.", "Simulator");
+            Pair.Instrument(side)["ConnectionStatus"] = (double)status;
         }
 
         private void UpdateConnectionState()

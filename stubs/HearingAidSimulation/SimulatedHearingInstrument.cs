@@ -311,7 +311,7 @@ namespace HearingAidSimulation
             }
 
             var bands = new double[8];
-            Add("ConnectionStatus", (double)ConnectionStatus.Connected);
+            Add("ConnectionStatus", (double)ConnectionStatus.Disconnected);
             // Identity and fitting.
             Add("BrandIdentifier", (double)Brand.SiemensVibe);
             Add("Platform", (double)Platform.V05);
