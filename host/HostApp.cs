@@ -1,5 +1,12 @@
 using System;
+using System.Reflection;
+using AccountBackend;
+using Component.ADB2CAuthorization;
+using Component.ADB2CAuthorization.Forms;
+using Component.ADB2CAuthorization.Model;
+using Component.ADB2CAuthorization.Service;
 using DRALADEX;
+using IdentityProvider;
 using Microsoft.Extensions.DependencyInjection;
 using Phone.Platform;
 using Rg.Plugins.Popup.Services;
@@ -9,8 +16,8 @@ using Xamarin.Forms;
 namespace Host
 {
     /// <summary>
-    /// Does the phone's part: installs the platform stand-in and starts the App with the
-    /// stand-ins' registrations.
+    /// Does the phone's part: installs the platform stand-in, starts the backends' stand-ins and
+    /// starts the App with the stand-ins' registrations, which take the place of the parts' own.
     /// </summary>
     public static class HostApp
     {
@@ -22,9 +29,27 @@ namespace Host
             // A new start begins with an empty screen, as after the process was ended.
             PopupNavigation.Instance.PopAllAsync(false);
             HeadlessForms.Alerts.Clear();
+            PhoneSettings.IsOnline = true;
+            typeof(Constants).GetField("_brandName", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            typeof(ImageConstants).GetField("_brandName", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            foreach (var url in UrlService.DraladexUseCaseApiBaseUrls.Values)
+            {
+                if (settings.Backends.TryGetValue(new Uri(url).Host, out var port))
+                {
+                    AccountServer.On(port);
+                }
+            }
             var app = new App(services =>
             {
                 PhonePlatform.Register(services, settings.Backends);
+                services.AddSingleton(settings.TestAccount);
+                services.AddSingleton<SignInService>();
+                services.AddSingleton<IAuthenticationService>(provider => provider.GetRequiredService<SignInService>());
+                services.AddSingleton<ILogOutService>(provider => provider.GetRequiredService<SignInService>());
+                if (!string.IsNullOrEmpty(settings.SignInBrand))
+                {
+                    services.AddSingleton<IActiveBrandIdentifierProvider>(new SignInBrand(Enum.Parse<BrandIdentifier>(settings.SignInBrand)));
+                }
                 moreRegistrations?.Invoke(services);
             });
             Application.Current = app;
@@ -32,6 +57,15 @@ namespace Host
             app.SendStart();
             Screen.Pump();
             return app;
+        }
+
+        private class SignInBrand : IActiveBrandIdentifierProvider
+        {
+            private readonly BrandIdentifier _brand;
+
+            public SignInBrand(BrandIdentifier brand) => _brand = brand;
+
+            public BrandIdentifier GetActiveBrand() => _brand;
         }
     }
 }

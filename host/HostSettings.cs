@@ -1,13 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using IdentityProvider;
 using Newtonsoft.Json;
 
 namespace Host
 {
     /// <summary>
     /// The host's settings (host.settings.json): the app's package name, which picks the brand,
-    /// the phone's data folder, and the local port of each backend host's stand-in.
+    /// the phone's data folder, the local port of each backend host's stand-in, and the account
+    /// that signs in.
     /// </summary>
     public class HostSettings
     {
@@ -19,6 +21,17 @@ namespace Host
         public string DataFolder { get; set; }
 
         public Dictionary<string, int> Backends { get; set; } = new Dictionary<string, int>();
+
+        /// <summary>
+        /// The account that the sign-in stand-in signs in.
+        /// </summary>
+        public TestAccount TestAccount { get; set; } = new TestAccount();
+
+        /// <summary>
+        /// Runs the sign-in part as this brand of its own (Vibe, NorriVio, Other) instead of the
+        /// one the package name's brand maps to; empty: that one.
+        /// </summary>
+        public string SignInBrand { get; set; }
 
         public static HostSettings Load()
         {

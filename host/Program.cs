@@ -1,11 +1,13 @@
 using System;
+using Xamarin.Essentials.Implementation;
 using Xamarin.Forms;
 
 namespace Host
 {
     /// <summary>
     /// Starts the app and reads the user's input from standard input, one line a step:
-    /// tap X | type X TEXT | set X VALUE | back | quit. It ends at quit or at the input's end.
+    /// tap X | type X TEXT | set X VALUE | back | network on|off | quit. It ends at quit or at the
+    /// input's end.
     /// </summary>
     public static class Program
     {
@@ -61,8 +63,11 @@ namespace Host
                 case "back":
                     Screen.Back();
                     break;
+                case "network":
+                    PhoneSettings.IsOnline = argument == "on";
+                    break;
                 default:
-                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back or quit.");
+                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back, network or quit.");
             }
         }
 

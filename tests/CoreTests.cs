@@ -62,6 +62,7 @@ namespace FrontEnd.Tests
         public void NavigationPushesWithParametersGoesBackAndReplacesTheRoot()
         {
             var app = TestApp.Start();
+            app.ShowDebugPage();
             var views = app.Get<IViewRepository>();
             views.Register<AwareView>("/test/aware");
             var navigation = app.Get<INavigationService>();

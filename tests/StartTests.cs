@@ -12,9 +12,12 @@ namespace FrontEnd.Tests
     public class StartTests
     {
         [Fact]
-        public void AppStartsOnTheDebugPage()
+        public void AppStartsOnTheIntroductionPageAndTheDebugPageStaysReachable()
         {
-            TestApp.Start();
+            var app = TestApp.Start();
+            Assert.StartsWith("== Page: IntroductionPage", Screen.Render());
+
+            app.ShowDebugPage();
 
             Assert.StartsWith("== Page: Debug Page", Screen.Render());
         }
@@ -22,7 +25,7 @@ namespace FrontEnd.Tests
         [Fact]
         public void LogPageShowsTheAppLogAndExportsAndSharesIt()
         {
-            TestApp.Start();
+            TestApp.Start().ShowDebugPage();
             Screen.Tap("Log");
             var screen = Screen.Render();
             Assert.Contains("== Page: Log", screen);

@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Component.ADB2CAuthorization.Service;
+using Component.Contracts;
 using DRALADEX;
 using Host;
 using Microsoft.Extensions.DependencyInjection;
@@ -14,19 +18,43 @@ namespace FrontEnd.Tests
     /// </summary>
     public static class TestApp
     {
-        public static App Start(string dataFolder = null, string packageName = "com.hicontrol.app", Action<IServiceCollection> registrations = null, Action<App> beforeStart = null)
+        /// <summary>
+        /// The local port of this run's backend stand-ins.
+        /// </summary>
+        public static readonly int BackendPort = FreePort();
+
+        public static App Start(string dataFolder = null, string packageName = "com.hicontrol.app", Action<IServiceCollection> registrations = null, Action<App> beforeStart = null, Action<HostSettings> settings = null)
         {
-            var settings = new HostSettings
+            var hostSettings = new HostSettings
             {
                 PackageName = packageName,
                 DataFolder = dataFolder ?? NewDataFolder(),
             };
-            return HostApp.Start(settings, registrations, beforeStart);
+            foreach (var url in UrlService.DraladexUseCaseApiBaseUrls.Values)
+            {
+                hostSettings.Backends[new Uri(url).Host] = BackendPort;
+            }
+            settings?.Invoke(hostSettings);
+            return HostApp.Start(hostSettings, registrations, beforeStart);
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         public static string NewDataFolder() => Path.Combine(Path.GetTempPath(), "draladex-tests", Guid.NewGuid().ToString("N"));
 
         public static T Get<T>(this App app) => app.Services.GetRequiredService<T>();
+
+        /// <summary>
+        /// Opens the debug page over the start page.
+        /// </summary>
+        public static void ShowDebugPage(this App app) => Run(app.Get<INavigationService>().NavigateAsync(DRALADEX.Core.DebugPages.Startup.DebugPagePath));
 
         /// <summary>
         /// Runs <paramref name="work"/> on the app's main thread until it has completed.

@@ -10,6 +10,7 @@ using Component.Command;
 using Component.Contracts;
 using Component.Contracts.Commands;
 using Component.Contracts.Models;
+using Component.Onboarding.ViewModels;
 using Microsoft.Extensions.Logging;
 using Constants = Component.ADB2CAuthorization.Constants;
 

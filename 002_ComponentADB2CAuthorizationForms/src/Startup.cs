@@ -106,7 +106,7 @@ namespace Component.ADB2CAuthorization.Forms
 
         private static void RegisterProviders(IServiceProvider serviceProvider)
         {
-            var authenicationService = serviceProvider.GetRequiredService<IAuthenticationService>();
+            var authenicationService = serviceProvider.GetRequiredService<global::Component.Contracts.IAuthenticationService>();
             // The "adb2c" key must match the name callers use to request this token provider.
             authenicationService.RegisterTokenProvider<Adb2CAuthenticationTokenProvider>("adb2c");
             authenicationService.RegisterDeleteAccountProvider<Providers.Adb2CDeleteAccountProvider>("adb2c");

@@ -4,6 +4,9 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
+using Component.ADB2CAuthorization.Forms;
+using Component.ADB2CAuthorization.Forms.Services;
+using Component.ADB2CAuthorization.Service;
 using Component.Contracts;
 using Component.Contracts.Models;
 using Component.Permission.Abstractions;
@@ -33,6 +36,10 @@ namespace Phone.Platform
             services.AddSingleton<ISettingPageService, SettingPageService>();
             services.AddSingleton<IPermissionManager, PermissionManager>();
             services.AddSingleton<IFileStorageService, FileStorageService>();
+            services.AddSingleton<INetworkService, NetworkService>();
+            services.AddSingleton<IUIContextProvider, UIContextProvider>();
+            services.AddSingleton<IAppMinimizeService, AppMinimizeService>();
+            services.AddSingleton<IWebViewCacheService, WebViewCacheService>();
             services.ConfigureHttpClientDefaults(builder => builder.ConfigurePrimaryHttpMessageHandler(() => new LoopbackHandler(backends)));
         }
 

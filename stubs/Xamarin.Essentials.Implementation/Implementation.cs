@@ -21,6 +21,11 @@ namespace Xamarin.Essentials.Implementation
         public static string DataFolder { get; set; } = Path.Combine(Path.GetTempPath(), "draladex-app");
 
         public static DisplayInfo Display { get; set; } = new DisplayInfo(1080, 2340, 2.75, DisplayOrientation.Portrait, DisplayRotation.Rotation0);
+
+        /// <summary>
+        /// Whether the phone has internet access.
+        /// </summary>
+        public static bool IsOnline { get; set; } = true;
     }
 
     public class AppInfoImplementation : IAppInfo

@@ -1,7 +1,6 @@
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
-using Core.ClientContracts;
 
 namespace Component.ADB2CAuthorization.Service
 {

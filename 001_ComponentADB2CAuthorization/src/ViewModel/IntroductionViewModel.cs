@@ -9,6 +9,8 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Component.Onboarding.ViewModels;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace Component.ADB2CAuthorization.ViewModel
 {

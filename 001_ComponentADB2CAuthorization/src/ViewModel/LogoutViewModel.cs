@@ -5,6 +5,7 @@ using Microsoft.Extensions.Logging;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Component.Onboarding.ViewModels;
 
 namespace Component.ADB2CAuthorization.ViewModel
 {

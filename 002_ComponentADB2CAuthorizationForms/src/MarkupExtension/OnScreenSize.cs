@@ -11,7 +11,7 @@ namespace Component.ADB2CAuthorization.Forms.MarkupExtension
     /// Picks a markup value by the main display's pixel size, falling back to Default when the
     /// matching size is unset.
     /// </summary>
-    [ContentProperty("Double")]
+    [ContentProperty("Default")]
     public class OnScreenSize : IMarkupExtension
     {
         private readonly IDeviceDisplay _deviceDisplay;

@@ -19,7 +19,7 @@ namespace Component.ADB2CAuthorization.Forms.View
 			if( Device.RuntimePlatform == "Android" )
 			{
 				// The service is resolved on each press from the startup provider.
-				var minimizeApp = Startup.ServiceProvider.GetService<IAppMinimizeService>();
+				var minimizeApp = Startup.ServiceProvider.GetRequiredService<IAppMinimizeService>();
 				minimizeApp.MinimizeApp();
 			}
 			// Returning true on every platform marks the back press as handled, so the page is

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Component.ADB2CAuthorization.Forms.View
 {
-    [XamlFilePath("View/Vibe/IntroductionPage.xaml")]
     public partial class IntroductionPage : BaseIntroductionPage
     {
         public IntroductionPage(IntroductionViewModel introductionViewModel)
@@ -19,7 +18,7 @@ namespace Component.ADB2CAuthorization.Forms.View
         {
             // On Android the app is sent to the background instead.
             if (Device.RuntimePlatform == Device.Android)
-                Startup.ServiceProvider.GetService<IAppMinimizeService>().MinimizeApp();
+                Startup.ServiceProvider.GetRequiredService<IAppMinimizeService>().MinimizeApp();
 
             // Returning true consumes the press on every platform, so this page is never popped.
             return true;

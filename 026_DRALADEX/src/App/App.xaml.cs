@@ -1,5 +1,9 @@
 using System;
 using System.Threading.Tasks;
+using Component.ADB2CAuthorization.Forms;
+using Component.ADB2CAuthorization.Forms.Services;
+using Component.ADB2CAuthorization.Model;
+using Component.ADB2CAuthorization.Service;
 using Component.Branding;
 using Component.Branding.Services;
 using Component.Contracts;
@@ -10,6 +14,7 @@ using Component.Core.Services;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using RENBEVIA.Foundation.Logger;
+using RENBEVIA.Foundation.TaskExtension;
 using Xamarin.Forms;
 
 namespace DRALADEX
@@ -30,12 +35,16 @@ namespace DRALADEX
             services.AddLogging(builder => builder.AddProvider(new LogLoggerProvider()));
             services.AddHttpClient();
             AddCoreServices(services);
-            platform(services);
             Localization.Startup.ConfigureServices(services);
             DRALADEX.Branding.Startup.ConfigureServices(services);
             Component.Onboarding.Forms.Startup.ConfigureServices(services);
+            Component.ADB2CAuthorization.Forms.Startup.ConfigureServices(services);
             Core.DebugPages.Startup.ConfigureServices(services);
             services.AddTransient<HomePage>();
+            services.AddTransient(provider => new AccountPage(provider.GetRequiredService<IAccountManagementService>(), provider.GetRequiredService<ILocalizationService>(), OnAccountManaged));
+            // The platform's services come last, so they stand in for the parts' own where both
+            // register one (network state, sign-in).
+            platform(services);
             Services = services.BuildServiceProvider();
             Configure().GetAwaiter().GetResult();
         }
@@ -58,6 +67,7 @@ namespace DRALADEX
             services.AddSingleton<IBrandingService, BrandingService>();
             services.AddSingleton<IApplicationFeatureService, ApplicationFeatureService>();
             services.AddSingleton<IColorRepository, ColorRepository>();
+            services.AddSingleton<Component.ADB2CAuthorization.IActiveBrandIdentifierProvider, Component.ADB2CAuthorization.ActiveBrandIdentifierProvider>();
             services.AddSingleton(Resources);
         }
 
@@ -67,14 +77,52 @@ namespace DRALADEX
             var brand = await Services.GetRequiredService<IActiveBrandProvider>().GetActiveBrand();
             await Services.GetRequiredService<IConfigurationService>().SetConfiguration(Localization.ConfigurationKeys.LocalizationBrand, brand?.GetType().Name);
             Component.Onboarding.Forms.Startup.Configure(Services);
+            Component.ADB2CAuthorization.Forms.Startup.Configure(Services);
+            await Component.ADB2CAuthorization.Forms.Startup.RegisterOnboardingAsync(Services.GetRequiredService<IOnboardingService>(), Services.GetRequiredService<Component.ADB2CAuthorization.IActiveBrandIdentifierProvider>());
             Core.DebugPages.Startup.Configure(Services);
             Services.GetRequiredService<IViewRepository>().Register<HomePage>(HomePage.Path);
-            await Services.GetRequiredService<INavigationService>().SetRootView(Core.DebugPages.Startup.DebugPagePath, new NavigationParameters(), false);
+            Services.GetRequiredService<IViewRepository>().Register<AccountPage>(AccountPage.Path);
         }
 
         protected override async void OnStart()
         {
+            await ShowStartPage();
             await Services.GetRequiredService<IOnboardingService>().Show();
+        }
+
+        /// <summary>
+        /// The home screen once the user has signed in or chose to go on as a guest; until then
+        /// the introduction page of the active brand, which shows the home screen when done. A
+        /// stored account is checked silently first: an account deleted meanwhile signs out.
+        /// </summary>
+        private async Task ShowStartPage()
+        {
+            var userdataService = Services.GetRequiredService<IUserdataService>();
+            var authorizationService = Services.GetRequiredService<IAuthorizationService>();
+            var uiContextProvider = Services.GetRequiredService<IUIContextProvider>();
+            if (!string.IsNullOrEmpty(await userdataService.GetAccountId()))
+            {
+                await authorizationService.GetAccessTokenSilently(uiContextProvider);
+            }
+            var navigationService = Services.GetRequiredService<INavigationService>();
+            if (!string.IsNullOrEmpty(await userdataService.GetAccountId())
+                || await Services.GetRequiredService<IConfigurationService>().GetConfiguration(Component.ADB2CAuthorization.ConfigurationKeys.WellbeingIntroductionComplete))
+            {
+                await navigationService.SetRootView(HomePage.Path, new NavigationParameters(), false);
+                return;
+            }
+            authorizationService.GetAccessToken(uiContextProvider, () => navigationService.SetRootView(HomePage.Path, new NavigationParameters(), false)).AsFireAndForget();
+        }
+
+        /// <summary>
+        /// After a logout or an account deletion the introduction page comes back.
+        /// </summary>
+        private void OnAccountManaged(ManageAccountResult result)
+        {
+            if (result.IsSuccessful)
+            {
+                ShowStartPage().AsFireAndForget();
+            }
         }
 
         protected override void OnSleep() => _applicationLifecycle.Raise(LifecycleState.AppBackground);
