@@ -58,6 +58,10 @@ namespace Phone.Platform
 
             protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
             {
+                if (!PhoneSettings.IsOnline)
+                {
+                    throw new HttpRequestException("The phone is offline.");
+                }
                 if (!_backends.TryGetValue(request.RequestUri.Host, out var port))
                 {
                     // Off the phone there is no network: only the mapped stand-ins answer.
