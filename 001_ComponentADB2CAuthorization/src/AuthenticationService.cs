@@ -111,7 +111,7 @@ namespace Component.ADB2CAuthorization
             }
             catch (Exception exception)
             {
-                _logger.LogError("Logout failed with exception", exception);
+                _logger.LogError(exception, "Logout failed with exception");
                 return false;
             }
         }
@@ -121,13 +121,13 @@ namespace Component.ADB2CAuthorization
             _logger.LogInformation("Deleting ADb2c Cache");
             var client = await CreateIPublicClientApplicationAsync();
             var accounts = await client.GetAccountsAsync();
-            _logger.LogInformation("Retrieved accounts", accounts);
+            _logger.LogInformation("Retrieved {AccountCount} accounts", accounts.Count());
 
             // Takes a snapshot with ToArray because RemoveAsync changes the cache while the loop
             // runs.
             foreach (var account in accounts.ToArray())
             {
-                _logger.LogInformation("Deleting ADb2c account", account.Username);
+                _logger.LogInformation("Deleting ADb2c account {Username}", account.Username);
                 await client.RemoveAsync(account);
             }
         }
