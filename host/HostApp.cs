@@ -30,8 +30,10 @@ namespace Host
             PopupNavigation.Instance.PopAllAsync(false);
             HeadlessForms.Alerts.Clear();
             PhoneSettings.IsOnline = true;
+            // The sign-in part keeps the brand's name for the process's life.
             typeof(Constants).GetField("_brandName", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             typeof(ImageConstants).GetField("_brandName", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            // The account backend's stand-in answers for the use-case API's host names.
             foreach (var url in UrlService.DraladexUseCaseApiBaseUrls.Values)
             {
                 if (settings.Backends.TryGetValue(new Uri(url).Host, out var port))
@@ -42,6 +44,7 @@ namespace Host
             var app = new App(services =>
             {
                 PhonePlatform.Register(services, settings.Backends);
+                // The sign-in service's stand-in takes the place of the part's AuthenticationService.
                 services.AddSingleton(settings.TestAccount);
                 services.AddSingleton<SignInService>();
                 services.AddSingleton<IAuthenticationService>(provider => provider.GetRequiredService<SignInService>());
@@ -59,6 +62,9 @@ namespace Host
             return app;
         }
 
+        /// <summary>
+        /// The sign-in part's brand as the host's settings name it.
+        /// </summary>
         private class SignInBrand : IActiveBrandIdentifierProvider
         {
             private readonly BrandIdentifier _brand;
