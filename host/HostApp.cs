@@ -1,6 +1,13 @@
 using System;
+using System.Reflection;
+using AccountBackend;
+using Component.ADB2CAuthorization;
+using Component.ADB2CAuthorization.Forms;
+using Component.ADB2CAuthorization.Model;
+using Component.ADB2CAuthorization.Service;
 using DRALADEX;
 using HearingAidSimulation;
+using IdentityProvider;
 using Microsoft.Extensions.DependencyInjection;
 using Phone.Platform;
 using Rg.Plugins.Popup.Services;
@@ -10,8 +17,9 @@ using Xamarin.Forms;
 namespace Host
 {
     /// <summary>
-    /// Does the phone's part: installs the platform stand-in and starts the App with the
-    /// stand-ins' registrations; once the App runs, the simulated pair of hearing aids connects.
+    /// Does the phone's part: installs the platform stand-in, starts the backends' stand-ins and
+    /// starts the App with the stand-ins' registrations, which take the place of the parts' own;
+    /// once the App runs, the simulated pair of hearing aids connects.
     /// </summary>
     public static class HostApp
     {
@@ -23,10 +31,31 @@ namespace Host
             // A new start begins with an empty screen, as after the process was ended.
             PopupNavigation.Instance.PopAllAsync(false);
             HeadlessForms.Alerts.Clear();
+            PhoneSettings.IsOnline = true;
+            // The sign-in part keeps the brand's name for the process's life.
+            typeof(Constants).GetField("_brandName", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            typeof(ImageConstants).GetField("_brandName", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            // The account backend's stand-in answers for the use-case API's host names.
+            foreach (var url in UrlService.DraladexUseCaseApiBaseUrls.Values)
+            {
+                if (settings.Backends.TryGetValue(new Uri(url).Host, out var port))
+                {
+                    AccountServer.On(port);
+                }
+            }
             var app = new App(services =>
             {
                 PhonePlatform.Register(services, settings.Backends);
                 HearingAidSimulator.Register(services);
+                // The sign-in service's stand-in takes the place of the part's AuthenticationService.
+                services.AddSingleton(settings.TestAccount);
+                services.AddSingleton<SignInService>();
+                services.AddSingleton<IAuthenticationService>(provider => provider.GetRequiredService<SignInService>());
+                services.AddSingleton<ILogOutService>(provider => provider.GetRequiredService<SignInService>());
+                if (!string.IsNullOrEmpty(settings.SignInBrand))
+                {
+                    services.AddSingleton<IActiveBrandIdentifierProvider>(new SignInBrand(Enum.Parse<BrandIdentifier>(settings.SignInBrand)));
+                }
                 moreRegistrations?.Invoke(services);
             });
             Application.Current = app;
@@ -36,6 +65,18 @@ namespace Host
             app.Services.GetRequiredService<HearingAidSimulator>().ConnectPair();
             Screen.Pump();
             return app;
+        }
+
+        /// <summary>
+        /// The sign-in part's brand as the host's settings name it.
+        /// </summary>
+        private class SignInBrand : IActiveBrandIdentifierProvider
+        {
+            private readonly BrandIdentifier _brand;
+
+            public SignInBrand(BrandIdentifier brand) => _brand = brand;
+
+            public BrandIdentifier GetActiveBrand() => _brand;
         }
     }
 }
