@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using AccountBackend;
 using Component.ADB2CAuthorization;
@@ -9,6 +11,7 @@ using DRALADEX;
 using HearingAidSimulation;
 using IdentityProvider;
 using Microsoft.Extensions.DependencyInjection;
+using PairingBackend;
 using Phone.Platform;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials.Implementation;
@@ -23,6 +26,21 @@ namespace Host
     /// </summary>
     public static class HostApp
     {
+        /// <summary>
+        /// The host names of the pairing part's backend API and fitting web app.
+        /// </summary>
+        public static IEnumerable<string> PairingHosts =>
+            SELLATIX.Apps.Component.PairingIdSync.Services.UrlService.BaseUrls.Values
+                .Concat(SELLATIX.Apps.Component.PairingIdSync.Services.UrlService.ConfigurationUrls.Values)
+                .Select(url => new Uri(url).Host).Distinct();
+
+        /// <summary>
+        /// The pairing backend's stand-in on each port that Backends maps for those host names,
+        /// started at the first call.
+        /// </summary>
+        public static IEnumerable<PairingServer> PairingServers(HostSettings settings) =>
+            PairingHosts.Where(settings.Backends.ContainsKey).Select(host => PairingServer.On(settings.Backends[host])).Distinct().ToList();
+
         public static App Start(HostSettings settings, Action<IServiceCollection> moreRegistrations = null, Action<App> beforeStart = null)
         {
             HeadlessForms.Init();
@@ -43,6 +61,7 @@ namespace Host
                     AccountServer.On(port);
                 }
             }
+            PairingServers(settings);
             var app = new App(services =>
             {
                 PhonePlatform.Register(services, settings.Backends);
@@ -59,6 +78,10 @@ namespace Host
                 moreRegistrations?.Invoke(services);
             });
             Application.Current = app;
+            if (settings.HiRenamed)
+            {
+                app.Services.GetRequiredService<Component.Contracts.IConfigurationService>().SetConfiguration(SELLATIX.Apps.Component.PairingIdSync.ConsumedConfigurationKeys.IsHiRenamed, true).GetAwaiter().GetResult();
+            }
             beforeStart?.Invoke(app);
             app.SendStart();
             Screen.Pump();

@@ -33,6 +33,12 @@ namespace Host
         /// </summary>
         public string SignInBrand { get; set; }
 
+        /// <summary>
+        /// The hearing aids were renamed (by the part that configures them, which is not in this
+        /// repo), so a completed fitting asks to restart them.
+        /// </summary>
+        public bool HiRenamed { get; set; }
+
         public static HostSettings Load()
         {
             var path = Path.Combine(AppContext.BaseDirectory, "host.settings.json");

@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using Xamarin.Essentials.Implementation;
 using Xamarin.Forms;
 
@@ -6,14 +7,15 @@ namespace Host
 {
     /// <summary>
     /// Starts the app and reads the user's input from standard input, one line a step:
-    /// tap X | type X TEXT | set X VALUE | back | network on|off | quit. It ends at quit or at the
-    /// input's end.
+    /// tap X | type X TEXT | set X VALUE | back | network on|off | backend up|down | quit. It ends
+    /// at quit or at the input's end.
     /// </summary>
     public static class Program
     {
         public static int Main(string[] args)
         {
-            var app = HostApp.Start(HostSettings.Load());
+            var settings = HostSettings.Load();
+            var app = HostApp.Start(settings);
             Console.Write(Screen.Render());
             string line;
             while ((line = Console.ReadLine()) != null)
@@ -30,7 +32,7 @@ namespace Host
                 }
                 try
                 {
-                    Run(line);
+                    Run(line, settings);
                 }
                 catch (Exception e)
                 {
@@ -43,7 +45,7 @@ namespace Host
             return 0;
         }
 
-        private static void Run(string line)
+        private static void Run(string line, HostSettings settings)
         {
             var command = line.Split(' ', 2);
             var argument = command.Length > 1 ? command[1] : string.Empty;
@@ -66,8 +68,14 @@ namespace Host
                 case "network":
                     PhoneSettings.IsOnline = argument == "on";
                     break;
+                case "backend":
+                    foreach (var server in HostApp.PairingServers(settings))
+                    {
+                        server.FailWith = argument == "down" ? HttpStatusCode.ServiceUnavailable : (HttpStatusCode?)null;
+                    }
+                    break;
                 default:
-                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back, network or quit.");
+                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back, network, backend or quit.");
             }
         }
 

@@ -173,6 +173,8 @@ namespace Host
                     return HasTap(label) ? $"[tap]{named}: {labelText}" : labelText;
                 case Span _:
                     return null;
+                case WebView webView:
+                    return $"[web]{named}: {Browser.Describe(webView)}";
                 case View view when HasTap(view):
                     return $"[tap]{(name == null ? $" {view.GetType().Name}" : named)}";
                 default:
@@ -220,6 +222,8 @@ namespace Host
                     return carousel.Position >= 0 && carousel.Position < items.Count ? new[] { ItemView(carousel, items[carousel.Position]) } : new Element[0];
                 case ItemsView itemsView:
                     return (itemsView.ItemsSource?.Cast<object>() ?? Enumerable.Empty<object>()).Select(item => ItemView(itemsView, item)).ToList();
+                case WebView webView:
+                    return Browser.Links(webView).ToList();
                 default:
                     return ((IElementController)element).LogicalChildren.ToList();
             }

@@ -32,7 +32,7 @@ namespace FrontEnd.Tests
             var app = TestApp.Start(dataFolder);
             Assert.StartsWith("== Page: IntroductionPage", Screen.Render());
 
-            Screen.Tap(SignUp);
+            TestApp.SignIn();
 
             Assert.StartsWith("== Page: HomePage", Screen.Render());
             Assert.Equal("test.user@example.com", Setting(app, ConfigurationKeys.ClaimEmailId));
@@ -130,7 +130,7 @@ namespace FrontEnd.Tests
         public void LogoutAsksWithTheAccountsEmailThenSignsOutAndShowsTheIntroductionAgain()
         {
             var app = TestApp.Start(registrations: services => services.AddSingleton<IApplicationFeatureService>(new LogoutOnly()));
-            Screen.Tap(SignUp);
+            TestApp.SignIn();
             Screen.Tap("Manage account");
             Screen.Tap("Log out");
             Assert.Contains("test.user@example.com", Screen.Render());
@@ -153,7 +153,7 @@ namespace FrontEnd.Tests
             var backend = AccountServer.On(TestApp.BackendPort);
             var deleted = backend.DeletedAccounts.Count;
             var app = TestApp.Start();
-            Screen.Tap(SignUp);
+            TestApp.SignIn();
             Screen.Tap("Manage account");
             Assert.DoesNotContain("Log out", Screen.Render());
 
@@ -172,7 +172,7 @@ namespace FrontEnd.Tests
         {
             var backend = AccountServer.On(TestApp.BackendPort);
             var app = TestApp.Start();
-            Screen.Tap(SignUp);
+            TestApp.SignIn();
             Screen.Tap("Manage account");
             Screen.Tap("Delete account");
             Screen.Tap("Cancel");

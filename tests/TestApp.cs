@@ -23,6 +23,11 @@ namespace FrontEnd.Tests
         /// </summary>
         public static readonly int BackendPort = FreePort();
 
+        /// <summary>
+        /// The local port of this run's pairing backend and fitting web app stand-in.
+        /// </summary>
+        public static readonly int PairingPort = FreePort();
+
         public static App Start(string dataFolder = null, string packageName = "com.hicontrol.app", Action<IServiceCollection> registrations = null, Action<App> beforeStart = null, Action<HostSettings> settings = null)
         {
             var hostSettings = new HostSettings
@@ -33,6 +38,10 @@ namespace FrontEnd.Tests
             foreach (var url in UrlService.DraladexUseCaseApiBaseUrls.Values)
             {
                 hostSettings.Backends[new Uri(url).Host] = BackendPort;
+            }
+            foreach (var host in HostApp.PairingHosts)
+            {
+                hostSettings.Backends[host] = PairingPort;
             }
             settings?.Invoke(hostSettings);
             return HostApp.Start(hostSettings, registrations, beforeStart);
@@ -50,6 +59,16 @@ namespace FrontEnd.Tests
         public static string NewDataFolder() => Path.Combine(Path.GetTempPath(), "draladex-tests", Guid.NewGuid().ToString("N"));
 
         public static T Get<T>(this App app) => app.Services.GetRequiredService<T>();
+
+        /// <summary>
+        /// Signs in from the introduction page and completes the first fit that follows.
+        /// </summary>
+        public static void SignIn()
+        {
+            Screen.Tap("TA-GoToSignUpPage");
+            Screen.Tap("NextButton");
+            Screen.Tap("Finish fitting");
+        }
 
         /// <summary>
         /// Opens the debug page over the start page.

@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using SELLATIX.Apps.Component.PairingIdSync.Model;
 using SELLATIX.Apps.Component.PairingIdSync.Services;
 using SELLATIX.Apps.Component.PairingIdSync.Services.WebViewNavigation;
+using SELLATIX.Apps.Component.PairingIdSync.View;
 using SELLATIX.Apps.Component.PairingIdSync.ViewModel;
 using Xamarin.Essentials.Implementation;
 using Xamarin.Essentials.Interfaces;
@@ -72,6 +73,17 @@ namespace SELLATIX.Apps.Component.PairingIdSync
             // if BrandIdentification throws.
             ServiceProvider = serviceProvider;
             BrandIdentification(serviceProvider);
+            RegisterViewPaths(serviceProvider);
+        }
+
+        private static void RegisterViewPaths(IServiceProvider serviceProvider)
+        {
+            var viewRepository = serviceProvider.GetRequiredService<IViewRepository>();
+            viewRepository.Register<EasyFitIntroductionPage>(Constants.EasyFitIntroductionViewPath);
+            viewRepository.Register<HiSetupView>(Constants.HiSetUpViewPath);
+            viewRepository.Register<DialogAndPopupView>(Config.DialogAndPopupViewPath);
+            viewRepository.Register<DialogAndPopupView>(Config.RestartHiInformationViewPath);
+            viewRepository.Register<ActivityLoaderView>(Config.ActivityLoaderViewPath);
         }
 
         /// <summary>
@@ -93,8 +105,7 @@ namespace SELLATIX.Apps.Component.PairingIdSync
             if (brand != null)
             {
                 // Orion's numeric value is matched against the brand's DisplayId. A match maps to
-                // OrionPartner and anything else maps to Orca. This method itself never assigns
-                // Orion.
+                // OrionPartner, which is the same value as Orion, and anything else maps to Orca.
                 BrandIdentifier = Convert.ToInt32(BrandDisplayId.Orion) == brand.BrandInfo.DisplayId ? BrandDisplayId.OrionPartner : BrandDisplayId.Orca;
             }
         }

@@ -21,6 +21,7 @@ namespace Phone.Platform
     public sealed class MainThreadDispatcher : SynchronizationContext
     {
         private readonly BlockingCollection<Action> _queue = new BlockingCollection<Action>();
+        private int _openWork;
 
         public MainThreadDispatcher()
         {
@@ -59,15 +60,39 @@ namespace Phone.Platform
         }
 
         /// <summary>
-        /// Runs queued work until nothing arrives for <paramref name="quietTime"/>, or until
-        /// <paramref name="limit"/> has passed.
+        /// Runs queued work until nothing arrives for <paramref name="quietTime"/> while no
+        /// tracked work is open, or until <paramref name="limit"/> has passed.
         /// </summary>
         public void RunUntilIdle(TimeSpan quietTime, TimeSpan limit)
         {
             var end = DateTime.UtcNow + limit;
-            while (DateTime.UtcNow < end && _queue.TryTake(out var action, quietTime))
+            while (DateTime.UtcNow < end)
             {
-                action();
+                if (_queue.TryTake(out var action, quietTime))
+                {
+                    action();
+                }
+                else if (Volatile.Read(ref _openWork) == 0)
+                {
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Work off the main thread whose end the app awaits there (a network request): the pump
+        /// waits for it.
+        /// </summary>
+        public async Task<T> Track<T>(Task<T> work)
+        {
+            Interlocked.Increment(ref _openWork);
+            try
+            {
+                return await work.ConfigureAwait(false);
+            }
+            finally
+            {
+                Interlocked.Decrement(ref _openWork);
             }
         }
 

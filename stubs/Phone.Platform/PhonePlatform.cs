@@ -72,7 +72,7 @@ namespace Phone.Platform
                     request.Headers.Host = request.RequestUri.Authority;
                     request.RequestUri = new UriBuilder(request.RequestUri) { Scheme = "http", Host = "127.0.0.1", Port = port }.Uri;
                 }
-                return base.SendAsync(request, cancellationToken);
+                return HeadlessForms.Dispatcher.Track(base.SendAsync(request, cancellationToken));
             }
         }
     }

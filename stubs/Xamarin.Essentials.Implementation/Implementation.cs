@@ -105,15 +105,29 @@ namespace Xamarin.Essentials.Implementation
         public DisplayInfo MainDisplayInfo => PhoneSettings.Display;
     }
 
+    /// <summary>
+    /// The phone's mail app, browser and dialer: each opens its address on the phone.
+    /// </summary>
     public class EmailImplementation : IEmail
     {
+        public Task ComposeAsync(string subject, string body, params string[] to)
+        {
+            Device.OpenUri(new Uri($"mailto:{string.Join(",", to)}"));
+            return Task.CompletedTask;
+        }
     }
 
     public class BrowserImplementation : IBrowser
     {
+        public Task OpenAsync(Uri uri)
+        {
+            Device.OpenUri(uri);
+            return Task.CompletedTask;
+        }
     }
 
     public class PhoneDialerImplementation : IPhoneDialer
     {
+        public void Open(string number) => Device.OpenUri(new Uri($"tel:{number}"));
     }
 }

@@ -41,13 +41,16 @@ namespace Xamarin.Essentials.Interfaces
 
     public interface IEmail
     {
+        Task ComposeAsync(string subject, string body, params string[] to);
     }
 
     public interface IBrowser
     {
+        Task OpenAsync(Uri uri);
     }
 
     public interface IPhoneDialer
     {
+        void Open(string number);
     }
 }

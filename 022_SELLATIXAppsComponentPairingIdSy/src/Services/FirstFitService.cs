@@ -64,9 +64,8 @@ namespace SELLATIX.Apps.Component.PairingIdSync.Services
             {
                 _logger.LogInformation("Restart Hi Okay button clicked");
                 await _popupNavigationService.RemovePopupAsync(true);
-                // SetResult throws if the command runs a second time, because the task is already
-                // completed.
-                tcs.SetResult(true);
+                // A second run of the command finds the task completed and leaves it so.
+                tcs.TrySetResult(true);
                 _logger.LogInformation("Restart Hi okay button execution ended");
             });
 
@@ -85,17 +84,17 @@ namespace SELLATIX.Apps.Component.PairingIdSync.Services
         {
             var fittingConfigurationKey = ConfigurationKeys.IsWebConfigurationSuccess;
             var backButtonConfigurationKey = ConfigurationKeys.IsBackButtonClicked;
-            // The previous success flag is read before it is reset, so an already completed setup
+            // The success flag is reset only when the setup runs, so an already completed setup
             // is not repeated unless repair is requested.
             var isHiSetupCompleted = await _configurationService.GetConfiguration<bool>(fittingConfigurationKey);
             await _configurationService.SetConfiguration(ConfigurationKeys.IsBackButtonClicked, false);
-            await _configurationService.SetConfiguration(ConfigurationKeys.IsWebConfigurationSuccess, false);
 
             // Device reselection is allowed until the first configuration change arrives, when the
             // handler below turns it off.
             await _configurationService.SetConfiguration(ConfigurationKeys.IsReselectionOfDeviceAllowed, true);
             if (repair || !isHiSetupCompleted)
             {
+                await _configurationService.SetConfiguration(ConfigurationKeys.IsWebConfigurationSuccess, false);
                 INavigationParameters parameters = new NavigationParameters();
                 parameters.Add("HiSetUpFeature", HiSetUpFeature.Fitting);
                 await _navigationService.SetRootView(Constants.EasyFitIntroductionViewPath, parameters, true);

@@ -1,5 +1,6 @@
 using Component.Command;
 using Component.Contracts;
+using Component.ADB2CAuthorization.Service;
 using Component.Contracts.Models;
 using Microsoft.Extensions.Logging;
 using System.Threading.Tasks;
@@ -63,12 +64,19 @@ namespace SELLATIX.Apps.Component.PairingIdSync.ViewModel
         }
 
         /// <summary>
-        /// Sets and gets the CanExecute property value
+        /// Sets and gets the CanExecute property value. A change hands the Next button a new
+        /// command, which it asks whether it can execute.
         /// </summary>
         public bool CanExecute
         {
             get => _canExecute;
-            set => SetProperty(ref _canExecute, value);
+            set
+            {
+                if (SetProperty(ref _canExecute, value))
+                {
+                    OnPropertyChanged(nameof(NextCommand));
+                }
+            }
         }
 
         /// <summary>
@@ -152,7 +160,7 @@ namespace SELLATIX.Apps.Component.PairingIdSync.ViewModel
             var token = await _authenticationService.GetToken(PairingIdSync.Config.Adb2cAuthenticationTokenProviderScope, true);
             // The token has to be stored before navigating, because the setup page's script reads
             // it from configuration.
-            await _configurationService.SetConfiguration(ConfigurationKeys.AccessToken, token.Token);
+            await _configurationService.SetConfiguration(ConfigurationKeys.AccessToken, token?.Token);
 
             // Passes along the parameters received in OnNavigatedTo. If this page was never
             // navigated to, they are null. On success CanExecute stays false until OnAppearing

@@ -115,10 +115,9 @@ namespace SELLATIX.Apps.Component.PairingIdSync.ViewModel
             }
             else
             {
-                // If the stored device info is missing, the null-conditional yields null and
-                // string.Format writes empty text for those slots. A present info object with a
-                // null Left or Right side still throws, since only hiDeviceInfo itself is guarded.
-                string redoFittingUrl = string.Format(Constants.HiRedoFitting, hiDeviceInfo?.Left.ModelId, hiDeviceInfo?.Left.ArcPairing, hiDeviceInfo?.Right.ModelId, hiDeviceInfo?.Right.ArcPairing, hiDeviceInfo?.Left.PlatformId);
+                // If the stored device info or one of its sides is missing, the null-conditional
+                // yields null and string.Format writes empty text for those slots.
+                string redoFittingUrl = string.Format(Constants.HiRedoFitting, hiDeviceInfo?.Left?.ModelId, hiDeviceInfo?.Left?.ArcPairing, hiDeviceInfo?.Right?.ModelId, hiDeviceInfo?.Right?.ArcPairing, hiDeviceInfo?.Left?.PlatformId);
                 webViewUrl += redoFittingUrl;
             }
 
@@ -140,7 +139,7 @@ namespace SELLATIX.Apps.Component.PairingIdSync.ViewModel
                 // Device info is read only on this branch, unlike redo fitting, which reads it
                 // even when the manual path ignores it.
                 var hiDeviceInfo = await _configurationService.GetConfiguration<HiDeviceInfo>(ConfigurationKeys.HIDeviceInfo);
-                fittingUrl = string.Format(Constants.HiFittingUrl, hiDeviceInfo?.Left.ModelId, hiDeviceInfo?.Left.ArcPairing, hiDeviceInfo?.Right.ModelId, hiDeviceInfo?.Right.ArcPairing, hiDeviceInfo?.Left.PlatformId);
+                fittingUrl = string.Format(Constants.HiFittingUrl, hiDeviceInfo?.Left?.ModelId, hiDeviceInfo?.Left?.ArcPairing, hiDeviceInfo?.Right?.ModelId, hiDeviceInfo?.Right?.ArcPairing, hiDeviceInfo?.Left?.PlatformId);
             }
 
             webViewUrl += fittingUrl;

@@ -17,6 +17,7 @@ using RENBEVIA.Foundation.Bluetooth.DigitalAssistant;
 using RENBEVIA.Foundation.Locator.Basic;
 using RENBEVIA.Foundation.Logger;
 using RENBEVIA.Foundation.TaskExtension;
+using SELLATIX.Apps.Component.PairingIdSync.Services;
 using Xamarin.Forms;
 
 namespace DRALADEX
@@ -41,9 +42,11 @@ namespace DRALADEX
             DRALADEX.Branding.Startup.ConfigureServices(services);
             Component.Onboarding.Forms.Startup.ConfigureServices(services);
             Component.ADB2CAuthorization.Forms.Startup.ConfigureServices(services);
+            SELLATIX.Apps.Component.PairingIdSync.Startup.ConfigureServices(services);
             Core.DebugPages.Startup.ConfigureServices(services);
             DigitalAssistantBase.Init(new BasicServiceCollection(services));
             services.AddTransient<HomePage>();
+            services.AddTransient(provider => new HearingSetupPage(provider.GetRequiredService<IFirstFitService>(), provider.GetRequiredService<ILocalizationService>(), OnSetupComplete));
             services.AddTransient(provider => new AccountPage(provider.GetRequiredService<IAccountManagementService>(), provider.GetRequiredService<ILocalizationService>(), OnAccountManaged));
             // The platform's services come last, so they stand in for the parts' own where both
             // register one (network state, sign-in).
@@ -79,12 +82,14 @@ namespace DRALADEX
             // The texts follow the active brand, so its name is stored before anything reads a text.
             var brand = await Services.GetRequiredService<IActiveBrandProvider>().GetActiveBrand();
             await Services.GetRequiredService<IConfigurationService>().SetConfiguration(Localization.ConfigurationKeys.LocalizationBrand, brand?.GetType().Name);
+            SELLATIX.Apps.Component.PairingIdSync.Startup.Configure(Services);
             Component.Onboarding.Forms.Startup.Configure(Services);
             Component.ADB2CAuthorization.Forms.Startup.Configure(Services);
             await Component.ADB2CAuthorization.Forms.Startup.RegisterOnboardingAsync(Services.GetRequiredService<IOnboardingService>(), Services.GetRequiredService<Component.ADB2CAuthorization.IActiveBrandIdentifierProvider>());
             Core.DebugPages.Startup.Configure(Services);
             Services.GetRequiredService<IViewRepository>().Register<HomePage>(HomePage.Path);
             Services.GetRequiredService<IViewRepository>().Register<AccountPage>(AccountPage.Path);
+            Services.GetRequiredService<IViewRepository>().Register<HearingSetupPage>(HearingSetupPage.Path);
         }
 
         protected override async void OnStart()
@@ -96,7 +101,8 @@ namespace DRALADEX
         /// <summary>
         /// The home screen once the user has signed in or chose to go on as a guest; until then
         /// the introduction page of the active brand, which shows the home screen when done. A
-        /// stored account is checked silently first: an account deleted meanwhile signs out.
+        /// stored account is checked silently first: an account deleted meanwhile signs out. A
+        /// signed-in user's hearing aids are set up then (see <see cref="SetUpHearingAids"/>).
         /// </summary>
         private async Task ShowStartPage()
         {
@@ -107,14 +113,45 @@ namespace DRALADEX
             {
                 await authorizationService.GetAccessTokenSilently(uiContextProvider);
             }
-            var navigationService = Services.GetRequiredService<INavigationService>();
             if (!string.IsNullOrEmpty(await userdataService.GetAccountId())
                 || await Services.GetRequiredService<IConfigurationService>().GetConfiguration(Component.ADB2CAuthorization.ConfigurationKeys.WellbeingIntroductionComplete))
             {
-                await navigationService.SetRootView(HomePage.Path, new NavigationParameters(), false);
+                await SetUpHearingAids();
                 return;
             }
-            authorizationService.GetAccessToken(uiContextProvider, () => navigationService.SetRootView(HomePage.Path, new NavigationParameters(), false)).AsFireAndForget();
+            authorizationService.GetAccessToken(uiContextProvider, SetUpHearingAids).AsFireAndForget();
+        }
+
+        private Task ShowHomePage() => Services.GetRequiredService<INavigationService>().SetRootView(HomePage.Path, new NavigationParameters(), false);
+
+        /// <summary>
+        /// Shows the home screen. The hearing aids' setup needs the sign-in token, so for a
+        /// signed-in user the pairing id then goes to the backend and the first fit runs over the
+        /// home screen unless it was completed before; it ends on the home screen.
+        /// </summary>
+        private async Task SetUpHearingAids()
+        {
+            await ShowHomePage();
+            if (!string.IsNullOrEmpty(await Services.GetRequiredService<IUserdataService>().GetAccountId()))
+            {
+                await Services.GetRequiredService<IPairingIdWebService>().SyncPairingIdAsync();
+                await Services.GetRequiredService<IFirstFitService>().StartFitting(OnSetupComplete, () => OnSetupComplete(false));
+            }
+        }
+
+        /// <summary>
+        /// The end of a setup task: after a fitting, the prompt to restart renamed hearing aids;
+        /// then the home screen.
+        /// </summary>
+        private void OnSetupComplete(bool fitted) => ReturnHome(fitted).AsFireAndForget();
+
+        private async Task ReturnHome(bool fitted)
+        {
+            if (fitted)
+            {
+                await Services.GetRequiredService<IFirstFitService>().ShowRestartHiPromptAsync();
+            }
+            await ShowHomePage();
         }
 
         /// <summary>

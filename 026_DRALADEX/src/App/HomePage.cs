@@ -17,6 +17,7 @@ namespace DRALADEX
         public static readonly List<(string Title, string ViewPath)> Tabs = new List<(string Title, string ViewPath)>
         {
             ("Account", AccountPage.Path),
+            ("Hearing aids", HearingSetupPage.Path),
         };
 
         public HomePage(IViewRepository viewRepository)
