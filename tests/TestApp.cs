@@ -61,6 +61,16 @@ namespace FrontEnd.Tests
         public static T Get<T>(this App app) => app.Services.GetRequiredService<T>();
 
         /// <summary>
+        /// The app's stored setting <paramref name="key"/>.
+        /// </summary>
+        public static T Setting<T>(this App app, Component.Contracts.Models.ConfigurationKey<T> key)
+        {
+            var read = app.Get<IConfigurationService>().GetConfiguration(key);
+            Run(read);
+            return read.Result;
+        }
+
+        /// <summary>
         /// Signs in from the introduction page and completes the first fit that follows.
         /// </summary>
         public static void SignIn()

@@ -3,24 +3,17 @@
 // signed-in account (DELETE with a bearer token).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Net;
-using System.Net.Sockets;
-using System.Threading.Tasks;
 
 namespace AccountBackend
 {
-    public class AccountServer
+    public class AccountServer : LoopbackServer
     {
         public const string AccountPath = "/api/v1/user/account";
-        private static readonly Dictionary<int, AccountServer> Running = new Dictionary<int, AccountServer>();
-        private readonly TcpListener _listener;
 
         private AccountServer(int port)
+            : base(port)
         {
-            _listener = new TcpListener(IPAddress.Loopback, port);
-            _listener.Start();
-            Task.Run(Serve);
         }
 
         /// <summary>
@@ -36,73 +29,27 @@ namespace AccountBackend
         /// <summary>
         /// The backend on <paramref name="port"/>, started at the first call.
         /// </summary>
-        public static AccountServer On(int port)
-        {
-            lock (Running)
-            {
-                if (!Running.TryGetValue(port, out var backend))
-                {
-                    Running[port] = backend = new AccountServer(port);
-                }
-                return backend;
-            }
-        }
+        public static AccountServer On(int port) => On(port, started => new AccountServer(started));
 
-        private async Task Serve()
+        protected override (HttpStatusCode, string, string) Answer(string method, Uri url, string token, string content)
         {
-            while (true)
+            if (method != "DELETE" || url.AbsolutePath != AccountPath)
             {
-                try
-                {
-                    await AnswerNext();
-                }
-                catch (IOException)
-                {
-                    // The app closed the connection early; wait for the next request.
-                }
-            }
-        }
-
-        private async Task AnswerNext()
-        {
-            using (var client = await _listener.AcceptTcpClientAsync())
-            using (var stream = client.GetStream())
-            using (var reader = new StreamReader(stream))
-            {
-                var request = (await reader.ReadLineAsync() ?? string.Empty).Split(' ');
-                string line, token = null;
-                while (!string.IsNullOrEmpty(line = await reader.ReadLineAsync()))
-                {
-                    if (line.StartsWith("Authorization: Bearer ", StringComparison.OrdinalIgnoreCase))
-                    {
-                        token = line.Substring("Authorization: Bearer ".Length);
-                    }
-                }
-                var status = Answer(request[0], request.Length > 1 ? request[1] : null, token);
-                var response = System.Text.Encoding.ASCII.GetBytes($"HTTP/1.1 {(int)status} {status}\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
-                await stream.WriteAsync(response, 0, response.Length);
-            }
-        }
-
-        private HttpStatusCode Answer(string method, string path, string token)
-        {
-            if (method != "DELETE" || path != AccountPath)
-            {
-                return HttpStatusCode.NotFound;
+                return (HttpStatusCode.NotFound, null, null);
             }
             if (string.IsNullOrEmpty(token))
             {
-                return HttpStatusCode.Unauthorized;
+                return (HttpStatusCode.Unauthorized, null, null);
             }
             if (FailWith.HasValue)
             {
-                return FailWith.Value;
+                return (FailWith.Value, null, null);
             }
             lock (DeletedAccounts)
             {
                 DeletedAccounts.Add(token);
             }
-            return HttpStatusCode.NoContent;
+            return (HttpStatusCode.NoContent, null, null);
         }
     }
 }

@@ -1,29 +1,24 @@
 // Stand-in for the backend API's device endpoints and for the cloud fitting web app, which cannot
 // be reached here: an HTTP server on 127.0.0.1. The API stores the JSON the app sends to a path
 // (with a bearer token) and answers a GET of that path with what it holds. The web app's pages
-// are the plain pages in FittingApp/, each ending with a link to the exit URL the app watches.
+// are the plain pages in FittingApp/, each with a link to the exit URL the app watches.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading.Tasks;
+using AccountBackend;
 
 namespace PairingBackend
 {
-    public class PairingServer
+    public class PairingServer : LoopbackServer
     {
         public const string ApiPath = "/vibeapi/";
-        private static readonly Dictionary<int, PairingServer> Running = new Dictionary<int, PairingServer>();
+        private const string Json = "application/json";
         private readonly Dictionary<string, string> _held = new Dictionary<string, string>();
-        private readonly TcpListener _listener;
 
         private PairingServer(int port)
+            : base(port)
         {
-            _listener = new TcpListener(IPAddress.Loopback, port);
-            _listener.Start();
-            Task.Run(Serve);
         }
 
         /// <summary>
@@ -45,86 +40,33 @@ namespace PairingBackend
         /// <summary>
         /// The server on <paramref name="port"/>, started at the first call.
         /// </summary>
-        public static PairingServer On(int port)
-        {
-            lock (Running)
-            {
-                if (!Running.TryGetValue(port, out var server))
-                {
-                    Running[port] = server = new PairingServer(port);
-                }
-                return server;
-            }
-        }
+        public static PairingServer On(int port) => On(port, started => new PairingServer(started));
 
-        private async Task Serve()
+        protected override (HttpStatusCode, string, string) Answer(string method, Uri url, string token, string content)
         {
-            while (true)
+            if (!url.AbsolutePath.StartsWith(ApiPath))
             {
-                try
-                {
-                    await AnswerNext();
-                }
-                catch (IOException)
-                {
-                    // The app closed the connection early; wait for the next request.
-                }
+                return Page(url);
             }
-        }
-
-        private async Task AnswerNext()
-        {
-            using (var client = await _listener.AcceptTcpClientAsync())
-            using (var stream = client.GetStream())
-            using (var reader = new StreamReader(stream))
+            if (string.IsNullOrEmpty(token))
             {
-                var request = (await reader.ReadLineAsync() ?? string.Empty).Split(' ');
-                var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                string line;
-                while (!string.IsNullOrEmpty(line = await reader.ReadLineAsync()))
-                {
-                    var colon = line.IndexOf(':');
-                    headers[line.Substring(0, colon)] = line.Substring(colon + 1).Trim();
-                }
-                // The app sends JSON of ASCII characters, so its length in bytes is its length in characters.
-                var content = new char[headers.TryGetValue("Content-Length", out var length) ? int.Parse(length) : 0];
-                if (content.Length > 0)
-                {
-                    await reader.ReadBlockAsync(content, 0, content.Length);
-                }
-                var url = new Uri(new Uri("http://localhost"), request.Length > 1 ? request[1] : "/");
-                var (status, type, body) = url.AbsolutePath.StartsWith(ApiPath)
-                    ? Api(request[0], url.AbsolutePath, headers.TryGetValue("Authorization", out var authorization) ? authorization : string.Empty, new string(content))
-                    : Page(url);
-                var bytes = Encoding.UTF8.GetBytes(body ?? string.Empty);
-                var head = Encoding.ASCII.GetBytes($"HTTP/1.1 {(int)status} {status}\r\nContent-Type: {type}\r\nContent-Length: {bytes.Length}\r\nConnection: close\r\n\r\n");
-                await stream.WriteAsync(head, 0, head.Length);
-                await stream.WriteAsync(bytes, 0, bytes.Length);
-            }
-        }
-
-        private (HttpStatusCode, string, string) Api(string method, string path, string authorization, string content)
-        {
-            const string json = "application/json";
-            if (!authorization.StartsWith("Bearer ") || authorization.Trim() == "Bearer")
-            {
-                return (HttpStatusCode.Unauthorized, json, null);
+                return (HttpStatusCode.Unauthorized, Json, null);
             }
             if (FailWith.HasValue)
             {
-                return (FailWith.Value, json, null);
+                return (FailWith.Value, Json, null);
             }
             lock (_held)
             {
                 switch (method)
                 {
                     case "GET":
-                        return _held.TryGetValue(path, out var held) ? (HttpStatusCode.OK, json, held) : (HttpStatusCode.NotFound, json, null);
+                        return _held.TryGetValue(url.AbsolutePath, out var held) ? (HttpStatusCode.OK, Json, held) : (HttpStatusCode.NotFound, Json, null);
                     case "POST":
-                        _held[path] = content;
-                        return (HttpStatusCode.NoContent, json, null);
+                        _held[url.AbsolutePath] = content;
+                        return (HttpStatusCode.NoContent, Json, null);
                     default:
-                        return (HttpStatusCode.MethodNotAllowed, json, null);
+                        return (HttpStatusCode.MethodNotAllowed, Json, null);
                 }
             }
         }

@@ -1,4 +1,3 @@
-using System;
 using System.Threading.Tasks;
 using Xamarin.Essentials.Interfaces;
 
@@ -7,26 +6,18 @@ namespace SELLATIX.Apps.Component.PairingIdSync.Services.WebViewNavigation
     /// <summary>
     /// "mailto:" links open the phone's mail app.
     /// </summary>
-    public class WebViewEmailNavigationStrategy : IWebViewNavigationStrategy
+    public class WebViewEmailNavigationStrategy : WebViewSchemeNavigationStrategy
     {
-        private const string Scheme = "mailto:";
         private readonly IEmail _email;
 
-        public WebViewEmailNavigationStrategy(IEmail email)
+        public WebViewEmailNavigationStrategy(IEmail email) : base("mailto:")
         {
             _email = email;
         }
 
-        public bool CanNavigate(WebViewNavigationParameter parameter)
+        protected override Task Open(string address)
         {
-            return parameter.Url?.StartsWith(Scheme, StringComparison.OrdinalIgnoreCase) == true;
-        }
-
-        public Task Navigate(WebViewNavigationParameter parameter)
-        {
-            parameter.Cancel = true;
-            var recipient = parameter.Url.Substring(Scheme.Length).Split('?')[0];
-            return _email.ComposeAsync(string.Empty, string.Empty, recipient);
+            return _email.ComposeAsync(string.Empty, string.Empty, address.Split('?')[0]);
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Threading.Tasks;
 using Xamarin.Essentials.Interfaces;
 
@@ -7,25 +6,18 @@ namespace SELLATIX.Apps.Component.PairingIdSync.Services.WebViewNavigation
     /// <summary>
     /// "tel:" links open the phone's dialer.
     /// </summary>
-    public class WebViewPhoneNumberNavigationStrategy : IWebViewNavigationStrategy
+    public class WebViewPhoneNumberNavigationStrategy : WebViewSchemeNavigationStrategy
     {
-        private const string Scheme = "tel:";
         private readonly IPhoneDialer _phoneDialer;
 
-        public WebViewPhoneNumberNavigationStrategy(IPhoneDialer phoneDialer)
+        public WebViewPhoneNumberNavigationStrategy(IPhoneDialer phoneDialer) : base("tel:")
         {
             _phoneDialer = phoneDialer;
         }
 
-        public bool CanNavigate(WebViewNavigationParameter parameter)
+        protected override Task Open(string address)
         {
-            return parameter.Url?.StartsWith(Scheme, StringComparison.OrdinalIgnoreCase) == true;
-        }
-
-        public Task Navigate(WebViewNavigationParameter parameter)
-        {
-            parameter.Cancel = true;
-            _phoneDialer.Open(parameter.Url.Substring(Scheme.Length));
+            _phoneDialer.Open(address);
             return Task.CompletedTask;
         }
     }
