@@ -150,6 +150,21 @@ namespace FrontEnd.Tests
         }
 
         [Fact]
+        public void OnOrionOnlyTheFirstFitOffersBack()
+        {
+            var dataFolder = TestApp.NewDataFolder();
+            TestApp.Start(dataFolder, "com.co.app");
+            TestApp.SignIn();
+            TestApp.Start(dataFolder, "com.co.app");
+
+            Screen.Tap("tab Hearing aids");
+            Screen.Tap("Fine tuning");
+
+            Assert.StartsWith("== Page: Fine tuning (EasyFitIntroductionPage)", Screen.Render());
+            Assert.DoesNotContain("BackButton", Screen.Render());
+        }
+
+        [Fact]
         public void TheLoaderShowsWhileTheSetupPageIsBuiltAndIsGoneOnceItShows()
         {
             TestApp.Start();

@@ -88,13 +88,13 @@ namespace SELLATIX.Apps.Component.PairingIdSync.Services
             // is not repeated unless repair is requested.
             var isHiSetupCompleted = await _configurationService.GetConfiguration<bool>(fittingConfigurationKey);
             await _configurationService.SetConfiguration(ConfigurationKeys.IsBackButtonClicked, false);
-
-            // Device reselection is allowed until the first configuration change arrives, when the
-            // handler below turns it off.
-            await _configurationService.SetConfiguration(ConfigurationKeys.IsReselectionOfDeviceAllowed, true);
             if (repair || !isHiSetupCompleted)
             {
                 await _configurationService.SetConfiguration(ConfigurationKeys.IsWebConfigurationSuccess, false);
+
+                // Device reselection is allowed until the first configuration change arrives, when
+                // the handler below turns it off.
+                await _configurationService.SetConfiguration(ConfigurationKeys.IsReselectionOfDeviceAllowed, true);
                 INavigationParameters parameters = new NavigationParameters();
                 parameters.Add("HiSetUpFeature", HiSetUpFeature.Fitting);
                 await _navigationService.SetRootView(Constants.EasyFitIntroductionViewPath, parameters, true);
