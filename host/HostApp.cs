@@ -5,6 +5,7 @@ using Component.ADB2CAuthorization;
 using Component.ADB2CAuthorization.Forms;
 using Component.ADB2CAuthorization.Model;
 using Component.ADB2CAuthorization.Service;
+using Component.Wellbeing.Data.Processing;
 using DRALADEX;
 using HearingAidSimulation;
 using IdentityProvider;
@@ -12,6 +13,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Phone.Platform;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials.Implementation;
+using WellbeingBackend;
 using Xamarin.Forms;
 
 namespace Host
@@ -35,12 +37,22 @@ namespace Host
             // The sign-in part keeps the brand's name for the process's life.
             typeof(Constants).GetField("_brandName", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             typeof(ImageConstants).GetField("_brandName", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            // The wellbeing part starts its modules once for the process's life.
+            typeof(Component.Wellbeing.Forms.Startup).GetMethod("ResetIsInitialized", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
             // The account backend's stand-in answers for the use-case API's host names.
             foreach (var url in UrlService.DraladexUseCaseApiBaseUrls.Values)
             {
                 if (settings.Backends.TryGetValue(new Uri(url).Host, out var port))
                 {
                     AccountServer.On(port);
+                }
+            }
+            // The wellbeing upload's stand-in answers for the upload's host names.
+            foreach (var baseUrl in new[] { Configs.ProdBaseUrl, Configs.StagingBaseUrl })
+            {
+                if (settings.Backends.TryGetValue(baseUrl.TrimEnd('/'), out var port))
+                {
+                    WellbeingServer.On(port);
                 }
             }
             var app = new App(services =>

@@ -1,4 +1,7 @@
 using System;
+using HearingAidSimulation;
+using Microsoft.Extensions.DependencyInjection;
+using Phone.Platform;
 using Xamarin.Essentials.Implementation;
 using Xamarin.Forms;
 
@@ -6,8 +9,8 @@ namespace Host
 {
     /// <summary>
     /// Starts the app and reads the user's input from standard input, one line a step:
-    /// tap X | type X TEXT | set X VALUE | back | network on|off | quit. It ends at quit or at the
-    /// input's end.
+    /// tap X | type X TEXT | set X VALUE | back | network on|off | wait MINUTES | quit. It ends at
+    /// quit or at the input's end.
     /// </summary>
     public static class Program
     {
@@ -66,8 +69,16 @@ namespace Host
                 case "network":
                     PhoneSettings.IsOnline = argument == "on";
                     break;
+                case "wait":
+                    // The minutes pass: the hearing aids log them, then the phone's clock and its
+                    // timers catch up.
+                    var minutes = int.Parse(argument);
+                    var services = ((DRALADEX.App)Application.Current).Services;
+                    services.GetRequiredService<HearingAidSimulator>().AdvanceTime(minutes);
+                    services.GetRequiredService<PhoneClock>().Advance(TimeSpan.FromMinutes(minutes));
+                    break;
                 default:
-                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back, network or quit.");
+                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back, network, wait or quit.");
             }
         }
 

@@ -131,6 +131,8 @@ namespace FrontEnd.Tests
             TestApp.Run(PopupNavigation.Instance.PopAllAsync());
 
             var app = TestApp.Start(dataFolder, beforeStart: Register);
+            // Wellbeing, active since the pair connected, shows its new page once.
+            TestApp.Run(PopupNavigation.Instance.PopAllAsync());
             Assert.DoesNotContain("== Popup", Screen.Render());
             TestApp.Run(app.Get<IOnboardingService>().Show(OnboardingScope.Complete));
             Assert.Contains("== Popup: FeaturePageShell", Screen.Render());

@@ -68,7 +68,9 @@ namespace FrontEnd.Tests
             Assert.DoesNotContain("== Popup", Screen.Render());
 
             TestApp.Start(dataFolder, beforeStart: RegisterOnboarding);
-            Assert.DoesNotContain("== Popup", Screen.Render());
+            // Only wellbeing's page is new: wellbeing became active when the pair connected.
+            Assert.DoesNotContain("Welcome text", Screen.Render());
+            Assert.DoesNotContain("First feature", Screen.Render());
         }
 
         [Fact]

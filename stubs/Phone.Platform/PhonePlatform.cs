@@ -40,6 +40,9 @@ namespace Phone.Platform
             services.AddSingleton<IUIContextProvider, UIContextProvider>();
             services.AddSingleton<IAppMinimizeService, AppMinimizeService>();
             services.AddSingleton<IWebViewCacheService, WebViewCacheService>();
+            services.AddSingleton<PhoneClock>();
+            services.AddSingleton<IDateTimeProvider>(provider => provider.GetRequiredService<PhoneClock>());
+            services.AddSingleton<ITimerFactory>(provider => provider.GetRequiredService<PhoneClock>());
             services.ConfigureHttpClientDefaults(builder => builder.ConfigurePrimaryHttpMessageHandler(() => new LoopbackHandler(backends)));
         }
 

@@ -17,7 +17,7 @@ namespace Component.Wellbeing.Data.DeviceReadout.Models
         /// <summary>
         /// Holds the detection flag, whether initialization is needed, and the reset time if any.
         /// </summary>
-        public CheckResetResult(bool isResetDetected, bool isInitializationNeeded, DateTime? resetDateTime)
+        public CheckResetResult(bool isResetDetected, bool isInitializationNeeded, DateTime? resetDateTime = null)
         {
             ResetDateTime = resetDateTime;
             IsResetDetected = isResetDetected;

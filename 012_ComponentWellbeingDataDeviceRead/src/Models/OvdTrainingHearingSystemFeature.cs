@@ -67,7 +67,7 @@ namespace Component.Wellbeing.Data.DeviceReadout.Models
 
                 // Persisted before Status is set, so subscribers see a value that is already
                 // stored.
-                await _configurationService.SetConfiguration(ConfigurationKeys.OVPFeatureStatus,
+                await _configurationService.SetConfiguration(Component.Wellbeing.Contracts.ConfigurationKeys.OVPFeatureStatus,
                     featureStatus);
 
                 Status = featureStatus;

@@ -1,4 +1,5 @@
 using Component.Contracts;
+using Component.Core.Logging;
 using Component.Wellbeing.Contracts.Models.WellbeingEventArgs;
 using Component.Wellbeing.Contracts.Services;
 using Component.Wellbeing.Data.DeviceReadout.Interfaces.Services;

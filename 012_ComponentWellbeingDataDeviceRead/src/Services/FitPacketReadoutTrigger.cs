@@ -59,7 +59,7 @@ namespace Component.Wellbeing.Data.DeviceReadout.Services
         {
             // Only a change that turns the feature on triggers a readout; switching it off, or a
             // change to another key, does nothing.
-            if (e.TryGetValue(ConfigurationKeys.IsWellbeingActive, out bool isWellbeingActive) && isWellbeingActive)
+            if (e.TryGetValue(Component.Wellbeing.Contracts.ConfigurationKeys.IsWellbeingActive, out bool isWellbeingActive) && isWellbeingActive)
                 await RaiseFitPacketReadoutEvent(FitPacketReadoutTriggerReason.ConfigurationChanged);
         }
 
@@ -83,7 +83,7 @@ namespace Component.Wellbeing.Data.DeviceReadout.Services
         private async Task<bool> ShouldPollFitPackets()
         {
             var hearingAidsConnected = _connectionStateProvider.ConnectionState == ConnectionState.Connected;
-            var isWellBeingActive = await _configurationService.GetConfiguration<bool>(ConfigurationKeys.IsWellbeingActive);
+            var isWellBeingActive = await _configurationService.GetConfiguration<bool>(Component.Wellbeing.Contracts.ConfigurationKeys.IsWellbeingActive);
 
             var shouldPollFitPackets = hearingAidsConnected && isWellBeingActive;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Threading.Tasks;
 using Component.Contracts;
+using Component.Core.Logging;
 using Component.Wellbeing.Contracts.Models;
 using Component.Wellbeing.Data.DeviceReadout.Interfaces.Utils;
 using Component.Wellbeing.Data.DeviceReadout.Models;

@@ -43,7 +43,7 @@ namespace Component.Wellbeing.Data.DeviceReadout.Utils
             // Dictionary.Add throws ArgumentException on a duplicate name. Startup uses type
             // names, so each feature type may register only once.
             _hearingSystemFeatureList.Add(name, feature);
-            if (_connectionStateProvider.ConnectionState.Equals(ConnectionState.DeviceMainConnected))
+            if (_connectionStateProvider.ConnectionState != ConnectionState.Disconnected)
             {
                 // Covers a feature registered after the connection event has already fired.
                 feature.Refresh(); // If a hearing system is connected when feature is registry feature is refreshed immediately  

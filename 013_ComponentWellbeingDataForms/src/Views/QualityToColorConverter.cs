@@ -13,14 +13,14 @@ namespace Component.Wellbeing.Data.Forms.Views {
             // reach the default grey.
             var val = (QualityIndicator)value;
             switch (val) {
-                case QualityIndicator.Correct:
+                case QualityIndicator.High:
                     return "#008000"; // GREEN
-                case QualityIndicator.CorrectButShort:
+                case QualityIndicator.Medium:
                     return "#808000"; // OLIVE
-                case QualityIndicator.Incorrect:
+                case QualityIndicator.Low:
                     return "#800000"; // MAROON
-                // NoData shares the default, so missing and unrecognised ratings look identical.
-                case QualityIndicator.NoData:
+                // Unknown shares the default, so missing and unrecognised ratings look identical.
+                case QualityIndicator.Unknown:
                 default:
                     return "#808080"; // GRAY
             }

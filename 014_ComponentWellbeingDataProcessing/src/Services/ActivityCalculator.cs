@@ -63,11 +63,11 @@ namespace Component.Wellbeing.Data.Processing.Services
             var actualActivities = new List<ActualActivity>();
 
             actualActivities.Add(ActivityTrackingCalculator.CreateActualActivity(
-                ActualPeriod.Today, Activity.Backpack, fitbitPackages, _dateTimeProvider));
+                ActualPeriod.Today, Activity.Wearing, fitbitPackages, _dateTimeProvider));
             actualActivities.Add(ActivityTrackingCalculator.CreateActualActivity(
-                ActualPeriod.Today, Activity.Body, fitbitPackages, _dateTimeProvider));
+                ActualPeriod.Today, Activity.ModerateMovement, fitbitPackages, _dateTimeProvider));
             actualActivities.Add(ActivityTrackingCalculator.CreateActualActivity(
-                ActualPeriod.Today, Activity.Heart, fitbitPackages, _dateTimeProvider));
+                ActualPeriod.Today, Activity.FastMovement, fitbitPackages, _dateTimeProvider));
             actualActivities.Add(ActivityTrackingCalculator.CreateActualActivity(
                 ActualPeriod.Today, Activity.Steps, fitbitPackages, _dateTimeProvider));
 
@@ -85,13 +85,13 @@ namespace Component.Wellbeing.Data.Processing.Services
         {
             var historicActivities = new List<HistoricActivity>();
             historicActivities.AddRange(ActivityTrackingCalculator.CreateHistoricActivity(
-                HistoricPeriod.ThreeHourPeriod, fitbitPackages, _dateTimeProvider));
+                HistoricPeriod.ThreeTimesOfToday, fitbitPackages, _dateTimeProvider));
             historicActivities.AddRange(ActivityTrackingCalculator.CreateHistoricActivity(
-                HistoricPeriod.Weekly, fitbitPackages, _dateTimeProvider));
+                HistoricPeriod.LastFourWeeks, fitbitPackages, _dateTimeProvider));
             historicActivities.AddRange(ActivityTrackingCalculator.CreateHistoricActivity(
-                HistoricPeriod.DayPeriod, fitbitPackages, _dateTimeProvider));
+                HistoricPeriod.LastSevenDays, fitbitPackages, _dateTimeProvider));
             historicActivities.AddRange(ActivityTrackingCalculator.CreateHistoricActivity(
-                HistoricPeriod.Monthly, fitbitPackages, _dateTimeProvider));
+                HistoricPeriod.LastTwelveMonths, fitbitPackages, _dateTimeProvider));
             historicActivities.AddRange(SocialActivityHistoryCalculator.CalculateHistoricActivities(
                 fitbitPackages, new SocialScoresCalculator(), _dateTimeProvider));
             return historicActivities;
@@ -103,7 +103,7 @@ namespace Component.Wellbeing.Data.Processing.Services
         /// </summary>
         private async Task<List<FitbitPackage>> GetFitbitPackages()
         {
-            var fitbitPackages = await _fitbitPackageRepository.GetAll(System.TimeZoneInfo.Local);
+            var fitbitPackages = await _fitbitPackageRepository.GetAll(System.TimeZoneInfo.Local, null);
             return fitbitPackages.ToList();
         }
     }

@@ -12,9 +12,9 @@ namespace Component.Wellbeing.Data.Processing.Services
     {
         public static IEnumerable<HistoricActivity> CreateHistoricActivity(HistoricPeriod period, IList<FitbitPackage> fitbitPackages, IDateTimeProvider dateTimeProvider)
         {
-            // Inactivity alerts are never turned into historic figures; every other Activity value
-            // yields one record per period of the chosen historic range.
-            foreach (var activity in System.Enum.GetValues(typeof(Activity)).OfType<Activity>().Where(a => a != Activity.CompletedInactivityAlert))
+            // Social is left to SocialActivityHistoryCalculator; every other Activity value yields
+            // one record per period of the chosen historic range.
+            foreach (var activity in System.Enum.GetValues(typeof(Activity)).OfType<Activity>().Where(a => a != Activity.Social))
             {
                 // A fresh incrementor per activity, so each activity walks the same periods from
                 // the first one.
@@ -88,7 +88,7 @@ namespace Component.Wellbeing.Data.Processing.Services
         }
 
         /// <summary>
-        /// FastMovement is fed from VigorousMovement readings. SocialActivity is null when the
+        /// FastMovement is fed from mobility classes 5 and 6. SocialActivity is null when the
         /// feature flag is off, and StepCounter is null when step counting is unsupported.
         /// </summary>
         public static ActivityData CalculateActivityTrackingData(
@@ -103,9 +103,9 @@ namespace Component.Wellbeing.Data.Processing.Services
             {
                 PeriodStart = periodStart,
                 PeriodEnd = periodEnd,
-                FastMovement = GetDurationForPeriod(Activity.VigorousMovement, periodStart, periodEnd, fitbitPackages),
+                FastMovement = GetDurationForPeriod(Activity.FastMovement, periodStart, periodEnd, fitbitPackages),
                 ModerateMovement = GetDurationForPeriod(Activity.ModerateMovement, periodStart, periodEnd, fitbitPackages),
-                WearingTime = GetDurationForPeriod(Activity.WearingTime, periodStart, periodEnd, fitbitPackages),
+                WearingTime = GetDurationForPeriod(Activity.Wearing, periodStart, periodEnd, fitbitPackages),
                 SocialActivity = isOvdEnabled ? CreateSocialActivity(periodStart, periodEnd, fitbitPackages, dateTimeProvider) : null
             };
 
@@ -246,11 +246,11 @@ namespace Component.Wellbeing.Data.Processing.Services
         {
             switch (activity)
             {
-                case Activity.VigorousMovement:
+                case Activity.FastMovement:
                     return mobilityClass == 5 || mobilityClass == 6;
                 case Activity.ModerateMovement:
                     return mobilityClass == 4;
-                case Activity.WearingTime:
+                case Activity.Wearing:
                     return true;
                 default:
                     return false;

@@ -24,9 +24,9 @@ namespace Component.Wellbeing.Data.Processing.Services
             // AddRange enumerates each lazy sequence right away, so all records are computed
             // before this method returns.
             historicActivity.AddRange(CalculateHistoricActivitiesForThreeTimesOfToday(activitiesPerDay, dateTimeProvider));
-            historicActivity.AddRange(CalculateAverageHistoricActivities(HistoricPeriod.LastWeek, activitiesPerDay, dateTimeProvider));
-            historicActivity.AddRange(CalculateAverageHistoricActivities(HistoricPeriod.LastMonth, activitiesPerDay, dateTimeProvider));
-            historicActivity.AddRange(CalculateAverageHistoricActivities(HistoricPeriod.LastQuarterAnnum, activitiesPerDay, dateTimeProvider));
+            historicActivity.AddRange(CalculateAverageHistoricActivities(HistoricPeriod.LastSevenDays, activitiesPerDay, dateTimeProvider));
+            historicActivity.AddRange(CalculateAverageHistoricActivities(HistoricPeriod.LastFourWeeks, activitiesPerDay, dateTimeProvider));
+            historicActivity.AddRange(CalculateAverageHistoricActivities(HistoricPeriod.LastTwelveMonths, activitiesPerDay, dateTimeProvider));
 
             return historicActivity;
         }
@@ -48,7 +48,7 @@ namespace Component.Wellbeing.Data.Processing.Services
                                                 .Select(activityRecord => new HistoricActivity
                                                 {
                                                     Activity = Activity.Social,
-                                                    HistoricPeriod = HistoricPeriod.Today,
+                                                    HistoricPeriod = HistoricPeriod.ThreeTimesOfToday,
                                                     ActivityRecord = activityRecord
                                                 })
                                                 .ToList();

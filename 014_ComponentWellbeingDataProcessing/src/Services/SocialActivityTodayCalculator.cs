@@ -32,7 +32,7 @@ namespace Component.Wellbeing.Data.Processing.Services
             );
             return new ActualActivity
             {
-                Activity = Activity.SocialActivity,
+                Activity = Activity.Social,
                 ActualPeriod = ActualPeriod.Today,
                 ActivityRecord = todayActivityRecord
             };
@@ -94,7 +94,7 @@ namespace Component.Wellbeing.Data.Processing.Services
 
             // The daily incrementor yields consecutive periods from the given date; the first
             // three are taken as morning, afternoon and evening.
-            var historicPeriodIncrementor = new HistoricPeriodIncrementor(HistoricPeriod.Daily, dateTimeProvider, date);
+            var historicPeriodIncrementor = new HistoricPeriodIncrementor(HistoricPeriod.ThreeTimesOfToday, dateTimeProvider, date);
             var morningPeriod = new ActivityRecord
             {
                 PeriodStart = historicPeriodIncrementor.PeriodStart,

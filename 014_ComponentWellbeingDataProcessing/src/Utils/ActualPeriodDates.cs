@@ -19,8 +19,6 @@ namespace Component.Wellbeing.Data.Processing.Utils
 
             switch (period)
             {
-                case ActualPeriod.Yesterday:
-                    return localNowMidnight.PlusDays(-1).ToDateTime();
                 case ActualPeriod.Today:
                     return localNowMidnight.ToDateTime();
                 // Any period other than Today falls back to yesterday's bounds, matching End's
@@ -31,8 +29,8 @@ namespace Component.Wellbeing.Data.Processing.Utils
         }
 
         /// <summary>
-        /// Exclusive end of the range started by Start: Yesterday ends at today's midnight, Today
-        /// at tomorrow's midnight.
+        /// Exclusive end of the range started by Start: Today ends at tomorrow's midnight, any
+        /// other period at today's midnight.
         /// </summary>
         public static DateTime End(ActualPeriod period, IDateTimeProvider dateTimeProvider)
         {
@@ -41,8 +39,6 @@ namespace Component.Wellbeing.Data.Processing.Utils
 
             switch (period)
             {
-                case ActualPeriod.Yesterday:
-                    return localNowMidnight.ToDateTime();
                 case ActualPeriod.Today:
                     return localNowMidnight.PlusDays(1).ToDateTime();
                 default:

@@ -54,14 +54,14 @@ namespace Component.Wellbeing.Data.Processing.Utils
 
             switch (period)
             {
-                case HistoricPeriod.ThreeHourPeriod:
+                case HistoricPeriod.ThreeTimesOfToday:
                     _currentTime = localEndDateTime.Date.AtMidnight();
                     break;
 
 
                 // On a Monday, Previous returns the Monday a week back, so one fewer week is
                 // subtracted to keep four weeks ending with the current one.
-                case HistoricPeriod.Weekly:
+                case HistoricPeriod.LastFourWeeks:
                     var additionalWeekCount = -3;
                     if (localEndDateTime.DayOfWeek == IsoDayOfWeek.Monday)
                     {
@@ -72,13 +72,13 @@ namespace Component.Wellbeing.Data.Processing.Utils
                     break;
 
 
-                case HistoricPeriod.DayPeriod:
+                case HistoricPeriod.LastSevenDays:
                     // Six days back gives seven daily slots, the last being the anchor day itself.
                     _currentTime = localEndDateTime.Date.AtMidnight().PlusDays(-6);
                     break;
 
 
-                case HistoricPeriod.Monthly:
+                case HistoricPeriod.LastTwelveMonths:
                     // Eleven months back then snapped to day 1, e.g. 15 Mar goes to 15 Apr of the
                     // prior year, then 1 Apr, giving twelve monthly slots.
                     _currentTime = localEndDateTime.Date.AtMidnight().PlusMonths(-11);
@@ -91,7 +91,7 @@ namespace Component.Wellbeing.Data.Processing.Utils
         {
             switch (_period)
             {
-                case HistoricPeriod.ThreeHourPeriod:
+                case HistoricPeriod.ThreeTimesOfToday:
                     // Time slots are uneven: midnight to noon, then six-hour steps, so the three
                     // slots cover 00-12, 12-18 and 18-24.
                     _currentTime = _currentTime.TimeOfDay.TickOfDay == 0
@@ -100,17 +100,17 @@ namespace Component.Wellbeing.Data.Processing.Utils
                     break;
 
 
-                case HistoricPeriod.Weekly:
+                case HistoricPeriod.LastFourWeeks:
                     _currentTime = _currentTime.PlusWeeks(1);
                     break;
 
 
-                case HistoricPeriod.DayPeriod:
+                case HistoricPeriod.LastSevenDays:
                     _currentTime = _currentTime.PlusDays(1);
                     break;
 
 
-                case HistoricPeriod.Monthly:
+                case HistoricPeriod.LastTwelveMonths:
                     _currentTime = _currentTime.PlusMonths(1);
                     break;
             }
@@ -123,16 +123,16 @@ namespace Component.Wellbeing.Data.Processing.Utils
         {
             switch (_period)
             {
-                case HistoricPeriod.ThreeHourPeriod:
+                case HistoricPeriod.ThreeTimesOfToday:
                     return 3;
 
-                case HistoricPeriod.DayPeriod:
+                case HistoricPeriod.LastSevenDays:
                     return 7;
 
-                case HistoricPeriod.Weekly:
+                case HistoricPeriod.LastFourWeeks:
                     return 4;
 
-                case HistoricPeriod.Monthly:
+                case HistoricPeriod.LastTwelveMonths:
                     return 12;
 
                 default:

@@ -22,14 +22,14 @@ namespace Component.Wellbeing.Data.Processing.Utils
         public static WellbeingData GenerateRandomData(IDateTimeProvider dateTimeProvider)
         {
             var histData = new List<HistoricActivity>();
-            var timeslot = CreateRandomHistoricActivities(HistoricPeriod.ThreeHourPeriod, 3, dateTimeProvider).ToList();
+            var timeslot = CreateRandomHistoricActivities(HistoricPeriod.ThreeTimesOfToday, 3, dateTimeProvider).ToList();
             // Forced with ToList so the slot records exist and their steps can be summed before
             // later calls read _dailySteps.
             _dailySteps = timeslot.Sum(x => (int) x.ActivityRecord.StepCount);
             histData.AddRange(timeslot);
-            histData.AddRange(CreateRandomHistoricActivities(HistoricPeriod.DayPeriod, 7, dateTimeProvider));
-            histData.AddRange(CreateRandomHistoricActivities(HistoricPeriod.Weekly, 4, dateTimeProvider));
-            histData.AddRange(CreateRandomHistoricActivities(HistoricPeriod.Monthly, 12, dateTimeProvider));
+            histData.AddRange(CreateRandomHistoricActivities(HistoricPeriod.LastSevenDays, 7, dateTimeProvider));
+            histData.AddRange(CreateRandomHistoricActivities(HistoricPeriod.LastFourWeeks, 4, dateTimeProvider));
+            histData.AddRange(CreateRandomHistoricActivities(HistoricPeriod.LastTwelveMonths, 12, dateTimeProvider));
 
             var actualData = new List<ActualActivity>();
 
@@ -123,7 +123,7 @@ namespace Component.Wellbeing.Data.Processing.Utils
             // level, from 0 to 4.
             return new ActivityRecord
             {
-                Duration = quantity == QualityIndicator.NoMeasured || activity == Activity.Social
+                Duration = quantity == QualityIndicator.Unknown || activity == Activity.Social
                     ? TimeSpan.Zero : GetRandomTimeSpanForPeriod(period),
                 Quality = quantity,
                 Level = (activity == Activity.Social ? new Random().Next(0, 5) : 0),
@@ -139,15 +139,15 @@ namespace Component.Wellbeing.Data.Processing.Utils
             {
                 switch (period.Value)
                 {
-                    case HistoricPeriod.ThreeHourPeriod:
+                    case HistoricPeriod.ThreeTimesOfToday:
                         // Next(n) times NextDouble gives a value below n-1 units, e.g. under 7
                         // hours for a time slot.
                         return TimeSpan.FromHours(random.Next(8) * random.NextDouble());
-                    case HistoricPeriod.DayPeriod:
+                    case HistoricPeriod.LastSevenDays:
                         return TimeSpan.FromHours(random.Next(24) * random.NextDouble());
-                    case HistoricPeriod.Weekly:
+                    case HistoricPeriod.LastFourWeeks:
                         return TimeSpan.FromDays(random.Next(7) * random.NextDouble());
-                    case HistoricPeriod.Monthly:
+                    case HistoricPeriod.LastTwelveMonths:
                         return TimeSpan.FromDays(random.Next(30) * random.NextDouble());
                 }
             }

@@ -113,7 +113,8 @@ namespace DRALADEX.Branding.Brand
             {MetaDataConstantKeys.FeedbackUrlList, ExtenalUrlConstantKeys.FeedbackUrlList},
             {MetaDataConstantKeys.CustomerServiceUrl, ExtenalUrlConstantKeys.CustomerServiceUrl},
             {MetaDataConstantKeys.HelpGuideUrl, ExtenalUrlConstantKeys.HelpGuideUrl},
-            {MetaDataConstantKeys.CommunityUrl, ExtenalUrlConstantKeys.CommunityUrl}
+            {MetaDataConstantKeys.CommunityUrl, ExtenalUrlConstantKeys.CommunityUrl},
+            {MetaDataConstantKeys.WellbeingFeatureRequirements, WellbeingFeatureRequirementsConstant.Create(Component.Wellbeing.Abstractions.Models.Theme.Modern)}
             };
 
         /// <summary>

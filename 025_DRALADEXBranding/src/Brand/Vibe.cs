@@ -81,14 +81,14 @@ namespace DRALADEX.Branding.Brand
         };
 
         /// <summary>
-        /// Holds only three entries. Survey, support and privacy links are not present for this
-        /// brand.
+        /// Survey, support and privacy links are not present for this brand.
         /// </summary>
         public override IDictionary<string, object> MetaData => new Dictionary<string, object>()
         {
             {MetaDataConstantKeys.RateTheAppiOSId,"id0000000001"},
             {MetaDataConstantKeys.TelecareBrandDisplayIds, _telecareBrandDisplayIds},
-            {MetaDataConstantKeys.SalesMarketMailIds,SalesMarketEmailldConstant.EmaildList}
+            {MetaDataConstantKeys.SalesMarketMailIds,SalesMarketEmailldConstant.EmaildList},
+            {MetaDataConstantKeys.WellbeingFeatureRequirements, WellbeingFeatureRequirementsConstant.Create(Component.Wellbeing.Abstractions.Models.Theme.Flat)}
         };
     }
 }

@@ -10,6 +10,7 @@ namespace DRALADEX.Branding.Constant
         public static readonly string MinimumPlatformRequired = "MinimumPlatformRequired";
         public static readonly string IsMotionSensorRequired = "IsMotionSensorRequired";
         public static readonly string IsMultipleBrandsSupported = "IsMultipleBrandsSupported";
+        public static readonly string WellbeingFeatureRequirements = "WellbeingFeatureRequirements";
 
         // Events
         public static readonly string TelecareBrandDisplayIds = "TelecareBrandDisplayIds";

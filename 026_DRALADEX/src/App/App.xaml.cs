@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using Component.ADB2CAuthorization.Forms;
 using Component.ADB2CAuthorization.Forms.Services;
@@ -11,6 +12,7 @@ using Component.Contracts.Models;
 using Component.Core.Forms.Services;
 using Component.Core.Navigation;
 using Component.Core.Services;
+using Component.Wellbeing.Abstractions.Interfaces;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using RENBEVIA.Foundation.Bluetooth.DigitalAssistant;
@@ -41,6 +43,7 @@ namespace DRALADEX
             DRALADEX.Branding.Startup.ConfigureServices(services);
             Component.Onboarding.Forms.Startup.ConfigureServices(services);
             Component.ADB2CAuthorization.Forms.Startup.ConfigureServices(services);
+            Component.Wellbeing.Forms.Startup.ConfigureServices(services);
             Core.DebugPages.Startup.ConfigureServices(services);
             DigitalAssistantBase.Init(new BasicServiceCollection(services));
             services.AddTransient<HomePage>();
@@ -83,6 +86,7 @@ namespace DRALADEX
             Component.ADB2CAuthorization.Forms.Startup.Configure(Services);
             await Component.ADB2CAuthorization.Forms.Startup.RegisterOnboardingAsync(Services.GetRequiredService<IOnboardingService>(), Services.GetRequiredService<Component.ADB2CAuthorization.IActiveBrandIdentifierProvider>());
             Core.DebugPages.Startup.Configure(Services);
+            Component.Wellbeing.Forms.Startup.Configure(Services);
             Services.GetRequiredService<IViewRepository>().Register<HomePage>(HomePage.Path);
             Services.GetRequiredService<IViewRepository>().Register<AccountPage>(AccountPage.Path);
         }
@@ -90,7 +94,34 @@ namespace DRALADEX
         protected override async void OnStart()
         {
             await ShowStartPage();
-            await Services.GetRequiredService<IOnboardingService>().Show();
+            var onboardingService = Services.GetRequiredService<IOnboardingService>();
+            // Wellbeing starts its screens in the background once the hearing aids qualified; its
+            // onboarding page joins once they are there.
+            if (await Services.GetRequiredService<IWellbeingComponentStateHandler>().IsActive() && await WhenRegistered(Component.Wellbeing.Contracts.NavigationPaths.Onboarding))
+            {
+                await Component.Wellbeing.Forms.Startup.RegisterWellbeingOnboarding(onboardingService);
+            }
+            await onboardingService.Show();
+        }
+
+        /// <summary>
+        /// Whether the view at <paramref name="path"/> is registered within a few seconds.
+        /// </summary>
+        private async Task<bool> WhenRegistered(string path)
+        {
+            for (var attempt = 0; attempt < 100; attempt++)
+            {
+                try
+                {
+                    await Services.GetRequiredService<IViewRepository>().Retrieve<VisualElement>(path);
+                    return true;
+                }
+                catch (KeyNotFoundException)
+                {
+                    await Task.Delay(50);
+                }
+            }
+            return false;
         }
 
         /// <summary>

@@ -1,5 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Component.Contracts;
+using Component.Wellbeing.Contracts;
+using Component.Wellbeing.NormeVan.Forms.Views;
 using Xamarin.Forms;
 
 namespace DRALADEX
@@ -11,22 +15,68 @@ namespace DRALADEX
     {
         public const string Path = "/home";
 
+        private readonly IViewRepository _viewRepository;
+        private Page _shownPage;
+
         /// <summary>
         /// Title and view path of each tab, in order.
         /// </summary>
         public static readonly List<(string Title, string ViewPath)> Tabs = new List<(string Title, string ViewPath)>
         {
             ("Account", AccountPage.Path),
+            ("Wellbeing", NavigationPaths.MainMenu),
         };
 
         public HomePage(IViewRepository viewRepository)
         {
+            _viewRepository = viewRepository;
+            CurrentPageChanged += OnCurrentPageChanged;
+            // A part registers its main view when it starts; wellbeing starts once it is active,
+            // so its tab joins then.
+            if (!AddTabs())
+            {
+                Device.StartTimer(TimeSpan.FromSeconds(1), () => !AddTabs());
+            }
+        }
+
+        /// <summary>
+        /// Adds, in their place, the tabs whose views are registered; true once all are there.
+        /// </summary>
+        private bool AddTabs()
+        {
+            var index = 0;
             foreach (var (title, viewPath) in Tabs)
             {
-                var view = viewRepository.Retrieve<VisualElement>(viewPath).Result;
-                var page = view as Page ?? new ContentPage { Content = (View)view };
-                page.Title = title;
-                Children.Add(page);
+                if (Children.All(tab => tab.Title != title))
+                {
+                    VisualElement view;
+                    try
+                    {
+                        view = _viewRepository.Retrieve<VisualElement>(viewPath).Result;
+                    }
+                    catch (KeyNotFoundException)
+                    {
+                        continue;
+                    }
+                    var page = view as Page ?? new ContentPage { Content = (View)view };
+                    page.Title = title;
+                    Children.Insert(index, page);
+                }
+                index++;
+            }
+            return Children.Count == Tabs.Count;
+        }
+
+        /// <summary>
+        /// The wellbeing menu is a view that its host sets up while its tab is shown.
+        /// </summary>
+        private async void OnCurrentPageChanged(object sender, EventArgs e)
+        {
+            ((_shownPage as ContentPage)?.Content as MainMenu)?.Cleanup();
+            _shownPage = CurrentPage;
+            if ((CurrentPage as ContentPage)?.Content is MainMenu menu)
+            {
+                await menu.Setup();
             }
         }
     }

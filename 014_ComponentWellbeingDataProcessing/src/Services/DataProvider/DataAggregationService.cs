@@ -153,7 +153,8 @@ namespace Component.Wellbeing.Data.Processing.Services.DataProvider
                 DateTime configuredDate = await _configurationService.GetConfiguration<DateTime>(ConsumedConfigurationKeys.Adb2CUserSignedInDate);
                 if (!(configuredDate.Equals(DateTime.MinValue)))
                 {
-                    return configuredDate;
+                    // The sign-in part stores the phone's local time; the start point is UTC.
+                    return configuredDate.ToUniversalTime();
                 }
             }
             else

@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using Microsoft.Extensions.Logging;
 
-namespace Component.Wellbeing.Data.DeviceReadout.Utils
+namespace Component.Core.Logging
 {
     /// <summary>
     /// Times the span from construction to Dispose and logs the duration in whole milliseconds.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Microsoft.Extensions.Logging;
 
-namespace Component.Wellbeing.Data.DeviceReadout.Utils;
+namespace Component.Core.Logging;
 
 public static class LoggerExtension
 {
