@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Sockets;
 using Component.ADB2CAuthorization.Service;
 using Component.Contracts;
+using Component.Wellbeing.Data.Processing;
 using DRALADEX;
 using Host;
 using Microsoft.Extensions.DependencyInjection;
@@ -23,6 +24,11 @@ namespace FrontEnd.Tests
         /// </summary>
         public static readonly int BackendPort = FreePort();
 
+        /// <summary>
+        /// The local port of this run's wellbeing upload stand-in.
+        /// </summary>
+        public static readonly int WellbeingBackendPort = FreePort(BackendPort);
+
         public static App Start(string dataFolder = null, string packageName = "com.hicontrol.app", Action<IServiceCollection> registrations = null, Action<App> beforeStart = null, Action<HostSettings> settings = null)
         {
             var hostSettings = new HostSettings
@@ -34,17 +40,21 @@ namespace FrontEnd.Tests
             {
                 hostSettings.Backends[new Uri(url).Host] = BackendPort;
             }
+            foreach (var baseUrl in new[] { Configs.ProdBaseUrl, Configs.StagingBaseUrl })
+            {
+                hostSettings.Backends[baseUrl.TrimEnd('/')] = WellbeingBackendPort;
+            }
             settings?.Invoke(hostSettings);
             return HostApp.Start(hostSettings, registrations, beforeStart);
         }
 
-        private static int FreePort()
+        private static int FreePort(int taken = 0)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            return port;
+            return port == taken ? FreePort(taken) : port;
         }
 
         public static string NewDataFolder() => Path.Combine(Path.GetTempPath(), "draladex-tests", Guid.NewGuid().ToString("N"));
@@ -63,6 +73,28 @@ namespace FrontEnd.Tests
         {
             Phone.Platform.HeadlessForms.Dispatcher.RunUntil(work, TimeSpan.FromSeconds(10));
             Screen.Pump();
+        }
+
+        /// <summary>
+        /// Runs the app's main thread until <paramref name="done"/> holds (work that the app does
+        /// in the background); fails after a few seconds.
+        /// </summary>
+        public static void RunUntil(Func<bool> done)
+        {
+            Run(Until());
+
+            async System.Threading.Tasks.Task Until()
+            {
+                var end = DateTime.UtcNow.AddSeconds(8);
+                while (!done())
+                {
+                    if (DateTime.UtcNow > end)
+                    {
+                        throw new TimeoutException("The app did not get there.");
+                    }
+                    await System.Threading.Tasks.Task.Delay(20);
+                }
+            }
         }
     }
 }

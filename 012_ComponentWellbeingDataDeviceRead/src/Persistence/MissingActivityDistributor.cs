@@ -52,7 +52,8 @@ namespace Component.Wellbeing.Data.DeviceReadout.Persistence
         private TimeDistributionSpec _timeDistributionSpec;
 
         /// <summary>
-        /// Returns an empty list when the summary is null, has zero wearing time or spans no time.
+        /// Returns an empty list when the summary is null, has zero wearing time or spans less than a
+        /// minute.
         /// Readout packages sharing the first package's operation time counter get their Order
         /// shifted by the number of added packages.
         /// </summary>
@@ -108,7 +109,8 @@ namespace Component.Wellbeing.Data.DeviceReadout.Persistence
 
         private bool TimeSpanForMissingActivityIsAvailable(MissingActivity missingActivity)
         {
-            return (missingActivity.MissedPeriodEnd - missingActivity.MissedPeriodStart).TotalMinutes > 0;
+            // Partial minutes are dropped below, so a span under one minute holds no package.
+            return (missingActivity.MissedPeriodEnd - missingActivity.MissedPeriodStart).TotalMinutes >= 1;
         }
 
         private void SwitchToNextAvailableMobilityClass()

@@ -188,13 +188,14 @@ namespace Component.Wellbeing.Data.Processing.Services
 
         /// <summary>
         /// Each matching package counts as one unit of time for its class. Only packages fetched
-        /// strictly after the previous estimation date are counted.
+        /// strictly after the previous estimation date (UTC) are counted; a package not yet stored
+        /// still carries the phone's local fetch time.
         /// </summary>
         private int NewActivityForMobilityClass(IEnumerable<FitbitPackage> fitbitPackages,
             DateTime previousEstimationDate, MobilityClass mobilityClass)
         {
             return fitbitPackages
-                    .Count(p => p.MobilityClass == (int)mobilityClass && p.FetchTime > previousEstimationDate);
+                    .Count(p => p.MobilityClass == (int)mobilityClass && p.FetchTime.ToUniversalTime() > previousEstimationDate);
         }
 
         private uint CalculateMissingTime(uint totalActivityTime, uint catchedUpActivityTime, int newActivityTime)

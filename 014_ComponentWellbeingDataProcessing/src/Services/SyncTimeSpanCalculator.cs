@@ -37,7 +37,7 @@ namespace Component.Wellbeing.Data.Processing.Services
             if (noFitbitPackages)
             {
                 // Without packages, the whole time since fromDate counts as one gap.
-                return _dateTimeProvider.Now - fromDate; ;
+                return _dateTimeProvider.UtcNow - fromDate; ;
             }
 
             // All sync timestamps, from oldest to latest.
@@ -55,8 +55,9 @@ namespace Component.Wellbeing.Data.Processing.Services
                 syncTimeStamps.Insert(0, fromDate);
             }
 
-            // this accounts for the interval between the latest packets and now.
-            syncTimeStamps.Add(_dateTimeProvider.Now);
+            // this accounts for the interval between the latest packets and now, in UTC like the
+            // fetch times and fromDate.
+            syncTimeStamps.Add(_dateTimeProvider.UtcNow);
             
             // Search for the longest interval between 2 consecutive timestamps.
             return syncTimeStamps
