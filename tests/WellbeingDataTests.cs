@@ -10,6 +10,7 @@ using Component.Wellbeing.Contracts.Models;
 using Component.Wellbeing.Contracts.Services;
 using Component.Wellbeing.Data.DeviceReadout.Persistence;
 using Component.Wellbeing.Data.Processing.Services;
+using Component.Wellbeing.Data.Processing.ViewModels.DebugPages;
 using HearingAidSimulation;
 using Host;
 using Phone.Platform;
@@ -167,6 +168,21 @@ namespace FrontEnd.Tests
             Screen.Tap("Show DeviceReadout Debug Page");
             TestApp.RunUntil(() => Screen.Render().Contains("LatestOperationTime: 1004"));
             Assert.Contains("Steps: 610", Screen.Render());
+        }
+
+        [Fact]
+        public void SyncReminderDebugPageSavesTheValuesTheSyncReminderReads()
+        {
+            StartWellbeing();
+            TestApp.Run(_app.Get<INavigationService>().NavigateAsync(NavigationPaths.SyncReminderDebugPage));
+            var page = _app.Get<SyncReminderDebugPageViewModel>();
+            page.MissedOperationTimeHours = 5;
+            page.PopupShownForMissedOperationTimeHours = 3;
+
+            Screen.Tap("Save");
+
+            Assert.Equal((5.0, 3.0), (Setting(ConfigurationKeys.MissedOperationTimeHours), Setting(Component.Wellbeing.NormeVan.ConfigurationKeys.PopupShownForMissedOperationTimeHours)));
+            Assert.DoesNotContain("SyncReminderDebugPage", Screen.Render());
         }
 
         [Fact]
