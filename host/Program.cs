@@ -1,5 +1,8 @@
 using System;
 using System.Net;
+using HearingAidSimulation;
+using Microsoft.Extensions.DependencyInjection;
+using Phone.Platform;
 using Xamarin.Essentials.Implementation;
 using Xamarin.Forms;
 
@@ -7,8 +10,8 @@ namespace Host
 {
     /// <summary>
     /// Starts the app and reads the user's input from standard input, one line a step:
-    /// tap X | type X TEXT | set X VALUE | back | network on|off | backend up|down | quit. It ends
-    /// at quit or at the input's end.
+    /// tap X | type X TEXT | set X VALUE | back | network on|off | backend up|down | wait MINUTES |
+    /// quit. It ends at quit or at the input's end.
     /// </summary>
     public static class Program
     {
@@ -74,8 +77,16 @@ namespace Host
                         server.FailWith = argument == "down" ? HttpStatusCode.ServiceUnavailable : (HttpStatusCode?)null;
                     }
                     break;
+                case "wait":
+                    // The minutes pass: the hearing aids log them, then the phone's clock and its
+                    // timers catch up.
+                    var minutes = int.Parse(argument);
+                    var services = ((DRALADEX.App)Application.Current).Services;
+                    services.GetRequiredService<HearingAidSimulator>().AdvanceTime(minutes);
+                    services.GetRequiredService<PhoneClock>().Advance(TimeSpan.FromMinutes(minutes));
+                    break;
                 default:
-                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back, network, backend or quit.");
+                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back, network, backend, wait or quit.");
             }
         }
 

@@ -128,7 +128,7 @@ namespace FrontEnd.Tests
 
             app = TestApp.Start(dataFolder);
 
-            Assert.DoesNotContain("== Popup", Screen.Render());
+            Assert.DoesNotContain("DialogAndPopupView", Screen.Render());
             Assert.False(app.Setting(ConfigurationKeys.IsPairingIdSyncRequired));
             Assert.Equal(pairing, JsonConvert.DeserializeObject<PairingId>(backend.Held(Config.PairingIdUrl)).ArcPairing);
         }
@@ -156,6 +156,7 @@ namespace FrontEnd.Tests
             TestApp.Start(dataFolder, "com.co.app");
             TestApp.SignIn();
             TestApp.Start(dataFolder, "com.co.app");
+            Screen.Tap("Close");
 
             Screen.Tap("tab Hearing aids");
             Screen.Tap("Fine tuning");
