@@ -8,6 +8,7 @@ using Component.ADB2CAuthorization.Service;
 using DRALADEX;
 using HearingAidSimulation;
 using IdentityProvider;
+using LicenseBackend;
 using Microsoft.Extensions.DependencyInjection;
 using Phone.Platform;
 using Rg.Plugins.Popup.Services;
@@ -41,6 +42,14 @@ namespace Host
                 if (settings.Backends.TryGetValue(new Uri(url).Host, out var port))
                 {
                     AccountServer.On(port);
+                }
+            }
+            // The licence server's stand-in refuses every call.
+            foreach (var host in LicenseServer.HostNames)
+            {
+                if (settings.Backends.TryGetValue(host, out var port))
+                {
+                    LicenseServer.On(port);
                 }
             }
             var app = new App(services =>

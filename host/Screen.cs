@@ -171,8 +171,8 @@ namespace Host
                         return HasTap(label) ? $"[tap]{named}" : null;
                     }
                     return HasTap(label) ? $"[tap]{named}: {labelText}" : labelText;
-                case Span _:
-                    return null;
+                case Span span:
+                    return HasTap(span) ? $"[tap]: {span.Text}" : null;
                 case View view when HasTap(view):
                     return $"[tap]{(name == null ? $" {view.GetType().Name}" : named)}";
                 default:
@@ -185,7 +185,7 @@ namespace Host
             return picker.ItemsSource == null ? picker.Items : picker.Items.Count > 0 ? picker.Items : picker.ItemsSource.Cast<object>().Select(o => o?.ToString());
         }
 
-        private static bool HasTap(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
+        private static bool HasTap(IGestureRecognizers element) => element.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
 
         /// <summary>
         /// The element's x:Name, else its AutomationId.
@@ -218,6 +218,8 @@ namespace Host
                 case CarouselView carousel:
                     var items = carousel.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
                     return carousel.Position >= 0 && carousel.Position < items.Count ? new[] { ItemView(carousel, items[carousel.Position]) } : new Element[0];
+                case Label label when label.FormattedText != null:
+                    return label.FormattedText.Spans;
                 case ItemsView itemsView:
                     return (itemsView.ItemsSource?.Cast<object>() ?? Enumerable.Empty<object>()).Select(item => ItemView(itemsView, item)).ToList();
                 default:
@@ -275,6 +277,8 @@ namespace Host
                     return button.Text;
                 case Label label:
                     return label.FormattedText?.ToString() ?? label.Text;
+                case Span span:
+                    return span.Text;
                 default:
                     return null;
             }
@@ -336,10 +340,12 @@ namespace Host
                 case RadioButton radioButton:
                     radioButton.IsChecked = true;
                     return true;
-                case View view when HasTap(view):
-                    foreach (var recognizer in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                case Label label when label.FormattedText?.Spans.Any(HasTap) == true:
+                    return TryTap(label.FormattedText.Spans.First(HasTap));
+                case IGestureRecognizers element when HasTap(element):
+                    foreach (var recognizer in element.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
                     {
-                        recognizer.SendTapped(view);
+                        recognizer.SendTapped(element as View);
                     }
                     return true;
                 case Cell cell when cell.Parent is ListView listView:

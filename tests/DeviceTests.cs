@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Component.DigitalAssistant.Models;
 using Component.HearingAidConnection.Abstractions;
 using HearingAidSimulation;
+using Host;
 using RENBEVIA.Foundation.Bluetooth.Abstractions;
 using RENBEVIA.Foundation.Bluetooth.Abstractions.Exceptions;
 using RENBEVIA.Foundation.Bluetooth.Abstractions.Models;
@@ -145,6 +146,8 @@ namespace FrontEnd.Tests
 
             _simulator.Select(null);
             _simulator.Select(_simulator.Pair);
+            // The selection of a connected pair starts the licence sync, which ends on the main thread.
+            Screen.Pump();
 
             Assert.NotSame(_digitalAssistant, _hearingSystem.DigitalAssistant());
         }

@@ -6,6 +6,7 @@ using Component.ADB2CAuthorization.Service;
 using Component.Contracts;
 using DRALADEX;
 using Host;
+using LicenseBackend;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
@@ -23,6 +24,11 @@ namespace FrontEnd.Tests
         /// </summary>
         public static readonly int BackendPort = FreePort();
 
+        /// <summary>
+        /// The local port of this run's licence server stand-in.
+        /// </summary>
+        public static readonly int LicensePort = FreePort();
+
         public static App Start(string dataFolder = null, string packageName = "com.hicontrol.app", Action<IServiceCollection> registrations = null, Action<App> beforeStart = null, Action<HostSettings> settings = null)
         {
             var hostSettings = new HostSettings
@@ -33,6 +39,10 @@ namespace FrontEnd.Tests
             foreach (var url in UrlService.DraladexUseCaseApiBaseUrls.Values)
             {
                 hostSettings.Backends[new Uri(url).Host] = BackendPort;
+            }
+            foreach (var host in LicenseServer.HostNames)
+            {
+                hostSettings.Backends[host] = LicensePort;
             }
             settings?.Invoke(hostSettings);
             return HostApp.Start(hostSettings, registrations, beforeStart);

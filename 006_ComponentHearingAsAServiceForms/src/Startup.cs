@@ -4,7 +4,6 @@ using Component.HearingAsAService.Forms.Views;
 using Component.HearingAsAService.Services;
 using Microsoft.Extensions.DependencyInjection;
 using Component.HearingAsAService.Forms.Services;
-using Component.HearingAsAService.Forms.Shared.Views;
 using Component.HearingAsAService.Forms.Resources;
 using Component.HearingAsAService.Forms.Utils;
 using Component.HearingAsAService.Utils;

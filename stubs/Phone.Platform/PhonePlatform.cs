@@ -34,6 +34,8 @@ namespace Phone.Platform
             services.AddSingleton<IApplicationInfo>(provider => provider.GetRequiredService<DeviceAndAppInformation>());
             services.AddSingleton<IApplicationVersionService>(provider => provider.GetRequiredService<DeviceAndAppInformation>());
             services.AddSingleton<ISettingPageService, SettingPageService>();
+            services.AddSingleton<ILauncher, AppLauncher>();
+            services.AddSingleton<IConnectivity, ConnectivityImplementation>();
             services.AddSingleton<IPermissionManager, PermissionManager>();
             services.AddSingleton<IFileStorageService, FileStorageService>();
             services.AddSingleton<INetworkService, NetworkService>();

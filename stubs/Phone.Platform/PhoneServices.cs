@@ -1,5 +1,6 @@
 // Stand-ins for the phone's own services: analytics, secure storage, device and app information,
-// the settings pages, permissions and the downloads folder. Each does its work on this machine.
+// the settings pages, opening links, permissions and the downloads folder. Each does its work on
+// this machine.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -82,6 +83,24 @@ namespace Phone.Platform
         {
             OpenedPages.Add(page);
             HeadlessForms.Events.Add($"opened the {page} settings");
+        }
+    }
+
+    /// <summary>
+    /// Opens links: web links in the browser; the phone has no app for any other scheme.
+    /// </summary>
+    public class AppLauncher : ILauncher
+    {
+        public Task<bool> CanOpenAsync(string uri)
+        {
+            var scheme = new Uri(uri).Scheme;
+            return Task.FromResult(scheme == Uri.UriSchemeHttp || scheme == Uri.UriSchemeHttps);
+        }
+
+        public Task OpenAsync(string uri)
+        {
+            Xamarin.Forms.Device.OpenUri(new Uri(uri));
+            return Task.CompletedTask;
         }
     }
 

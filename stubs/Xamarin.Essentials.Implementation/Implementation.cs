@@ -105,6 +105,11 @@ namespace Xamarin.Essentials.Implementation
         public DisplayInfo MainDisplayInfo => PhoneSettings.Display;
     }
 
+    public class ConnectivityImplementation : IConnectivity
+    {
+        public NetworkAccess NetworkAccess => PhoneSettings.IsOnline ? NetworkAccess.Internet : NetworkAccess.None;
+    }
+
     public class EmailImplementation : IEmail
     {
     }

@@ -50,4 +50,16 @@ namespace Xamarin.Essentials.Interfaces
     public interface IPhoneDialer
     {
     }
+
+    public interface ILauncher
+    {
+        Task<bool> CanOpenAsync(string uri);
+
+        Task OpenAsync(string uri);
+    }
+
+    public interface IConnectivity
+    {
+        NetworkAccess NetworkAccess { get; }
+    }
 }

@@ -193,15 +193,26 @@ namespace Component.HearingAsAService.Services
         {
             await this._configurationService.SetConfiguration<bool>(ConfigurationKeys.IsLeasingModeAlreadyEnabled, false);
             await this._configurationService.SetConfiguration<bool>(ConfigurationKeys.IsHaaSSupported, false);
+
+            // The contract is looked up by the serial numbers of the new device's master and slave
+            // sides; without a device or a side they are empty.
+            var masterSide = this.BleHearingSystem?.MasterSide ?? Side.Left;
+            var slaveSide = masterSide == Side.Left ? Side.Right : Side.Left;
+            await this._configurationService.SetConfiguration<string>(ConfigurationKeys.MasterSerialNumber, this.GetSerialNumber(masterSide));
+            await this._configurationService.SetConfiguration<string>(ConfigurationKeys.SlaveSerialNumber, this.GetSerialNumber(slaveSide));
+        }
+
+        private string GetSerialNumber(Side side)
+        {
+            return this.BleHearingSystem != null && this.BleHearingSystem.HasSide(side) ? this.BleHearingSystem.DiscoveryInformation().GetSerialNumber(side) : string.Empty;
         }
 
         private void RegisterConnectionChangedEventAndInvoke(IHearingSystem bleHearingSystem)
         {
             if (bleHearingSystem != null)
             {
-                // Forwards device events straight to this event's current subscribers; handlers
-                // added later are not attached to the device.
-                bleHearingSystem.DeviceState().ConnectionStatusChanged += this.BleHearingSystemConnectionStatusChanged;
+                // Forwards device events to this event's subscribers at the time of each event.
+                bleHearingSystem.DeviceState().ConnectionStatusChanged += this.OnConnectionStatusChanged;
                 var leftSideConnection = new ConnectionStatusChangedArgs(Side.Left, bleHearingSystem.DeviceState().GetConnectionStatus(Side.Left));
                 var rightSideConnection = new ConnectionStatusChangedArgs(Side.Right, bleHearingSystem.DeviceState().GetConnectionStatus(Side.Right));
 
@@ -216,8 +227,13 @@ namespace Component.HearingAsAService.Services
         {
             if (bleHearingSystem != null)
             {
-                bleHearingSystem.DeviceState().ConnectionStatusChanged -= this.BleHearingSystemConnectionStatusChanged;
+                bleHearingSystem.DeviceState().ConnectionStatusChanged -= this.OnConnectionStatusChanged;
             }
+        }
+
+        private void OnConnectionStatusChanged(object sender, ConnectionStatusChangedArgs e)
+        {
+            this.BleHearingSystemConnectionStatusChanged?.Invoke(sender, e);
         }
     }
 }

@@ -41,7 +41,7 @@ namespace Component.HearingAsAService.Services
                         break;
 
                     case ErrorDefinition.BackendNotReachable:
-                        this._errorMessage.ErrorType = ErrorType.System;
+                        this._errorMessage.ErrorType = ErrorType.LastAPICallFailed;
                         this._errorMessage.ErrorMessages = this._localizationService.GetLocalizedString("HaaS_License_BackendNotReachable_Error_Text");
                         this._errorMessage.Icon = this._iconService.Warning;
                         break;

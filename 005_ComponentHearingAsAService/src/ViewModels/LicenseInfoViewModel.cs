@@ -396,7 +396,7 @@ namespace Component.HearingAsAService.ViewModels
                 ShowWarningIcon = true;
                 FenroRenUri = DeepLinks.LicenseExpiredDeepLink;
                 LicenseInfoMessage = _localizationService.GetLocalizedString("HaaS_License_Red_Status_Message") +
-                                     " " + Environment.NewLine +
+                                     " " + System.Environment.NewLine +
                                      _localizationService.GetLocalizedString("HaaS_License_More_Info") +
                                      " ";
             });
@@ -419,7 +419,7 @@ namespace Component.HearingAsAService.ViewModels
                 ShowWarningIcon = true;
                 FenroRenUri = DeepLinks.LicenseExpiringDeepLink;
                 LicenseInfoMessage = _localizationService.GetLocalizedString("HaaS_License_Yellow_Status_Message") +
-                                     " " + Environment.NewLine +
+                                     " " + System.Environment.NewLine +
                                      _localizationService.GetLocalizedString("HaaS_License_More_Info") +
                                      " ";
             });

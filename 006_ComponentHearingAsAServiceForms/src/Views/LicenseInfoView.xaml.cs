@@ -7,26 +7,27 @@ using Component.HearingAsAService.Services;
 using Component.HearingAsAService.Utils;
 using Component.HearingAsAService.ViewModels;
 using Microsoft.Extensions.Logging;
-using Xamarin.Essentials;
+using Xamarin.Essentials.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Component.HearingAsAService.Forms.Views
 {
-    [XamlFilePath("Views/LicenseInfoView.xaml")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LicenseInfoView : ContentView
     {
         private readonly ILogger<LicenseInfoView> _logger;
         private readonly ISettingPageService _settingPageService;
+        private readonly ILauncher _launcher;
 
         /// <summary>
         /// The view model is bound as the BindingContext; every handler below acts only while it is
         /// still a LicenseInfoViewModel and does nothing otherwise.
         /// </summary>
-        public LicenseInfoView(LicenseInfoViewModel licenseInfoViewModel, ISettingPageService settingPageService, ILogger<LicenseInfoView> logger)
+        public LicenseInfoView(LicenseInfoViewModel licenseInfoViewModel, ISettingPageService settingPageService, ILauncher launcher, ILogger<LicenseInfoView> logger)
         {
             _settingPageService = settingPageService;
+            _launcher = launcher;
             _logger = logger;
             licenseInfoViewModel.IsAndroid = Device.RuntimePlatform == "Android";
             BindingContext = licenseInfoViewModel;
@@ -48,16 +49,16 @@ namespace Component.HearingAsAService.Forms.Views
             {
                 switch (viewModel.ErrorDefinition)
                 {
-                    case ErrorDefinition.BtDisabled:
+                    case ErrorDefinition.BluetoothOff:
                         if (Device.RuntimePlatform == "Android")
                             _settingPageService.OpenBluetoothSettingPage();
                         break;
-                    case ErrorDefinition.NoCelIntResult:
+                    case ErrorDefinition.InternetOff:
                         if (Device.RuntimePlatform == "Android")
                             _settingPageService.OpenInternetSettingPage();
                         break;
-                    case ErrorDefinition.NoCelWifiResult:
-                    case ErrorDefinition.NoWifiResult:
+                    case ErrorDefinition.BackendNotReachable:
+                    case ErrorDefinition.HearingAidCouldNotBeUpdated:
                         await RedirectToDeeplink(viewModel);
                         break;
                 }
@@ -70,23 +71,23 @@ namespace Component.HearingAsAService.Forms.Views
             var caBindingContext = BindingContext;
             if (caBindingContext is LicenseInfoViewModel viewModel)
             {
-                // When the provider link cannot be opened, the store entry for the current
-                // platform is opened instead; on a platform that is neither iOS nor Android the
-                // tap does nothing.
-                var retVal = await Launcher.CanOpenAsync(viewModel.FenroRenUri);
+                // When there is no provider link or it cannot be opened, the store entry for the
+                // current platform is opened instead; on a platform that is neither iOS nor
+                // Android the tap does nothing.
+                var retVal = viewModel.FenroRenUri != null && await _launcher.CanOpenAsync(viewModel.FenroRenUri);
                 if (retVal)
                 {
-                    await Launcher.OpenAsync(viewModel.FenroRenUri);
+                    await _launcher.OpenAsync(viewModel.FenroRenUri);
                 }
                 else
                 {
                     if (Device.RuntimePlatform == "iOS")
                     {
-                        await Launcher.OpenAsync(DeepLinks.FenroRenIosAppUrl);
+                        await _launcher.OpenAsync(DeepLinks.FenroRenIosAppUrl);
                     }
                     else if (Device.RuntimePlatform == "Android")
                     {
-                        await Launcher.OpenAsync(DeepLinks.FenroRenAndroidAppUrl);
+                        await _launcher.OpenAsync(DeepLinks.FenroRenAndroidAppUrl);
                     }
                 }
             }
@@ -95,23 +96,23 @@ namespace Component.HearingAsAService.Forms.Views
         [ExcludeFromCodeCoverage]
         private async Task RedirectToDeeplink(LicenseInfoViewModel viewModel)
         {
-            var retVal = await Launcher.CanOpenAsync(viewModel.ReportLink);
+            var retVal = viewModel.ReportLink != null && await _launcher.CanOpenAsync(viewModel.ReportLink);
             // Logged before the open attempt, so the link is recorded whether or not it can be
             // opened.
             _logger.LogInformation("Example Report link : " + viewModel.ReportLink);
             if (retVal)
             {
-                await Launcher.OpenAsync(viewModel.ReportLink);
+                await _launcher.OpenAsync(viewModel.ReportLink);
             }
             else
             {
                 if (Device.RuntimePlatform == "iOS")
                 {
-                    await Launcher.OpenAsync(DeepLinks.FenroRenIosAppUrl);
+                    await _launcher.OpenAsync(DeepLinks.FenroRenIosAppUrl);
                 }
                 else if (Device.RuntimePlatform == "Android")
                 {
-                    await Launcher.OpenAsync(DeepLinks.FenroRenAndroidAppUrl);
+                    await _launcher.OpenAsync(DeepLinks.FenroRenAndroidAppUrl);
                 }
             }
         }

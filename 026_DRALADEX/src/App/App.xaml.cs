@@ -11,6 +11,8 @@ using Component.Contracts.Models;
 using Component.Core.Forms.Services;
 using Component.Core.Navigation;
 using Component.Core.Services;
+using DRALADEX.DebugPages.Contracts;
+using DRALADEX.DebugPages.Models;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using RENBEVIA.Foundation.Bluetooth.DigitalAssistant;
@@ -41,6 +43,7 @@ namespace DRALADEX
             DRALADEX.Branding.Startup.ConfigureServices(services);
             Component.Onboarding.Forms.Startup.ConfigureServices(services);
             Component.ADB2CAuthorization.Forms.Startup.ConfigureServices(services);
+            Component.HearingAsAService.Forms.Startup.ConfigureServices(services);
             Core.DebugPages.Startup.ConfigureServices(services);
             DigitalAssistantBase.Init(new BasicServiceCollection(services));
             services.AddTransient<HomePage>();
@@ -82,7 +85,9 @@ namespace DRALADEX
             Component.Onboarding.Forms.Startup.Configure(Services);
             Component.ADB2CAuthorization.Forms.Startup.Configure(Services);
             await Component.ADB2CAuthorization.Forms.Startup.RegisterOnboardingAsync(Services.GetRequiredService<IOnboardingService>(), Services.GetRequiredService<Component.ADB2CAuthorization.IActiveBrandIdentifierProvider>());
+            Component.HearingAsAService.Forms.Startup.Configure(Services);
             Core.DebugPages.Startup.Configure(Services);
+            Services.GetRequiredService<IDebugViewItemService>().RegisterDebugViewItem(DebugViewItem.From("HaaS", () => Services.GetRequiredService<INavigationService>().NavigateAsync("/HearingAsAService/HearingAsAServiceInfoPage")));
             Services.GetRequiredService<IViewRepository>().Register<HomePage>(HomePage.Path);
             Services.GetRequiredService<IViewRepository>().Register<AccountPage>(AccountPage.Path);
         }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Component.Contracts;
+using Component.Core.Navigation;
 using Xamarin.Forms;
 
 namespace DRALADEX
@@ -17,6 +18,7 @@ namespace DRALADEX
         public static readonly List<(string Title, string ViewPath)> Tabs = new List<(string Title, string ViewPath)>
         {
             ("Account", AccountPage.Path),
+            ("Licence", "/HearingAsAService/LicenseInfoView"),
         };
 
         public HomePage(IViewRepository viewRepository)
@@ -28,6 +30,8 @@ namespace DRALADEX
                 page.Title = title;
                 Children.Add(page);
             }
+            // A tab's screen model is told when its tab is shown, as when navigated to.
+            CurrentPageChanged += (sender, args) => ((CurrentPage as ContentPage)?.Content?.BindingContext as INavigatedAware)?.OnNavigatedTo(new NavigationParameters());
         }
     }
 }

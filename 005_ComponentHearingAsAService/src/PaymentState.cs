@@ -1,0 +1,11 @@
+namespace Component.HearingAsAService
+{
+    /// <summary>
+    /// Whether the payment of the stored contract has expired.
+    /// </summary>
+    public enum PaymentState
+    {
+        Active,
+        Expired,
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Component.HearingAsAService.Utils
+{
+    public interface IDateTimeHelper
+    {
+        DateTime Now();
+
+        DateTime UtcNow();
+    }
+}

@@ -1,0 +1,183 @@
+using System;
+using System.Linq;
+using Component.Contracts;
+using Component.HearingAsAService;
+using Component.HearingAsAService.Forms.Views.ContentViews;
+using Component.HearingAsAService.Models;
+using Component.HearingAsAService.Services;
+using Component.HearingAsAService.ViewModels.ContentViews;
+using HearingAidSimulation;
+using Host;
+using LicenseBackend;
+using Phone.Platform;
+using RENBEVIA.Foundation.Shared.Abstractions.Models;
+using Xunit;
+
+namespace FrontEnd.Tests
+{
+    /// <summary>
+    /// Hearing as a service (005/006) through the App, with the licence server's stand-in refusing
+    /// every call: the licence sync, the licence page, the expired badge and the debug page.
+    /// </summary>
+    public class HearingAsAServiceTests
+    {
+        private const string StoreUrl = "https://play.google.com/store/apps/details?id=com.example.partnerapp&hl=en_IN&gl=US";
+        private readonly LicenseServer _licenceServer = LicenseServer.On(TestApp.LicensePort);
+
+        public HearingAsAServiceTests()
+        {
+            lock (_licenceServer.Requests)
+            {
+                _licenceServer.Requests.Clear();
+            }
+        }
+
+        [Fact]
+        public void SyncAsksForTheContractOnConnectionAndLifecycleAndStopsAtTheRefusal()
+        {
+            var app = TestApp.Start();
+            WaitFor(() => Requests().Length == 2);
+            Assert.Equal(new[] { "GET /api/hearing-system-contracts/device/SIM0001L", "GET /api/hearing-system-contracts/device/SIM0001R" }, Requests());
+
+            app.SendSleep();
+            WaitFor(() => Requests().Length == 4);
+            app.SendResume();
+            WaitFor(() => Requests().Length == 6);
+
+            Assert.Equal(ErrorDefinition.BackendNotReachable, app.Get<IErrorMessageService>().GetErrorMessage().ErrorDefinition);
+            Assert.Null(Setting(app, ConfigurationKeys.CurrentHearingSystemContract));
+            Assert.Equal(PaymentState.Active, Setting(app, ConfigurationKeys.CurrentPaymentState));
+            AssertNothingWrittenToTheAids(app);
+        }
+
+        [Fact]
+        public void LicencePageShowsNoStateWithoutAContractAndTheProviderLinkOpensTheStore()
+        {
+            TestApp.Start();
+
+            OpenLicencePage("Refresh");
+
+            WaitFor(() => Requests().Length == 4);
+            var screen = Screen.Render();
+            Assert.Contains("Licence status:", screen);
+            Assert.DoesNotContain("Active", screen);
+            Assert.DoesNotContain("cannot be reached", screen);
+            Screen.Tap("Open your provider's app");
+            Assert.Equal(new Uri(StoreUrl), HeadlessForms.OpenedUris.Last());
+        }
+
+        [Fact]
+        public void LicencePageShowsAStoredExpiredContractAsExpiredWithTheBackendBanner()
+        {
+            var app = TestApp.Start(beforeStart: started =>
+            {
+                var configuration = started.Get<IConfigurationService>();
+                configuration.SetConfiguration(ConfigurationKeys.CurrentHearingSystemContract, new HearingSystemContract
+                {
+                    Id = "0Q0EXPIRED01",
+                    PaymentExpiryDate = DateTime.UtcNow.AddDays(-1),
+                    LeftHearingDevice = new HearingDevice("SIM0001L"),
+                    RightHearingDevice = new HearingDevice("SIM0001R"),
+                    IsActive = true,
+                });
+                configuration.SetConfiguration(ConfigurationKeys.IsLeasingHourUpdatedInHi, true);
+            });
+
+            OpenLicencePage("Get help");
+
+            var screen = Screen.Render();
+            Assert.Contains("Expired", screen);
+            Assert.Contains("Your hearing aids are muted", screen);
+            Assert.Contains("The licence service cannot be reached.", screen);
+            Screen.Tap("Get help");
+            Assert.Equal(new Uri(StoreUrl), HeadlessForms.OpenedUris.Last());
+            AssertNothingWrittenToTheAids(app);
+        }
+
+        [Fact]
+        public void ExpiredBadgeFollowsTheStoredPaymentState()
+        {
+            var app = TestApp.Start();
+            var badge = new LicenseStatusView { BindingContext = app.Get<LicenseStatusViewModel>() };
+            TestApp.Run(app.Get<LicenseStatusViewModel>().Init());
+            Assert.False(badge.IsVisible);
+
+            TestApp.Run(app.Get<IConfigurationService>().SetConfiguration(ConfigurationKeys.CurrentPaymentState, PaymentState.Expired));
+            Assert.True(badge.IsVisible);
+            TestApp.Run(app.Get<IConfigurationService>().SetConfiguration(ConfigurationKeys.CurrentPaymentState, PaymentState.Active));
+            Assert.False(badge.IsVisible);
+        }
+
+        [Fact]
+        public void DebugPageShowsEachEarsLeasingValues()
+        {
+            var app = TestApp.Start();
+            app.ShowDebugPage();
+            app.Get<HearingAidSimulator>().Pair.Instrument(Side.Right)["HaasEnabled"] = 1;
+
+            Screen.Tap("HaaS");
+
+            var lines = Screen.Render().Split('\n').Select(line => line.Trim()).ToList();
+            Assert.Equal(new[] { "Disabled", "Enabled" }, lines.SkipWhile(line => line != "Leasing Status?").Skip(1).Take(2));
+            Assert.Equal(new[] { "14.00:00:00", "14.00:00:00" }, lines.SkipWhile(line => line != "Time Until Shut Down").Skip(1).Take(2));
+            app.Get<HearingAidSimulator>().Disconnect(Side.Right);
+            Assert.Equal(8, Screen.Render().Split('\n').Count(line => line.Trim() == "---"));
+        }
+
+        [Theory]
+        [InlineData(false, "SIM0001L")]
+        [InlineData(true, "")]
+        public void SyncAsksNoBackendForAidsWithoutLeasingOrWithoutSerialNumber(bool haasSupported, string serialNumber)
+        {
+            var app = TestApp.Start();
+            WaitFor(() => Requests().Length == 2);
+            app.Get<HearingAidSimulator>().Pair.SetAll("HaasSupported", haasSupported ? 1 : 0);
+            TestApp.Run(app.Get<IConfigurationService>().SetConfiguration(ConfigurationKeys.MasterSerialNumber, serialNumber));
+            TestApp.Run(app.Get<IConfigurationService>().SetConfiguration(ConfigurationKeys.SlaveSerialNumber, string.Empty));
+            app.Get<IErrorMessageService>().Reset();
+
+            TestApp.Run(app.Get<IContractInfoService>().UpdateHearingSystemContract());
+
+            Assert.Equal(2, Requests().Length);
+            Assert.Null(app.Get<IErrorMessageService>().GetErrorMessage());
+        }
+
+        private string[] Requests()
+        {
+            lock (_licenceServer.Requests)
+            {
+                return _licenceServer.Requests.ToArray();
+            }
+        }
+
+        private static T Setting<T>(DRALADEX.App app, Component.Contracts.Models.ConfigurationKey<T> key) => app.Get<IConfigurationService>().GetConfiguration(key).Result;
+
+        private static void AssertNothingWrittenToTheAids(DRALADEX.App app)
+        {
+            foreach (var instrument in app.Get<HearingAidSimulator>().Pair.Instruments)
+            {
+                Assert.Equal((0d, 0d), (instrument["HaasEnabled"], instrument["HaasProvidedMinutes"]));
+            }
+        }
+
+        /// <summary>
+        /// Signs in and opens the licence tab, until it shows <paramref name="shown"/>.
+        /// </summary>
+        private static void OpenLicencePage(string shown)
+        {
+            Screen.Tap("TA-GoToSignUpPage");
+            Screen.Tap("tab Licence");
+            WaitFor(() => Screen.Render().Contains(shown));
+        }
+
+        private static void WaitFor(Func<bool> done)
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(10);
+            while (!done() && DateTime.UtcNow < deadline)
+            {
+                Screen.Pump();
+            }
+            Assert.True(done());
+        }
+    }
+}
