@@ -11,6 +11,7 @@ using Component.Wellbeing.Data.Processing;
 using DRALADEX;
 using HearingAidSimulation;
 using IdentityProvider;
+using LicenseBackend;
 using Microsoft.Extensions.DependencyInjection;
 using PairingBackend;
 using Phone.Platform;
@@ -48,9 +49,10 @@ namespace Host
             HeadlessForms.Init();
             PhoneSettings.PackageName = settings.PackageName;
             PhoneSettings.DataFolder = settings.DataFolder;
-            // A new start begins with an empty screen, as after the process was ended.
+            // A new start begins with an empty screen and log, as after the process was ended.
             PopupNavigation.Instance.PopAllAsync(false);
             HeadlessForms.Alerts.Clear();
+            RENBEVIA.Foundation.Logger.Log.Instance.Clear(RENBEVIA.Foundation.Logger.LogClearMode.All);
             PhoneSettings.IsOnline = true;
             // The sign-in part keeps the brand's name for the process's life.
             typeof(Constants).GetField("_brandName", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
@@ -72,6 +74,14 @@ namespace Host
                 if (settings.Backends.TryGetValue(baseUrl.TrimEnd('/'), out var port))
                 {
                     WellbeingServer.On(port);
+                }
+            }
+            // The licence server's stand-in refuses every call.
+            foreach (var host in LicenseServer.HostNames)
+            {
+                if (settings.Backends.TryGetValue(host, out var port))
+                {
+                    LicenseServer.On(port);
                 }
             }
             var app = new App(services =>

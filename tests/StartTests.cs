@@ -26,10 +26,11 @@ namespace FrontEnd.Tests
         public void LogPageShowsTheAppLogAndExportsAndSharesIt()
         {
             TestApp.Start().ShowDebugPage();
+            var logged = RENBEVIA.Foundation.Logger.Log.Instance.GetAllEntries().Last().Content;
             Screen.Tap("Log");
             var screen = Screen.Render();
             Assert.Contains("== Page: Log", screen);
-            Assert.Contains("Active brand created  - Vibe", screen);
+            Assert.Contains(logged, screen);
 
             Screen.Tap("Export");
             var stored = Directory.GetFiles(FileStorageService.DownloadFolder, "AppLog_*.txt").Single();

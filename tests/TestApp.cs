@@ -7,6 +7,7 @@ using Component.Contracts;
 using Component.Wellbeing.Data.Processing;
 using DRALADEX;
 using Host;
+using LicenseBackend;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
@@ -34,6 +35,11 @@ namespace FrontEnd.Tests
         /// </summary>
         public static readonly int WellbeingBackendPort = FreePort(BackendPort, PairingPort);
 
+        /// <summary>
+        /// The local port of this run's licence server stand-in.
+        /// </summary>
+        public static readonly int LicensePort = FreePort(BackendPort, PairingPort, WellbeingBackendPort);
+
         public static App Start(string dataFolder = null, string packageName = "com.hicontrol.app", Action<IServiceCollection> registrations = null, Action<App> beforeStart = null, Action<HostSettings> settings = null)
         {
             var hostSettings = new HostSettings
@@ -52,6 +58,10 @@ namespace FrontEnd.Tests
             foreach (var baseUrl in new[] { Configs.ProdBaseUrl, Configs.StagingBaseUrl })
             {
                 hostSettings.Backends[baseUrl.TrimEnd('/')] = WellbeingBackendPort;
+            }
+            foreach (var host in LicenseServer.HostNames)
+            {
+                hostSettings.Backends[host] = LicensePort;
             }
             settings?.Invoke(hostSettings);
             return HostApp.Start(hostSettings, registrations, beforeStart);

@@ -53,4 +53,16 @@ namespace Xamarin.Essentials.Interfaces
     {
         void Open(string number);
     }
+
+    public interface ILauncher
+    {
+        Task<bool> CanOpenAsync(string uri);
+
+        Task OpenAsync(string uri);
+    }
+
+    public interface IConnectivity
+    {
+        NetworkAccess NetworkAccess { get; }
+    }
 }

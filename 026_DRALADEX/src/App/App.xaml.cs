@@ -13,6 +13,8 @@ using Component.Core.Forms.Services;
 using Component.Core.Navigation;
 using Component.Core.Services;
 using Component.Wellbeing.Abstractions.Interfaces;
+using DRALADEX.DebugPages.Contracts;
+using DRALADEX.DebugPages.Models;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using RENBEVIA.Foundation.Bluetooth.DigitalAssistant;
@@ -46,6 +48,7 @@ namespace DRALADEX
             Component.ADB2CAuthorization.Forms.Startup.ConfigureServices(services);
             SELLATIX.Apps.Component.PairingIdSync.Startup.ConfigureServices(services);
             Component.Wellbeing.Forms.Startup.ConfigureServices(services);
+            Component.HearingAsAService.Forms.Startup.ConfigureServices(services);
             Core.DebugPages.Startup.ConfigureServices(services);
             DigitalAssistantBase.Init(new BasicServiceCollection(services));
             services.AddTransient<HomePage>();
@@ -89,8 +92,10 @@ namespace DRALADEX
             Component.Onboarding.Forms.Startup.Configure(Services);
             Component.ADB2CAuthorization.Forms.Startup.Configure(Services);
             await Component.ADB2CAuthorization.Forms.Startup.RegisterOnboardingAsync(Services.GetRequiredService<IOnboardingService>(), Services.GetRequiredService<Component.ADB2CAuthorization.IActiveBrandIdentifierProvider>());
+            Component.HearingAsAService.Forms.Startup.Configure(Services);
             Core.DebugPages.Startup.Configure(Services);
             Component.Wellbeing.Forms.Startup.Configure(Services);
+            Services.GetRequiredService<IDebugViewItemService>().RegisterDebugViewItem(DebugViewItem.From("HaaS", () => Services.GetRequiredService<INavigationService>().NavigateAsync("/HearingAsAService/HearingAsAServiceInfoPage")));
             Services.GetRequiredService<IViewRepository>().Register<HomePage>(HomePage.Path);
             Services.GetRequiredService<IViewRepository>().Register<AccountPage>(AccountPage.Path);
             Services.GetRequiredService<IViewRepository>().Register<HearingSetupPage>(HearingSetupPage.Path);

@@ -4,6 +4,7 @@ using System.Linq;
 using Component.Contracts;
 using Component.Wellbeing.Contracts;
 using Component.Wellbeing.NormeVan.Forms.Views;
+using Component.Core.Navigation;
 using Xamarin.Forms;
 
 namespace DRALADEX
@@ -26,6 +27,7 @@ namespace DRALADEX
             ("Account", AccountPage.Path),
             ("Wellbeing", NavigationPaths.MainMenu),
             ("Hearing aids", HearingSetupPage.Path),
+            ("Licence", "/HearingAsAService/LicenseInfoView"),
         };
 
         public HomePage(IViewRepository viewRepository)
@@ -79,6 +81,8 @@ namespace DRALADEX
             {
                 await menu.Setup();
             }
+            // A tab's screen model is told when its tab is shown, as when navigated to.
+            CurrentPageChanged += (sender, args) => ((CurrentPage as ContentPage)?.Content?.BindingContext as INavigatedAware)?.OnNavigatedTo(new NavigationParameters());
         }
     }
 }
