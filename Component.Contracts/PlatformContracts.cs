@@ -18,6 +18,16 @@ namespace Component.Contracts
     }
 
     /// <summary>
+    /// Simple alerts: a message with a title and one button; the task completes when the user
+    /// closed it.
+    /// </summary>
+    public interface IAlertService
+    {
+        /// <param name="icon">Image shown beside the message, where the platform shows one.</param>
+        Task CreateAlert(string message, string title, string ok, string icon = null);
+    }
+
+    /// <summary>
     /// Runs work on the main thread; the task completes after the work has run.
     /// </summary>
     public interface IUiThreadService

@@ -1,4 +1,9 @@
 using System;
+using System.Globalization;
+using System.Linq;
+using HearingAidSimulation;
+using Microsoft.Extensions.DependencyInjection;
+using RENBEVIA.Foundation.Shared.Abstractions.Models;
 using Xamarin.Essentials.Implementation;
 using Xamarin.Forms;
 
@@ -6,14 +11,17 @@ namespace Host
 {
     /// <summary>
     /// Starts the app and reads the user's input from standard input, one line a step:
-    /// tap X | type X TEXT | set X VALUE | back | network on|off | quit. It ends at quit or at the
-    /// input's end.
+    /// tap X | type X TEXT | set X VALUE | back | network on|off | aid SIDE SETTING VALUE... |
+    /// connect SIDE | disconnect SIDE | quit. It ends at quit or at the input's end.
     /// </summary>
     public static class Program
     {
+        private static HearingAidSimulator _simulator;
+
         public static int Main(string[] args)
         {
             var app = HostApp.Start(HostSettings.Load());
+            _simulator = app.Services.GetRequiredService<HearingAidSimulator>();
             Console.Write(Screen.Render());
             string line;
             while ((line = Console.ReadLine()) != null)
@@ -66,8 +74,19 @@ namespace Host
                 case "network":
                     PhoneSettings.IsOnline = argument == "on";
                     break;
+                case "aid":
+                    // What the wearer changes on a hearing aid itself: a setting of one side.
+                    var words = argument.Split(' ');
+                    _simulator.Pair.Instrument(Enum.Parse<Side>(words[0])).Set(words[1], words.Skip(2).Select(word => double.Parse(word, CultureInfo.InvariantCulture)).ToArray());
+                    break;
+                case "connect":
+                    _simulator.Connect(Enum.Parse<Side>(argument));
+                    break;
+                case "disconnect":
+                    _simulator.Disconnect(Enum.Parse<Side>(argument));
+                    break;
                 default:
-                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back, network or quit.");
+                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back, network, aid, connect, disconnect or quit.");
             }
         }
 

@@ -382,7 +382,10 @@ namespace Host
             switch (Find(name))
             {
                 case Slider slider:
+                    // A finger drags the thumb: the slider reports the drag's start and end.
+                    ((ISliderController)slider).SendDragStarted();
                     slider.Value = double.Parse(value, CultureInfo.InvariantCulture);
+                    ((ISliderController)slider).SendDragCompleted();
                     break;
                 case Stepper stepper:
                     stepper.Value = double.Parse(value, CultureInfo.InvariantCulture);

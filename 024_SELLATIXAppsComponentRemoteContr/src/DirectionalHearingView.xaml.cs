@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SELLATIX.Apps.Component.RemoteControl.Forms.Views
 {
-    [XamlFilePath("Views/DirectionalHearingView.xaml")]
     [XamlCompilation(XamlCompilationOptions.Skip)]
     public partial class DirectionalHearingView : ContentView
     {

@@ -4,16 +4,13 @@ using Xamarin.Forms.Xaml;
 
 namespace SELLATIX.Apps.Component.RemoteControl.Forms.Views
 {
-    [XamlFilePath("Views/ProgramNamesView.xaml")]
     [XamlCompilation(XamlCompilationOptions.Skip)]
     public partial class ProgramNamesView : ContentView
     {
         public ProgramNamesView()
         {
+            // Sets no context: it edits the names of the ProgramListingView page it stands in.
             InitializeComponent();
-            // Resolves the same view model type as ProgramListingView; the provider must be set
-            // before construction.
-            BindingContext = RemoteControl.Startup.ServiceProvider.GetService<ProgramListingViewModel>();
         }
     }
 }

@@ -64,6 +64,8 @@ namespace HearingAidSimulation
             services.AddSingleton<IAdapter>(provider => provider.GetRequiredService<HearingAidSimulator>());
             services.AddSingleton<IVolumeProvider, SliderPositionProvider>();
             services.AddSingleton<ITinnitusVolumeProvider, SliderPositionProvider>();
+            services.AddSingleton<ISoundBalanceProvider, SliderPositionProvider>();
+            services.AddSingleton<ICrosVolumeProvider, SliderPositionProvider>();
             services.AddSingleton<IFapiRequestGeneratorFactory, FapiRequestGeneratorFactory>();
             services.AddSingleton<IFapiSettingViewerFactory, FapiSettingViewerFactory>();
         }

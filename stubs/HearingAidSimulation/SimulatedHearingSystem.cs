@@ -194,11 +194,15 @@ namespace HearingAidSimulation
         public override string ToString() => SliderValue.ToString();
     }
 
-    public class SliderPositionProvider : IVolumeProvider, ITinnitusVolumeProvider
+    public class SliderPositionProvider : IVolumeProvider, ITinnitusVolumeProvider, ISoundBalanceProvider, ICrosVolumeProvider
     {
         IVolume IVolumeProvider.FromSlider(int sliderValue) => new SliderPosition(sliderValue);
 
         ITinnitusVolume ITinnitusVolumeProvider.FromSlider(int sliderValue) => new SliderPosition(sliderValue);
+
+        ISoundBalance ISoundBalanceProvider.FromSlider(int sliderValue) => new SliderPosition(sliderValue);
+
+        ICrosVolume ICrosVolumeProvider.FromSlider(int sliderValue) => new SliderPosition(sliderValue);
     }
 
     /// <summary>

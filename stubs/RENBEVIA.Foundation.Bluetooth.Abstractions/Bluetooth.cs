@@ -251,6 +251,16 @@ namespace RENBEVIA.Foundation.Bluetooth.Abstractions
     {
         ITinnitusVolume FromSlider(int sliderValue);
     }
+
+    public interface ISoundBalanceProvider
+    {
+        ISoundBalance FromSlider(int sliderValue);
+    }
+
+    public interface ICrosVolumeProvider
+    {
+        ICrosVolume FromSlider(int sliderValue);
+    }
 }
 
 namespace RENBEVIA.Foundation.Bluetooth.Abstractions.Exceptions

@@ -6,6 +6,7 @@ using Component.Contracts;
 using Component.Contracts.Commands;
 using Component.Contracts.Models;
 using Microsoft.Extensions.Logging;
+using IAlertService = Component.ADB2CAuthorization.Service.IAlertService;
 
 namespace Component.ADB2CAuthorization.ViewModel
 {

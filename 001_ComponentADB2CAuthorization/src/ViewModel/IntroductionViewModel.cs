@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Component.Onboarding.ViewModels;
 using ICommand = System.Windows.Input.ICommand;
+using IAlertService = Component.ADB2CAuthorization.Service.IAlertService;
 
 namespace Component.ADB2CAuthorization.ViewModel
 {

@@ -26,13 +26,13 @@ namespace SELLATIX.Apps.Component.RemoteControl.Contracts
         /// <summary>
         /// Reads per side, so both ears may report different program ids.
         /// </summary>
-        Task<ProgramId> GetCurrentProgramIdAsync(Side side, CancellationToken cancellationToken);
+        Task<ProgramId> GetCurrentProgramIdAsync(Side side, CancellationToken cancellationToken = default);
 
         int UpdatePrograms(params Program[] programs);
 
         /// <summary>
         /// Returns false when the write does not succeed instead of throwing for that case.
         /// </summary>
-        Task<bool> WriteAsync(ProgramId programId, CancellationToken cancellationToken);
+        Task<bool> WriteAsync(ProgramId programId, CancellationToken cancellationToken = default);
     }
 }

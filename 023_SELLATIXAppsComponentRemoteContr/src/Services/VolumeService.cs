@@ -115,10 +115,10 @@ namespace SELLATIX.Apps.Component.RemoteControl.Services
                 return _volumeProvider.FromSlider(DefaultValue);
             }
 
-            // Master reads the left cache and Slave the right one; any other side falls back to
+            // Left reads the left cache and Right the right one; any other side falls back to
             // DEFAULT_VALUE.
-            var value = side == Side.Master ? currentProgram.VcValueLeft :
-                        side == Side.Slave ? currentProgram.VcValueRight :
+            var value = side == Side.Left ? currentProgram.VcValueLeft :
+                        side == Side.Right ? currentProgram.VcValueRight :
                         DefaultValue;
 
             Logger.LogInformation($"GetAsync | Side {side}, cached value {value}.");

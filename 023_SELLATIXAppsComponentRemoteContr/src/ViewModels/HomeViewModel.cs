@@ -10,7 +10,6 @@ using SELLATIX.Apps.Component.RemoteControl.Contracts;
 using SELLATIX.Apps.Component.RemoteControl.Contracts.Internals;
 using SELLATIX.Apps.Component.RemoteControl.Enums;
 using SELLATIX.Apps.Component.RemoteControl.Exceptions;
-using SELLATIX.Apps.Component.RemoteControl.Framework;
 using SELLATIX.Apps.Component.RemoteControl.Handlers;
 using SELLATIX.Apps.Component.RemoteControl.Models;
 using Xamarin.Forms;
@@ -18,6 +17,7 @@ using Branding = Component.Branding.Services;
 using HAAS = Component.HearingAidConnection.Abstractions;
 using CommonModels = Component.Contracts.Models;
 using Color = Xamarin.Forms.Color;
+using Tab = SELLATIX.Apps.Component.RemoteControl.Enums.Tab;
 
 namespace SELLATIX.Apps.Component.RemoteControl.ViewModels
 {

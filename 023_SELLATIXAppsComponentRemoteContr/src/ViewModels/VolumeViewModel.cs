@@ -14,7 +14,6 @@ namespace SELLATIX.Apps.Component.RemoteControl.ViewModels
     using SELLATIX.Apps.Component.RemoteControl.Enums;
     using SELLATIX.Apps.Component.RemoteControl.Exceptions;
     using SELLATIX.Apps.Component.RemoteControl.Helpers.Tab;
-    using SELLATIX.Apps.Component.RemoteControl.Resources;
     using System;
     using System.Linq;
     using System.Threading;
@@ -22,11 +21,11 @@ namespace SELLATIX.Apps.Component.RemoteControl.ViewModels
     using RENBEVIA.Foundation.Audio.Abstractions.Exception;
     using RENBEVIA.Foundation.Bluetooth.Abstractions;
     using RENBEVIA.Foundation.Bluetooth.Abstractions.Models;
-    using RENBEVIA.Foundation.Bluetooth.Abstractions.Models.Device;
     using RENBEVIA.Foundation.General;
     using RENBEVIA.Foundation.Shared.Abstractions;
     using RENBEVIA.Foundation.Shared.Abstractions.Contracts;
     using RENBEVIA.Foundation.Shared.Abstractions.Models;
+    using IAsyncCommand = AsyncAwaitBestPractices.MVVM.IAsyncCommand;
 
     /// <summary>
     /// View model for the volume tab: left and right sliders, optional separate adjustment, mask
@@ -442,7 +441,7 @@ namespace SELLATIX.Apps.Component.RemoteControl.ViewModels
                 return;
             }
 
-            if (e.ConnectionStatus == RENBEVIA.Foundation.Bluetooth.Abstractions.Models.Device.ConnectionStatus.Disconnected)
+            if (e.ConnectionStatus == RENBEVIA.Foundation.Bluetooth.Abstractions.Models.ConnectionStatus.Disconnected)
             {
                 return;
             }

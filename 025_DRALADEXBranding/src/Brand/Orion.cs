@@ -64,7 +64,9 @@ namespace DRALADEX.Branding.Brand
             {Enums.ColorName.TransparentBlackColor.ToString(),White},
             {Enums.ColorName.WhiteText.ToString(),White},
             {Enums.ColorName.PasscodeLabelColor.ToString(),"#4A322B"},
-            {Enums.ColorName.WarningText.ToString(),"#FFFFFF"}
+            {Enums.ColorName.WarningText.ToString(),"#FFFFFF"},
+            {Enums.ColorName.MetaGray.ToString(),"#8C8C8C"},
+            {Enums.ColorName.MetaBlue.ToString(),PrimaryAppColor}
 
     };
         /// <summary>
@@ -73,6 +75,7 @@ namespace DRALADEX.Branding.Brand
         /// </summary>
         public override IDictionary<string, bool> ToggleFeatures => new Dictionary<string, bool>() {
             {ToggleFeatureConstantKeys.IsRunDevice,true},
+            {ToggleFeatureConstantKeys.UserCanDecoupleVolumeSlider,true},
            { ToggleFeatureConstantKeys.IsSoundBalanceEnabled,true},
             {ToggleFeatureConstantKeys.CeMarking,false},
             {ToggleFeatureConstantKeys.OrionLogin,true},

@@ -52,7 +52,9 @@ namespace DRALADEX.Branding.Brand
             {Enums.ColorName.ViewColor.ToString(),"#FFFFFF"},
             {Enums.ColorName.WhiteText.ToString(),$"#6F6F6E"},
             {Enums.ColorName.PasscodeLabelColor.ToString(),"#00B4BC"},
-            {Enums.ColorName.WarningText.ToString(),"#FFFFFF"}
+            {Enums.ColorName.WarningText.ToString(),"#FFFFFF"},
+            {Enums.ColorName.MetaGray.ToString(),"#8C8C8C"},
+            {Enums.ColorName.MetaBlue.ToString(),"#00B4BC"}
     };
         /// <summary>
         /// Turns on CeMarking, VibeLogin, the embedded web view sign-in and UserGuide. Does not set
@@ -60,6 +62,7 @@ namespace DRALADEX.Branding.Brand
         /// </summary>
         public override IDictionary<string, bool> ToggleFeatures => new Dictionary<string, bool>() {
             {ToggleFeatureConstantKeys.IsRunDevice,true},
+            {ToggleFeatureConstantKeys.UserCanDecoupleVolumeSlider,true},
             {ToggleFeatureConstantKeys.IsSoundBalanceEnabled,true},
             {ToggleFeatureConstantKeys.CeMarking,true},
             {ToggleFeatureConstantKeys.VibeLogin,true},

@@ -20,6 +20,7 @@ namespace DRALADEX.Branding.Constant
         public static readonly string SendLogs = "SendLogs";
         public static readonly string IsSoundBalanceEnabled = "IsSoundBalanceEnabled";
         public static readonly string IsRunDevice = "IsRunDevice";
+        public static readonly string UserCanDecoupleVolumeSlider = "UserCanDecoupleVolumeSlider";
         public static readonly string DeleteUserAccount = "DeleteUserAccount";
         public static readonly string HandsFree = "HandsFree";
         public static readonly string CallControl = "CallControl";

@@ -6,6 +6,7 @@ using Component.Contracts.Models;
 using Component.Core.Navigation;
 using Microsoft.Extensions.Logging;
 using System.Threading.Tasks;
+using IAlertService = Component.ADB2CAuthorization.Service.IAlertService;
 
 namespace Component.ADB2CAuthorization.ViewModel.NorriVio
 {

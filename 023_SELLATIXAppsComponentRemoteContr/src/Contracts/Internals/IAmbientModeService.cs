@@ -17,16 +17,16 @@ namespace SELLATIX.Apps.Component.RemoteControl.Contracts.Internals
 
         event EventHandler<AmbientModeEventArgs> ChangedByUser;
 
-        Task<bool> IsFeatureSupportedAsync(CancellationToken cancellationToken);
+        Task<bool> IsFeatureSupportedAsync(CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Reads one side at a time, and the result may be Unknown before a state is read.
         /// </summary>
-        Task<AmbientMode> GetAsync(Side side, CancellationToken cancellationToken);
+        Task<AmbientMode> GetAsync(Side side, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Returns whether the write succeeded.
         /// </summary>
-        Task<bool> WriteAsync(AmbientMode ambientMode, CancellationToken cancellationToken);
+        Task<bool> WriteAsync(AmbientMode ambientMode, CancellationToken cancellationToken = default);
     }
 }

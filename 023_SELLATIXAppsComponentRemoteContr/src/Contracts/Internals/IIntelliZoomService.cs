@@ -16,15 +16,15 @@ namespace SELLATIX.Apps.Component.RemoteControl.Contracts.Internals
         /// <summary>
         /// Returns ValueTask, so the result may come back without going async.
         /// </summary>
-        ValueTask<IntelliZoom> GetAsync(Side side, CancellationToken cancellationToken);
+        ValueTask<IntelliZoom> GetAsync(Side side, CancellationToken cancellationToken = default);
 
-        Task<bool> IsSupportedAsync(Side side, CancellationToken cancellationToken);
+        Task<bool> IsSupportedAsync(Side side, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Lets callers check support for a program before switching to it.
         /// </summary>
-        Task<bool> IsSupportedAsync(ProgramId programId, Side side, CancellationToken cancellationToken);
+        Task<bool> IsSupportedAsync(ProgramId programId, Side side, CancellationToken cancellationToken = default);
 
-        Task<bool> WriteAsync(IntelliZoom intelliZoom, CancellationToken cancellationToken);
+        Task<bool> WriteAsync(IntelliZoom intelliZoom, CancellationToken cancellationToken = default);
     }
 }

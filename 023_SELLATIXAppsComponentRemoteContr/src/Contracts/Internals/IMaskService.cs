@@ -37,6 +37,6 @@ namespace SELLATIX.Apps.Component.RemoteControl.Contracts.Internals
         /// </summary>
         Task<bool> ToggleMaskModeAsync();
 
-        Task<ModeLimitations> CanBeEnabledAsync(CancellationToken cancellationToken);
+        Task<ModeLimitations> CanBeEnabledAsync(CancellationToken cancellationToken = default);
     }
 }

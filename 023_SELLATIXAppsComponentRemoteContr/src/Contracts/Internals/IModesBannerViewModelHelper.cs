@@ -6,7 +6,8 @@ using RENBEVIA.Foundation.Audio.Abstractions.Exception;
 namespace SELLATIX.Apps.Component.RemoteControl.Contracts.Internals
 {
     /// <summary>
-    /// Internal contract implemented by ModesBannerViewModelHelper.
+    /// Internal contract implemented by ModesBannerViewModelHelper: the UI helper for the personal
+    /// modes banner (navigation, dialogs, tracking and favourite candidates).
     /// </summary>
     internal interface IModesBannerViewModelHelper
     {
@@ -16,6 +17,9 @@ namespace SELLATIX.Apps.Component.RemoteControl.Contracts.Internals
 
         void TrackMyModeSelection();
 
+        /// <summary>
+        /// Lists the modes that can be picked as the favourite.
+        /// </summary>
         IList<MyModeModel> GetCandidatesOfFavoriteModes();
 
         /// <summary>

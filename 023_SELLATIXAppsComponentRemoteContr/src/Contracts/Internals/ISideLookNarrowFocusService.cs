@@ -17,12 +17,12 @@ namespace SELLATIX.Apps.Component.RemoteControl.Contracts.Internals
         /// <summary>
         /// ValueTask, so the result may complete synchronously.
         /// </summary>
-        ValueTask<Slnf> GetAsync(Side side, CancellationToken cancellationToken);
+        ValueTask<Slnf> GetAsync(Side side, CancellationToken cancellationToken = default);
 
-        Task<bool> IsSupportedAsync(Side side, CancellationToken cancellationToken);
+        Task<bool> IsSupportedAsync(Side side, CancellationToken cancellationToken = default);
 
-        Task<bool> IsSupportedAsync(ProgramId programId, Side side, CancellationToken cancellationToken);
+        Task<bool> IsSupportedAsync(ProgramId programId, Side side, CancellationToken cancellationToken = default);
 
-        Task<bool> WriteAsync(Slnf slnf, CancellationToken cancellationToken);
+        Task<bool> WriteAsync(Slnf slnf, CancellationToken cancellationToken = default);
     }
 }

@@ -12,16 +12,16 @@ namespace SELLATIX.Apps.Component.RemoteControl.Contracts.Internals
     {
         int DefaultValue { get; }
 
-        Task<bool> IsSupportedAsync(Side side, CancellationToken cancellationToken);
+        Task<bool> IsSupportedAsync(Side side, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// True if any program supports it, used to decide whether the tab shows at all.
         /// </summary>
-        Task<bool> IsSupportedInAnyProgram(Side side, CancellationToken cancellationToken);
+        Task<bool> IsSupportedInAnyProgram(Side side, CancellationToken cancellationToken = default);
 
-        Task<ISoundBalance> GetAsync(Side side, CancellationToken cancellationToken);
+        Task<ISoundBalance> GetAsync(Side side, CancellationToken cancellationToken = default);
 
-        ValueTask<int> GetMaximumPositionAsync(Side side, CancellationToken cancellationToken);
+        ValueTask<int> GetMaximumPositionAsync(Side side, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// ReceiverSide decides which ear or ears receive the write.

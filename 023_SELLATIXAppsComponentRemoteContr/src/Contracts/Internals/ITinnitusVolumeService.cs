@@ -13,18 +13,18 @@ namespace SELLATIX.Apps.Component.RemoteControl.Contracts.Internals
     {
         int DefaultValue { get; }
 
-        Task<ITinnitusVolume> GetAsync(Side side, CancellationToken cancellationToken);
+        Task<ITinnitusVolume> GetAsync(Side side, CancellationToken cancellationToken = default);
 
-        Task<int> GetMaximalPositionAsync(Side side, CancellationToken cancellationToken);
+        Task<int> GetMaximalPositionAsync(Side side, CancellationToken cancellationToken = default);
 
-        Task<bool> IsSupportedAsync(Side side, CancellationToken cancellationToken);
+        Task<bool> IsSupportedAsync(Side side, CancellationToken cancellationToken = default);
 
-        Task<bool> IsSupportedInAnyProgram(Side side, CancellationToken cancellationToken);
+        Task<bool> IsSupportedInAnyProgram(Side side, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// When decoupled, each side is adjusted on its own, so the write needs a ReceiverSide.
         /// </summary>
-        Task<bool> IsDecoupledAsync(Side side, CancellationToken cancellationToken);
+        Task<bool> IsDecoupledAsync(Side side, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// ReceiverSide picks the target ear; returns whether the write succeeded.

@@ -13,16 +13,16 @@ namespace SELLATIX.Apps.Component.RemoteControl.Contracts.Internals
     {
         int DefaultValue { get; }
 
-        Task<IVolume> GetAsync(Side side, CancellationToken cancellationToken);
+        Task<IVolume> GetAsync(Side side, CancellationToken cancellationToken = default);
 
-        Task<int> GetMaximalPositionAsync(Side side, CancellationToken cancellationToken);
+        Task<int> GetMaximalPositionAsync(Side side, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// When false, both sides have to be written together.
         /// </summary>
-        Task<bool> CanAdjustIndependentlyAsync(Side side, CancellationToken cancellationToken);
+        Task<bool> CanAdjustIndependentlyAsync(Side side, CancellationToken cancellationToken = default);
 
-        Task<bool> IsAvailableAsync(Side side, CancellationToken cancellationToken);
+        Task<bool> IsAvailableAsync(Side side, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Writes a slider position to the ears chosen by receiverSide.

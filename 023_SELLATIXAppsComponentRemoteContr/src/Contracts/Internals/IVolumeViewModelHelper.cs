@@ -3,7 +3,8 @@ using System.Threading.Tasks;
 namespace SELLATIX.Apps.Component.RemoteControl.Contracts.Internals
 {
     /// <summary>
-    /// Internal contract implemented by VolumeViewModelHelper.
+    /// Internal contract implemented by VolumeViewModelHelper: the UI helper for the volume page
+    /// (mask mode dialog, bool preferences and tracking).
     /// </summary>
     internal interface IVolumeViewModelHelper
     {
@@ -13,6 +14,9 @@ namespace SELLATIX.Apps.Component.RemoteControl.Contracts.Internals
 
         void SetPreferences(string key, bool value);
 
+        /// <summary>
+        /// Returns valueByDefault when the key has not been stored.
+        /// </summary>
         bool GetPreferences(string key, bool valueByDefault);
 
         Task ShowStreamingOngoingDialog();
