@@ -131,6 +131,7 @@ namespace FrontEnd.Tests
         {
             var app = TestApp.Start(registrations: services => services.AddSingleton<IApplicationFeatureService>(new LogoutOnly()));
             Screen.Tap(SignUp);
+            Screen.Tap("tab Account");
             Screen.Tap("Manage account");
             Screen.Tap("Log out");
             Assert.Contains("test.user@example.com", Screen.Render());
@@ -154,6 +155,7 @@ namespace FrontEnd.Tests
             var deleted = backend.DeletedAccounts.Count;
             var app = TestApp.Start();
             Screen.Tap(SignUp);
+            Screen.Tap("tab Account");
             Screen.Tap("Manage account");
             Assert.DoesNotContain("Log out", Screen.Render());
 
@@ -173,6 +175,7 @@ namespace FrontEnd.Tests
             var backend = AccountServer.On(TestApp.BackendPort);
             var app = TestApp.Start();
             Screen.Tap(SignUp);
+            Screen.Tap("tab Account");
             Screen.Tap("Manage account");
             Screen.Tap("Delete account");
             Screen.Tap("Cancel");

@@ -17,6 +17,9 @@ using RENBEVIA.Foundation.Bluetooth.DigitalAssistant;
 using RENBEVIA.Foundation.Locator.Basic;
 using RENBEVIA.Foundation.Logger;
 using RENBEVIA.Foundation.TaskExtension;
+using SELLATIX.Apps.Component.RemoteControl.Constants;
+using SELLATIX.Apps.Component.RemoteControl.Contracts;
+using SELLATIX.Apps.Component.RemoteControl.Forms.Views;
 using Xamarin.Forms;
 
 namespace DRALADEX
@@ -43,6 +46,13 @@ namespace DRALADEX
             Component.ADB2CAuthorization.Forms.Startup.ConfigureServices(services);
             Core.DebugPages.Startup.ConfigureServices(services);
             DigitalAssistantBase.Init(new BasicServiceCollection(services));
+            SELLATIX.Apps.Component.RemoteControl.Forms.Startup.ConfigureServices(services);
+            // The remote control registers a popup navigation of its own; the app's one popup
+            // stack wins.
+            services.AddSingleton<IPopupNavigationService, PopupNavigationService>();
+            services.AddSingleton<ProgramClientHelper>();
+            services.AddSingleton<IProgramClientHelper>(provider => provider.GetRequiredService<ProgramClientHelper>());
+            services.AddSingleton<IRemoteControlClientHelper, RemoteControlClientHelper>();
             services.AddTransient<HomePage>();
             services.AddTransient(provider => new AccountPage(provider.GetRequiredService<IAccountManagementService>(), provider.GetRequiredService<ILocalizationService>(), OnAccountManaged));
             // The platform's services come last, so they stand in for the parts' own where both
@@ -66,6 +76,7 @@ namespace DRALADEX
             services.AddSingleton<IViewRepository, ViewRepository>();
             services.AddSingleton<INavigationService, NavigationService>();
             services.AddSingleton<IPopupNavigationService, PopupNavigationService>();
+            services.AddSingleton<Component.Contracts.IAlertService, Component.Core.Forms.Services.AlertService>();
             services.AddSingleton<IAuthenticationService, AuthenticationService>();
             services.AddSingleton<IBrandingService, BrandingService>();
             services.AddSingleton<IApplicationFeatureService, ApplicationFeatureService>();
@@ -83,6 +94,16 @@ namespace DRALADEX
             Component.ADB2CAuthorization.Forms.Startup.Configure(Services);
             await Component.ADB2CAuthorization.Forms.Startup.RegisterOnboardingAsync(Services.GetRequiredService<IOnboardingService>(), Services.GetRequiredService<Component.ADB2CAuthorization.IActiveBrandIdentifierProvider>());
             Core.DebugPages.Startup.Configure(Services);
+            SELLATIX.Apps.Component.RemoteControl.Forms.Startup.Configure(Services);
+            Services.GetRequiredService<IViewRepository>().Register<HomeView>(RemoteControlClientHelper.HomeViewPath);
+            // The app offers every mode of the remote control; the hearing aids tell which they
+            // support. The helper follows the connection from the start.
+            var configurationService = Services.GetRequiredService<IConfigurationService>();
+            foreach (var featureFlag in new[] { RcConfigurationKeys.IsMaskModeFeatureAvailable, RcConfigurationKeys.IsBabyBoomerFeatureAvailable, RcConfigurationKeys.IsAmbientModeFeatureAvailable, RcConfigurationKeys.IsMyModeFeatureAvailable, RcConfigurationKeys.IsCrosBicrosFeatureAvailable })
+            {
+                await configurationService.SetConfiguration(featureFlag, true);
+            }
+            Services.GetRequiredService<IRemoteControlClientHelper>();
             Services.GetRequiredService<IViewRepository>().Register<HomePage>(HomePage.Path);
             Services.GetRequiredService<IViewRepository>().Register<AccountPage>(AccountPage.Path);
         }
@@ -107,14 +128,23 @@ namespace DRALADEX
             {
                 await authorizationService.GetAccessTokenSilently(uiContextProvider);
             }
-            var navigationService = Services.GetRequiredService<INavigationService>();
             if (!string.IsNullOrEmpty(await userdataService.GetAccountId())
                 || await Services.GetRequiredService<IConfigurationService>().GetConfiguration(Component.ADB2CAuthorization.ConfigurationKeys.WellbeingIntroductionComplete))
             {
-                await navigationService.SetRootView(HomePage.Path, new NavigationParameters(), false);
+                await ShowHome();
                 return;
             }
-            authorizationService.GetAccessToken(uiContextProvider, () => navigationService.SetRootView(HomePage.Path, new NavigationParameters(), false)).AsFireAndForget();
+            authorizationService.GetAccessToken(uiContextProvider, ShowHome).AsFireAndForget();
+        }
+
+        /// <summary>
+        /// The home screen, with the remote control started on its default tab.
+        /// </summary>
+        private async Task ShowHome()
+        {
+            await Services.GetRequiredService<INavigationService>().SetRootView(HomePage.Path, new NavigationParameters(), false);
+            await Services.GetRequiredService<IRemoteControlService>().Initialize();
+            Services.GetRequiredService<IRemoteControlClientHelper>().RefreshComponent(true);
         }
 
         /// <summary>
@@ -124,6 +154,7 @@ namespace DRALADEX
         {
             if (result.IsSuccessful)
             {
+                Services.GetRequiredService<IRemoteControlService>().Clear().AsFireAndForget();
                 ShowStartPage().AsFireAndForget();
             }
         }

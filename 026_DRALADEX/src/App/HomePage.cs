@@ -16,6 +16,7 @@ namespace DRALADEX
         /// </summary>
         public static readonly List<(string Title, string ViewPath)> Tabs = new List<(string Title, string ViewPath)>
         {
+            ("Remote control", RemoteControlClientHelper.HomeViewPath),
             ("Account", AccountPage.Path),
         };
 
