@@ -55,16 +55,15 @@ namespace FrontEnd.Tests
             Assert.Equal(1, Left["ActiveHearingProgram"]);
 
             Screen.Tap("EditButton");
-            Screen.Tap("Program 3");
+            Screen.Tap("Program 2");
             Screen.Type("ProgramNameEntry", "Kitchen");
             Screen.Tap("SaveButton");
-            Assert.Contains("Kitchen", Screen.Render());
             Screen.Tap("CloseButton");
 
             var screen = Screen.Render();
-            Assert.Contains("Program 2", screen);
+            Assert.Contains("Program 2\n    Kitchen", screen.Replace("\r", string.Empty));
             Assert.DoesNotContain("Universal", screen);
-            Assert.Equal("Kitchen", _app.Get<IProgramService>().Programs.Single(program => program.ProgramId == 2).Program.UserDefinedName);
+            Assert.Equal("Kitchen", _app.Get<IProgramService>().Programs.Single(program => program.ProgramId == 1).Program.UserDefinedName);
         }
 
         [Fact]
