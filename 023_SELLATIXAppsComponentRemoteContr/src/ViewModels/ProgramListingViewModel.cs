@@ -32,6 +32,7 @@ namespace SELLATIX.Apps.Component.RemoteControl.ViewModels
         private ObservableCollection<ProgramListModel> _programs = new ObservableCollection<ProgramListModel>();
         private bool _isEditMode;
         private ProgramListModel _editedProgram;
+        private ProgramListModel _selectedProgram;
         private int _numberOfProgramNamesModified;
 
         public ProgramListingViewModel(IHearingSystemProvider hearingSystemProvider,
@@ -75,6 +76,15 @@ namespace SELLATIX.Apps.Component.RemoteControl.ViewModels
             set => Set(ref _editedProgram, value);
         }
 
+        /// <summary>
+        /// The list's selection; cleared once handled, so the same program can be tapped again.
+        /// </summary>
+        public ProgramListModel SelectedProgram
+        {
+            get => _selectedProgram;
+            set => Set(ref _selectedProgram, value);
+        }
+
         public IAsyncCommand<ProgramListModel> SelectProgramCommand { get; }
 
         public IAsyncCommand EditCommand { get; }
@@ -116,6 +126,8 @@ namespace SELLATIX.Apps.Component.RemoteControl.ViewModels
             {
                 return;
             }
+
+            SelectedProgram = null;
 
             if (IsEditMode)
             {
