@@ -1,8 +1,11 @@
 using System;
+using System.Globalization;
+using System.Linq;
 using System.Net;
 using HearingAidSimulation;
 using Microsoft.Extensions.DependencyInjection;
 using Phone.Platform;
+using RENBEVIA.Foundation.Shared.Abstractions.Models;
 using Xamarin.Essentials.Implementation;
 using Xamarin.Forms;
 
@@ -11,14 +14,18 @@ namespace Host
     /// <summary>
     /// Starts the app and reads the user's input from standard input, one line a step:
     /// tap X | type X TEXT | set X VALUE | back | network on|off | backend up|down | wait MINUTES |
-    /// quit. It ends at quit or at the input's end.
+    /// aid SIDE SETTING VALUE... | connect SIDE | disconnect SIDE | quit. It ends at quit or at the
+    /// input's end.
     /// </summary>
     public static class Program
     {
+        private static HearingAidSimulator _simulator;
+
         public static int Main(string[] args)
         {
             var settings = HostSettings.Load();
             var app = HostApp.Start(settings);
+            _simulator = app.Services.GetRequiredService<HearingAidSimulator>();
             Console.Write(Screen.Render());
             string line;
             while ((line = Console.ReadLine()) != null)
@@ -85,8 +92,19 @@ namespace Host
                     services.GetRequiredService<HearingAidSimulator>().AdvanceTime(minutes);
                     services.GetRequiredService<PhoneClock>().Advance(TimeSpan.FromMinutes(minutes));
                     break;
+                case "aid":
+                    // What the wearer changes on a hearing aid itself: a setting of one side.
+                    var words = argument.Split(' ');
+                    _simulator.Pair.Instrument(Enum.Parse<Side>(words[0])).Set(words[1], words.Skip(2).Select(word => double.Parse(word, CultureInfo.InvariantCulture)).ToArray());
+                    break;
+                case "connect":
+                    _simulator.Connect(Enum.Parse<Side>(argument));
+                    break;
+                case "disconnect":
+                    _simulator.Disconnect(Enum.Parse<Side>(argument));
+                    break;
                 default:
-                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back, network, backend, wait or quit.");
+                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back, network, backend, wait, aid, connect, disconnect or quit.");
             }
         }
 

@@ -22,6 +22,9 @@ using RENBEVIA.Foundation.Locator.Basic;
 using RENBEVIA.Foundation.Logger;
 using RENBEVIA.Foundation.TaskExtension;
 using SELLATIX.Apps.Component.PairingIdSync.Services;
+using SELLATIX.Apps.Component.RemoteControl.Constants;
+using SELLATIX.Apps.Component.RemoteControl.Contracts;
+using SELLATIX.Apps.Component.RemoteControl.Forms.Views;
 using Xamarin.Forms;
 
 namespace DRALADEX
@@ -51,6 +54,13 @@ namespace DRALADEX
             Component.HearingAsAService.Forms.Startup.ConfigureServices(services);
             Core.DebugPages.Startup.ConfigureServices(services);
             DigitalAssistantBase.Init(new BasicServiceCollection(services));
+            SELLATIX.Apps.Component.RemoteControl.Forms.Startup.ConfigureServices(services);
+            // The remote control registers a popup navigation of its own; the app's one popup
+            // stack wins.
+            services.AddSingleton<IPopupNavigationService, PopupNavigationService>();
+            services.AddSingleton<ProgramClientHelper>();
+            services.AddSingleton<IProgramClientHelper>(provider => provider.GetRequiredService<ProgramClientHelper>());
+            services.AddSingleton<IRemoteControlClientHelper, RemoteControlClientHelper>();
             services.AddTransient<HomePage>();
             services.AddTransient(provider => new HearingSetupPage(provider.GetRequiredService<IFirstFitService>(), provider.GetRequiredService<ILocalizationService>(), OnSetupComplete));
             services.AddTransient(provider => new AccountPage(provider.GetRequiredService<IAccountManagementService>(), provider.GetRequiredService<ILocalizationService>(), OnAccountManaged));
@@ -75,6 +85,7 @@ namespace DRALADEX
             services.AddSingleton<IViewRepository, ViewRepository>();
             services.AddSingleton<INavigationService, NavigationService>();
             services.AddSingleton<IPopupNavigationService, PopupNavigationService>();
+            services.AddSingleton<Component.Contracts.IAlertService, Component.Core.Forms.Services.AlertService>();
             services.AddSingleton<IAuthenticationService, AuthenticationService>();
             services.AddSingleton<IBrandingService, BrandingService>();
             services.AddSingleton<IApplicationFeatureService, ApplicationFeatureService>();
@@ -96,6 +107,16 @@ namespace DRALADEX
             Core.DebugPages.Startup.Configure(Services);
             Component.Wellbeing.Forms.Startup.Configure(Services);
             Services.GetRequiredService<IDebugViewItemService>().RegisterDebugViewItem(DebugViewItem.From("HaaS", () => Services.GetRequiredService<INavigationService>().NavigateAsync("/HearingAsAService/HearingAsAServiceInfoPage")));
+            SELLATIX.Apps.Component.RemoteControl.Forms.Startup.Configure(Services);
+            Services.GetRequiredService<IViewRepository>().Register<HomeView>(RemoteControlClientHelper.HomeViewPath);
+            // The app offers every mode of the remote control; the hearing aids tell which they
+            // support. The helper follows the connection from the start.
+            var configurationService = Services.GetRequiredService<IConfigurationService>();
+            foreach (var featureFlag in new[] { RcConfigurationKeys.IsMaskModeFeatureAvailable, RcConfigurationKeys.IsBabyBoomerFeatureAvailable, RcConfigurationKeys.IsAmbientModeFeatureAvailable, RcConfigurationKeys.IsMyModeFeatureAvailable, RcConfigurationKeys.IsCrosBicrosFeatureAvailable })
+            {
+                await configurationService.SetConfiguration(featureFlag, true);
+            }
+            Services.GetRequiredService<IRemoteControlClientHelper>();
             Services.GetRequiredService<IViewRepository>().Register<HomePage>(HomePage.Path);
             Services.GetRequiredService<IViewRepository>().Register<AccountPage>(AccountPage.Path);
             Services.GetRequiredService<IViewRepository>().Register<HearingSetupPage>(HearingSetupPage.Path);
@@ -158,7 +179,15 @@ namespace DRALADEX
             authorizationService.GetAccessToken(uiContextProvider, SetUpHearingAids).AsFireAndForget();
         }
 
-        private Task ShowHomePage() => Services.GetRequiredService<INavigationService>().SetRootView(HomePage.Path, new NavigationParameters(), false);
+        /// <summary>
+        /// The home screen, with the remote control started on its default tab.
+        /// </summary>
+        private async Task ShowHomePage()
+        {
+            await Services.GetRequiredService<INavigationService>().SetRootView(HomePage.Path, new NavigationParameters(), false);
+            await Services.GetRequiredService<IRemoteControlService>().Initialize();
+            Services.GetRequiredService<IRemoteControlClientHelper>().RefreshComponent(true);
+        }
 
         /// <summary>
         /// Shows the home screen. The hearing aids' setup needs the sign-in token, so for a
@@ -197,6 +226,7 @@ namespace DRALADEX
         {
             if (result.IsSuccessful)
             {
+                Services.GetRequiredService<IRemoteControlService>().Clear().AsFireAndForget();
                 ShowStartPage().AsFireAndForget();
             }
         }

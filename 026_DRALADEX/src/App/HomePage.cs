@@ -24,6 +24,7 @@ namespace DRALADEX
         /// </summary>
         public static readonly List<(string Title, string ViewPath)> Tabs = new List<(string Title, string ViewPath)>
         {
+            ("Remote control", RemoteControlClientHelper.HomeViewPath),
             ("Account", AccountPage.Path),
             ("Wellbeing", NavigationPaths.MainMenu),
             ("Hearing aids", HearingSetupPage.Path),
