@@ -7,15 +7,18 @@ using Component.DigitalAssistant.Forms.Services;
 using Component.DigitalAssistant.Forms.ViewModels;
 using Component.DigitalAssistant.Forms.Views;
 using Component.DigitalAssistant.Utils;
+using Component.DigitalAssistant.Wrapper.Adapter;
+using Component.HearingAidConnection.Abstractions;
 using DRALADEX.DebugPages.Contracts;
 using DRALADEX.DebugPages.Models;
 using Microsoft.Extensions.DependencyInjection;
+using RENBEVIA.Foundation.TaskExtension;
 
 namespace Component.DigitalAssistant.Forms
 {
     /// <summary>
-    /// Registers the assistant with the app's side of it and the chat screen, and the token
-    /// providers for the assistant's scopes. The app registers the IHearingSystemAdapter.
+    /// Registers the assistant with the app's side of it (the chat screen, the selected hearing
+    /// aids) and the token providers for the assistant's scopes.
     /// </summary>
     public static class Startup
     {
@@ -25,6 +28,8 @@ namespace Component.DigitalAssistant.Forms
         {
             DigitalAssistant.Startup.ConfigureServices(services);
             services.AddSingleton<IDigitalAssistantAdapter, DigitalAssistantAdapter>();
+            services.AddSingleton<HearingSystemAdapter>();
+            services.AddSingleton<IHearingSystemAdapter>(provider => provider.GetRequiredService<HearingSystemAdapter>());
             // One screen model is the transcript for every chat page.
             services.AddSingleton<DigitalAssistantViewModel>();
             services.AddSingleton<IChatContentHandler>(provider => provider.GetRequiredService<DigitalAssistantViewModel>());
@@ -40,6 +45,16 @@ namespace Component.DigitalAssistant.Forms
             var authenticationService = serviceProvider.GetRequiredService<IAuthenticationService>();
             authenticationService.RegisterTokenProvider<SignInTokenProvider>(AuthenticationScope.AudiologistMobile.ToString());
             authenticationService.RegisterTokenProvider<SignInTokenProvider>(AuthenticationScope.TeleCareAudiologistMobile.ToString());
+            // Hearing aids that connect tell the assistant whether they are ready for it and what
+            // they are.
+            var hearingSystemAdapter = serviceProvider.GetRequiredService<HearingSystemAdapter>();
+            serviceProvider.GetRequiredService<IConnectionStateProvider>().ConnectionStateChanged += (sender, args) =>
+            {
+                if (args.ConnectionState == ConnectionState.Connected)
+                {
+                    hearingSystemAdapter.IdentifyAsync(serviceProvider.GetRequiredService<IDigitalAssistantFacade>()).AsFireAndForget();
+                }
+            };
             // The debug menu opens the chat with the debug entries in its settings menu.
             var navigationService = serviceProvider.GetRequiredService<INavigationService>();
             serviceProvider.GetRequiredService<IDebugViewItemService>().RegisterDebugViewItem(DebugViewItem.From("Digital assistant", () =>

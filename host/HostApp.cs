@@ -1,37 +1,136 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using AccountBackend;
+using Component.ADB2CAuthorization;
+using Component.ADB2CAuthorization.Forms;
+using Component.ADB2CAuthorization.Model;
+using Component.ADB2CAuthorization.Service;
+using Component.Wellbeing.Data.Processing;
+using DigitalAssistant.Backend;
 using DRALADEX;
+using HearingAidSimulation;
+using IdentityProvider;
+using LicenseBackend;
 using Microsoft.Extensions.DependencyInjection;
+using PairingBackend;
 using Phone.Platform;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials.Implementation;
+using WellbeingBackend;
 using Xamarin.Forms;
 
 namespace Host
 {
     /// <summary>
-    /// Does the phone's part: installs the platform stand-in and starts the App with the
-    /// stand-ins' registrations.
+    /// Does the phone's part: installs the platform stand-in, starts the backends' stand-ins and
+    /// starts the App with the stand-ins' registrations, which take the place of the parts' own;
+    /// once the App runs, the simulated pair of hearing aids connects.
     /// </summary>
     public static class HostApp
     {
+        /// <summary>
+        /// The host names of the pairing part's backend API and fitting web app.
+        /// </summary>
+        public static IEnumerable<string> PairingHosts =>
+            SELLATIX.Apps.Component.PairingIdSync.Services.UrlService.BaseUrls.Values
+                .Concat(SELLATIX.Apps.Component.PairingIdSync.Services.UrlService.ConfigurationUrls.Values)
+                .Select(url => new Uri(url).Host).Distinct();
+
+        /// <summary>
+        /// The pairing backend's stand-in on each port that Backends maps for those host names,
+        /// started at the first call.
+        /// </summary>
+        public static IEnumerable<PairingServer> PairingServers(HostSettings settings) =>
+            PairingHosts.Where(settings.Backends.ContainsKey).Select(host => PairingServer.On(settings.Backends[host])).Distinct().ToList();
+
+        /// <summary>
+        /// The digital assistant backend's stand-in on each port that Backends maps for its host
+        /// names, started at the first call.
+        /// </summary>
+        public static IEnumerable<DigitalAssistantServer> DigitalAssistantServers(HostSettings settings) =>
+            DigitalAssistantServer.HostNames.Where(settings.Backends.ContainsKey).Select(host => DigitalAssistantServer.On(settings.Backends[host])).Distinct().ToList();
+
         public static App Start(HostSettings settings, Action<IServiceCollection> moreRegistrations = null, Action<App> beforeStart = null)
         {
             HeadlessForms.Init();
             PhoneSettings.PackageName = settings.PackageName;
             PhoneSettings.DataFolder = settings.DataFolder;
-            // A new start begins with an empty screen, as after the process was ended.
+            // A new start begins with an empty screen and log, as after the process was ended.
             PopupNavigation.Instance.PopAllAsync(false);
             HeadlessForms.Alerts.Clear();
+            RENBEVIA.Foundation.Logger.Log.Instance.Clear(RENBEVIA.Foundation.Logger.LogClearMode.All);
+            PhoneSettings.IsOnline = true;
+            // The sign-in part keeps the brand's name for the process's life.
+            typeof(Constants).GetField("_brandName", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            typeof(ImageConstants).GetField("_brandName", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            // The wellbeing part starts its modules once for the process's life.
+            typeof(Component.Wellbeing.Forms.Startup).GetMethod("ResetIsInitialized", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+            // The account backend's stand-in answers for the use-case API's host names.
+            foreach (var url in UrlService.DraladexUseCaseApiBaseUrls.Values)
+            {
+                if (settings.Backends.TryGetValue(new Uri(url).Host, out var port))
+                {
+                    AccountServer.On(port);
+                }
+            }
+            PairingServers(settings);
+            DigitalAssistantServers(settings);
+            // The wellbeing upload's stand-in answers for the upload's host names.
+            foreach (var baseUrl in new[] { Configs.ProdBaseUrl, Configs.StagingBaseUrl })
+            {
+                if (settings.Backends.TryGetValue(baseUrl.TrimEnd('/'), out var port))
+                {
+                    WellbeingServer.On(port);
+                }
+            }
+            // The licence server's stand-in refuses every call.
+            foreach (var host in LicenseServer.HostNames)
+            {
+                if (settings.Backends.TryGetValue(host, out var port))
+                {
+                    LicenseServer.On(port);
+                }
+            }
             var app = new App(services =>
             {
                 PhonePlatform.Register(services, settings.Backends);
+                HearingAidSimulator.Register(services);
+                // The sign-in service's stand-in takes the place of the part's AuthenticationService.
+                services.AddSingleton(settings.TestAccount);
+                services.AddSingleton<SignInService>();
+                services.AddSingleton<IAuthenticationService>(provider => provider.GetRequiredService<SignInService>());
+                services.AddSingleton<ILogOutService>(provider => provider.GetRequiredService<SignInService>());
+                if (!string.IsNullOrEmpty(settings.SignInBrand))
+                {
+                    services.AddSingleton<IActiveBrandIdentifierProvider>(new SignInBrand(Enum.Parse<BrandIdentifier>(settings.SignInBrand)));
+                }
                 moreRegistrations?.Invoke(services);
             });
             Application.Current = app;
+            if (settings.HiRenamed)
+            {
+                app.Services.GetRequiredService<Component.Contracts.IConfigurationService>().SetConfiguration(SELLATIX.Apps.Component.PairingIdSync.ConsumedConfigurationKeys.IsHiRenamed, true).GetAwaiter().GetResult();
+            }
             beforeStart?.Invoke(app);
             app.SendStart();
             Screen.Pump();
+            app.Services.GetRequiredService<HearingAidSimulator>().ConnectPair();
+            Screen.Pump();
             return app;
+        }
+
+        /// <summary>
+        /// The sign-in part's brand as the host's settings name it.
+        /// </summary>
+        private class SignInBrand : IActiveBrandIdentifierProvider
+        {
+            private readonly BrandIdentifier _brand;
+
+            public SignInBrand(BrandIdentifier brand) => _brand = brand;
+
+            public BrandIdentifier GetActiveBrand() => _brand;
         }
     }
 }

@@ -1,13 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using IdentityProvider;
 using Newtonsoft.Json;
 
 namespace Host
 {
     /// <summary>
     /// The host's settings (host.settings.json): the app's package name, which picks the brand,
-    /// the phone's data folder, and the local port of each backend host's stand-in.
+    /// the phone's data folder, the local port of each backend host's stand-in, and the account
+    /// that signs in.
     /// </summary>
     public class HostSettings
     {
@@ -19,6 +21,23 @@ namespace Host
         public string DataFolder { get; set; }
 
         public Dictionary<string, int> Backends { get; set; } = new Dictionary<string, int>();
+
+        /// <summary>
+        /// The account that the sign-in stand-in signs in.
+        /// </summary>
+        public TestAccount TestAccount { get; set; } = new TestAccount();
+
+        /// <summary>
+        /// Runs the sign-in part as this brand of its own (Vibe, NorriVio, Other) instead of the
+        /// one the package name's brand maps to; empty: that one.
+        /// </summary>
+        public string SignInBrand { get; set; }
+
+        /// <summary>
+        /// The hearing aids were renamed (by the part that configures them, which is not in this
+        /// repo), so a completed fitting asks to restart them.
+        /// </summary>
+        public bool HiRenamed { get; set; }
 
         public static HostSettings Load()
         {

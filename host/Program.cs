@@ -1,25 +1,31 @@
 using System;
+using System.Globalization;
 using System.Linq;
-using DigitalAssistant.Backend;
+using System.Net;
+using HearingAidSimulation;
+using Microsoft.Extensions.DependencyInjection;
+using Phone.Platform;
+using RENBEVIA.Foundation.Shared.Abstractions.Models;
+using Xamarin.Essentials.Implementation;
 using Xamarin.Forms;
 
 namespace Host
 {
     /// <summary>
     /// Starts the app and reads the user's input from standard input, one line a step:
-    /// tap X | type X TEXT | set X VALUE | back | quit. It ends at quit or at the input's end.
+    /// tap X | type X TEXT | set X VALUE | back | network on|off | backend up|down | wait MINUTES |
+    /// aid SIDE SETTING VALUE... | connect SIDE | disconnect SIDE | quit. It ends at quit or at the
+    /// input's end.
     /// </summary>
     public static class Program
     {
+        private static HearingAidSimulator _simulator;
+
         public static int Main(string[] args)
         {
             var settings = HostSettings.Load();
-            // The backend stand-ins listen on the ports that the settings map their hosts to.
-            foreach (var port in DigitalAssistantBackend.HostNames.Where(settings.Backends.ContainsKey).Select(host => settings.Backends[host]).Distinct())
-            {
-                new DigitalAssistantBackend(port).Start();
-            }
             var app = HostApp.Start(settings);
+            _simulator = app.Services.GetRequiredService<HearingAidSimulator>();
             Console.Write(Screen.Render());
             string line;
             while ((line = Console.ReadLine()) != null)
@@ -36,7 +42,7 @@ namespace Host
                 }
                 try
                 {
-                    Run(line);
+                    Run(line, settings);
                 }
                 catch (Exception e)
                 {
@@ -49,7 +55,7 @@ namespace Host
             return 0;
         }
 
-        private static void Run(string line)
+        private static void Run(string line, HostSettings settings)
         {
             var command = line.Split(' ', 2);
             var argument = command.Length > 1 ? command[1] : string.Empty;
@@ -69,8 +75,48 @@ namespace Host
                 case "back":
                     Screen.Back();
                     break;
+                case "network":
+                    PhoneSettings.IsOnline = argument == "on";
+                    break;
+                case "backend":
+                    var failWith = argument == "down" ? HttpStatusCode.ServiceUnavailable : (HttpStatusCode?)null;
+                    foreach (var server in HostApp.PairingServers(settings))
+                    {
+                        server.FailWith = failWith;
+                    }
+                    foreach (var server in HostApp.DigitalAssistantServers(settings))
+                    {
+                        server.FailWith = failWith;
+                    }
+                    break;
+                case "wait":
+                    // The minutes pass: the hearing aids log them, then the phone's clock and its
+                    // timers catch up.
+                    var minutes = int.Parse(argument);
+                    var services = ((DRALADEX.App)Application.Current).Services;
+                    services.GetRequiredService<HearingAidSimulator>().AdvanceTime(minutes);
+                    services.GetRequiredService<PhoneClock>().Advance(TimeSpan.FromMinutes(minutes));
+                    break;
+                case "aid":
+                    // What the wearer changes on a hearing aid itself: a setting of one side;
+                    // without values, the setting's values are shown.
+                    var words = argument.Split(' ');
+                    var instrument = _simulator.Pair.Instrument(Enum.Parse<Side>(words[0]));
+                    if (words.Length == 2)
+                    {
+                        Console.WriteLine($"  {words[1]} = {string.Join(" ", instrument.Values(words[1]))}");
+                        break;
+                    }
+                    instrument.Set(words[1], words.Skip(2).Select(word => double.Parse(word, CultureInfo.InvariantCulture)).ToArray());
+                    break;
+                case "connect":
+                    _simulator.Connect(Enum.Parse<Side>(argument));
+                    break;
+                case "disconnect":
+                    _simulator.Disconnect(Enum.Parse<Side>(argument));
+                    break;
                 default:
-                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back or quit.");
+                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back, network, backend, wait, aid, connect, disconnect or quit.");
             }
         }
 

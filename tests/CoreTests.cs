@@ -62,6 +62,7 @@ namespace FrontEnd.Tests
         public void NavigationPushesWithParametersGoesBackAndReplacesTheRoot()
         {
             var app = TestApp.Start();
+            app.ShowDebugPage();
             var views = app.Get<IViewRepository>();
             views.Register<AwareView>("/test/aware");
             var navigation = app.Get<INavigationService>();
@@ -130,6 +131,8 @@ namespace FrontEnd.Tests
             TestApp.Run(PopupNavigation.Instance.PopAllAsync());
 
             var app = TestApp.Start(dataFolder, beforeStart: Register);
+            // Wellbeing, active since the pair connected, shows its new page once.
+            TestApp.Run(PopupNavigation.Instance.PopAllAsync());
             Assert.DoesNotContain("== Popup", Screen.Render());
             TestApp.Run(app.Get<IOnboardingService>().Show(OnboardingScope.Complete));
             Assert.Contains("== Popup: FeaturePageShell", Screen.Render());
@@ -139,6 +142,15 @@ namespace FrontEnd.Tests
                 started.Get<IViewRepository>().Register<AwareView>("/test/feature");
                 started.Get<IOnboardingService>().RegisterOnboardingPages("Test", "/test/feature");
             }
+        }
+
+        [Fact]
+        public void SubBrandsAreTheAppsBrandsAndTheDefaultIsTheActiveOne()
+        {
+            var subBrands = TestApp.Start(packageName: "com.co.app").Get<DRALADEX.Branding.Services.ISubBrandService>();
+
+            Assert.Equal(new[] { 24, 1002 }, subBrands.GetSupportedBrands().Select(brand => brand.DisplayId).OrderBy(id => id));
+            Assert.Equal(1002, subBrands.GetDefaultBrand().DisplayId);
         }
 
         private class AwareView : ContentView, INavigatedAware

@@ -1,82 +1,129 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
+using System.Net;
 using Component.Contracts;
 using Component.Contracts.Models;
 using Component.DigitalAssistant;
+using Component.DigitalAssistant.Chat;
+using Component.DigitalAssistant.Configuration.DigitalAssistant;
 using Component.DigitalAssistant.Facade;
 using Component.DigitalAssistant.Forms.ViewModels;
-using Component.DigitalAssistant.Models;
 using Component.DigitalAssistant.Wrapper.Adapter;
-using Component.DigitalAssistant.Wrapper.Model;
 using DigitalAssistant.Backend;
-using DRALADEX;
+using HearingAidSimulation;
 using Host;
-using Microsoft.Extensions.DependencyInjection;
+using IdentityProvider;
+using RENBEVIA.Foundation.Bluetooth.Abstractions.Models;
+using RENBEVIA.Foundation.Logger;
+using RENBEVIA.Foundation.Shared.Abstractions.Models;
 using Xunit;
-using DigitalAssistantStartup = Component.DigitalAssistant.Forms.Startup;
 
 namespace FrontEnd.Tests
 {
     /// <summary>
-    /// The digital assistant's jobs through the App and its chat screen, against the backend
-    /// stand-in. The hearing aids are a test double of the assistant's device adapter until the
-    /// device bridge joins.
+    /// The digital assistant (004) as the App joins it: the chat on the home screen's Assistant
+    /// tab, against the simulated pair of hearing aids and the assistant's backend stand-in; then
+    /// the rules and error paths its jobs rest on.
     /// </summary>
-    public class DigitalAssistantTests : IDisposable
+    public class DigitalAssistantTests
     {
-        private readonly DigitalAssistantBackend _backend = new DigitalAssistantBackend(DigitalAssistantBackend.FreePort()).Start();
-        private readonly TestHearingAids _aids = new TestHearingAids();
-        private readonly List<DataTrackingEvent> _tracked = new List<DataTrackingEvent>();
-        private App _app;
+        private DRALADEX.App _app;
 
-        public void Dispose() => _backend.Dispose();
+        public DigitalAssistantTests()
+        {
+            Backend.FailWith = null;
+        }
 
-        private DigitalAssistantViewModel Chat => _app.Get<DigitalAssistantViewModel>();
+        private static DigitalAssistantServer Backend => DigitalAssistantServer.On(TestApp.DigitalAssistantPort);
+
+        private HearingAidSimulator Simulator => _app.Get<HearingAidSimulator>();
+
+        private SimulatedHearingInstrument Left => Simulator.Pair.Instrument(Side.Left);
+
+        private SimulatedHearingInstrument Right => Simulator.Pair.Instrument(Side.Right);
 
         private IDigitalAssistantAdapter Adapter => _app.Get<IDigitalAssistantAdapter>();
 
-        [Fact]
-        public void ChatStartsWithItsFirstTextsAndAnsweringWalksTheGraph()
-        {
-            Start();
+        /// <summary>
+        /// The assistant's id in the right hearing aid, which stands for the pair.
+        /// </summary>
+        private string Guid => new Guid(Right.Values("DigitalAssistantGuid").Select(value => (byte)value).ToArray()).ToString();
 
-            var screen = OpenChat();
-            Assert.Contains("What would you like to improve?", screen);
+        [Fact]
+        public void ChatStartsAfterItsOnboardingAndAnsweringWalksTheGraph()
+        {
+            _app = TestApp.Start();
+            TestApp.SignIn();
+
+            Assert.Contains("== Alert: Your hearing assistant", Tap("tab Assistant"));
+            var screen = Tap("OK");
+            Assert.Contains("Hello! I am your hearing assistant.", screen);
             Assert.Contains("[tap]: Music", screen);
-            Assert.Contains(_tracked, e => e.Any(p => p.Key == "DigitalAssistantStarted"));
+            Assert.True(Logged("[DigitalAssistantStarted, True]"));
+            Assert.Equal("hi-type:1/12/34/2", Adapter.GetConfiguration<string>("RightHiTypeUri").Result);
+            Assert.Equal("1.2.3", Adapter.GetFirmwareVersion());
 
             screen = Tap("Speech");
             Assert.Contains("How does speech sound?", screen);
             Assert.Contains("[tap]: Too soft", screen);
             Assert.DoesNotContain("[tap]: Music", screen);
             // Selections are tracked only with the user's consent.
-            Assert.DoesNotContain(_tracked, e => e.Any(p => p.Key == "DigitalAssistantUserSelection"));
+            Assert.False(Logged("DigitalAssistantUserSelection"));
+            Tap("tab Account");
+            Assert.DoesNotContain("== Alert", Tap("tab Assistant"));
+        }
+
+        [Fact]
+        public void HearingAidsWithoutTheAssistantGetNoOnboarding()
+        {
+            _app = TestApp.Start(beforeStart: app => app.Get<HearingAidSimulator>().Pair.SetAll("DigitalAssistantEnable", 0));
+            TestApp.SignIn();
+
+            var screen = Tap("tab Assistant");
+            Assert.DoesNotContain("== Alert", screen);
+            Assert.Contains("What would you like to improve?", screen);
+        }
+
+        [Fact]
+        public void GraphIsCachedWithItsETagAndTheIntroductionIsSkippedWithinTwoWeeksOfUse()
+        {
+            OpenChat();
+            Assert.StartsWith("\"", Adapter.GetConfiguration<string>("DialogEngineETag").Result);
+            Assert.NotEmpty(Adapter.GetConfiguration<List<Component.DigitalAssistant.Models.NodeSource>>("DialogEngineGraph").Result);
+
+            var screen = Restart();
+            Assert.DoesNotContain("Hello! I am your hearing assistant.", screen);
+            Assert.Contains("What would you like to improve?", screen);
+
+            TestApp.Run(_app.Get<Component.DigitalAssistant.Utility.IDigitalAssistantUsageTracker>().Reset());
+            Assert.Contains("Hello! I am your hearing assistant.", Restart());
         }
 
         [Fact]
         public void SolutionIsAppliedToTheHearingAidsAndCanBeImprovedUndoneTriedOtherwiseAndKept()
         {
-            Start();
             OpenChat();
+            Left["CurrentVcPosition"] = 12;
             Tap("Speech");
 
             var screen = Tap("Too soft");
             Assert.Contains("Your hearing aids have new settings.", screen);
-            Assert.Equal(2, _aids.Settings.CBFS_GainOffsets.Relax["Band03"]);
-            Assert.Equal(0, _aids.Settings.CBFS_GainOffsets.Music["Band03"]);
-            Assert.True(_aids.WasChanged);
+            Assert.Equal(new double[] { 2, 2, 2, 2, 2, 2, 2, 2 }, Left.Values("CbfsGainOffsetRelax"));
+            Assert.Equal(new double[8], Right.Values("CbfsGainOffsetMusic"));
+            Assert.Equal(2, Right.Values("CbfsGainOffsetChallenging")[7]);
+            Assert.Equal(7, Left["CurrentVcPosition"]);
+            Assert.Equal(1, Right["DigitalAssistantSettingsChanged"]);
 
             Tap("Improve further");
-            Assert.Equal(4, _aids.Settings.CBFS_GainOffsets.Challenging["Band08"]);
+            Assert.Equal(4, Left.Values("CbfsGainOffsetChallenging")[7]);
 
             screen = Tap("Undo the change");
             Assert.Contains("I undid the change.", screen);
-            Assert.Equal(2, _aids.Settings.CBFS_GainOffsets.Challenging["Band08"]);
+            Assert.Equal(2, Left.Values("CbfsGainOffsetChallenging")[7]);
 
             Tap("Try something else");
-            Assert.Equal("Step10", _aids.Settings.NaturalFocusStrength);
+            Assert.Equal(9, Right["NaturalFocusStrengthPreset"]);
 
             screen = Tap("Keep it");
             Assert.Contains("Good, the new settings stay.", screen);
@@ -85,9 +132,29 @@ namespace FrontEnd.Tests
         }
 
         [Fact]
+        public void StreamedSoundIsAdjustedByItsStreamingSettingsUntilTheStreamingChanges()
+        {
+            _app = TestApp.Start(beforeStart: app => app.Get<HearingAidSimulator>().Pair.SetAll("StreamingSource", (double)StreamingSource.TvBox));
+            TestApp.SignIn();
+            Tap("tab Assistant");
+            Tap("OK");
+
+            Assert.Contains("You are streaming audio. How does it sound?", Tap("Streamed sound"));
+            Tap("Too soft");
+            Assert.Equal((1, 1), (Left["SbssMicAttenuationForTvStreaming"], Right["SbssMicAttenuationForTvStreaming"]));
+            Assert.Equal(new double[] { 2, 2, 2, 2 }, Right.Values("SbssGainOffsetTv"));
+
+            Simulator.Pair.SetAll("StreamingSource", (double)StreamingSource.ConnectClip);
+            Assert.Contains("You are streaming something else now.", Tap("Improve further"));
+            Tap("Start over");
+            Assert.Contains("You are on a call. How does the call sound?", Tap("Streamed sound"));
+            Simulator.Pair.SetAll("StreamingSource", (double)StreamingSource.None);
+            Assert.Contains("Streaming has stopped.", Tap("Too loud"));
+        }
+
+        [Fact]
         public void UndoReplaysTheQuestionOfTheLastSelection()
         {
-            Start();
             OpenChat();
             TestApp.Run(Adapter.SetConfiguration(ConfigurationKeys.ShareDataWithHcpConsentGivenConfigurationKey, true));
             Assert.Contains("[tap] Undo", Tap("Speech"));
@@ -96,13 +163,12 @@ namespace FrontEnd.Tests
             Assert.DoesNotContain("How does speech sound?", screen);
             Assert.Contains("[tap]: Music", screen);
             Assert.DoesNotContain("[tap] Undo", screen);
-            Assert.Contains(_tracked, e => e.Any(p => p.Value as string == "UndoLastSelection"));
+            Assert.True(Logged("[DigitalAssistantUserSelection, UndoLastSelection]"));
         }
 
         [Fact]
         public void WithoutASolutionRemoteHelpIsOfferedToUsersConnectedWithTeleCare()
         {
-            Start();
             OpenChat();
             Tap("My own voice");
             var screen = Tap("Hollow");
@@ -115,57 +181,67 @@ namespace FrontEnd.Tests
             Assert.Contains("Would you like to ask your hearing care professional for remote help?", screen);
             screen = Tap("Yes");
             Assert.Contains("Ask your hearing care professional for remote help with: My own voice -> Hollow", screen);
-            Assert.Contains(_tracked, e => e.Any(p => p.Key == "DigitalAssistantConnectToTelecareUsed" && (bool)p.Value));
+            Assert.True(Logged("[DigitalAssistantConnectToTelecareUsed, True]"));
         }
 
         [Fact]
-        public void ErrorNodesShowNoConnectionNoInternetAndBackendFailureWithTheirWayOut()
+        public void HearingAidsNotConnectedUnreadableOrOutdatedGetNoSolution()
         {
-            var dataFolder = TestApp.NewDataFolder();
-            Start(dataFolder, signedIn: false);
-            _aids.IsConnected = false;
-            var screen = OpenChat();
-            Assert.Contains("Your hearing aids are not connected.", screen);
-            _aids.IsConnected = true;
-            Assert.Contains("What would you like to improve?", Tap("Try again"));
-
-            // Without a signed-in user there is no token for the solution service.
-            TestApp.Run(Adapter.SetConfiguration(ConfigurationKeys.ShareDataWithHcpConsentGivenConfigurationKey, true));
+            OpenChat();
             Tap("Music");
-            screen = Tap("Too loud");
+            Simulator.Disconnect(Side.Right);
+            var screen = Tap("Too loud");
+            Assert.Contains("Your hearing aids are not connected.", screen);
+            Simulator.Connect(Side.Right);
+            Assert.Contains("Your hearing aids have new settings.", Tap("Try again"));
+
+            Right.FailNextWrite(9);
+            Assert.Contains("Your hearing aids are not connected.", Tap("Improve further"));
+            Assert.True(_app.Get<IHearingSystemAdapter>().DidErrorOccurOnLastDeviceAccess);
+
+            Right["FapiRulesetMajorNumber"] = 11;
+            screen = Tap("Try again");
+            Assert.Contains("Your hearing aids need a firmware update first.", screen);
+            Assert.Contains("[tap]: Leave the chat", screen);
+        }
+
+        [Fact]
+        public void BackendTroubleShowsNoInternetOrBackendFailureWithTheirWayOut()
+        {
+            OpenChat();
+            Tap("Music");
+            Backend.FailWith = HttpStatusCode.ServiceUnavailable;
+            var screen = Tap("Too loud");
+            Assert.Contains("I cannot reach the internet.", screen);
+            Backend.FailWith = null;
+            Assert.Contains("Your hearing aids have new settings.", Tap("Try again"));
+
+            _app.Get<SignInService>().Cancel = true;
+            screen = Tap("Improve further");
             Assert.Contains("Something went wrong on my side.", screen);
             Assert.Contains("[tap]: Try later", screen);
-            Assert.Contains(_tracked, e => e.Any(p => p.Key == "DigitalAssistantError" && (string)p.Value == "BackendFailed"));
-
-            // A graph cached for these hearing aids is used when the backend cannot be reached.
-            TestApp.Run(Adapter.SetConfiguration("LeftHiTypeUri", "hi-type-1"));
-            TestApp.Run(_app.Get<IDigitalAssistantFacade>().ClearActiveSession());
-            OpenChat();
-            _backend.Dispose();
-            Start(dataFolder);
-            screen = OpenChat();
-            Assert.Contains("I cannot reach the internet.", screen);
-            Assert.Contains("[tap]: Try again", screen);
+            Assert.Contains("See you next time!", Tap("Try later"));
         }
 
         [Fact]
         public void WithoutAnyGraphTheChatAsksToTryLater()
         {
-            _backend.Dispose();
-            Start();
+            Backend.FailWith = HttpStatusCode.ServiceUnavailable;
+            _app = TestApp.Start();
+            TestApp.SignIn();
+            Screen.Tap("tab Assistant");
+            Screen.Tap("OK");
+            TestApp.Run(_app.Get<IDigitalAssistantFacade>().WaitForInitilizationCompletionAsync);
 
-            Assert.Contains("Something went wrong. Please try again later.", OpenChat());
+            Assert.Contains("Something went wrong. Please try again later.", Screen.Render());
         }
 
         [Fact]
-        public void RestartStartsOverAndThatsAllLeavesTheChat()
+        public void RestartStartsOverAndThatsAllEndsTheConversation()
         {
-            Start();
             OpenChat();
             Tap("Music");
-            Tap("Settings");
-            Tap("Restart chat");
-            var screen = Tap("Restart chat");
+            var screen = Restart();
             Assert.DoesNotContain("How does music sound?", screen);
             Assert.Contains("What would you like to improve?", screen);
 
@@ -173,13 +249,14 @@ namespace FrontEnd.Tests
             Assert.Contains("Clean hearing aids sound best.", screen);
             Tap("Cleaning your hearing aids");
             Assert.Contains(new Uri("https://media.draladex.example/videos/cleaning.mp4"), Phone.Platform.HeadlessForms.OpenedUris);
-            Assert.StartsWith("== Page: Debug Page", Tap("That's all"));
+            Assert.DoesNotContain("[tap]: Speech", Tap("That's all"));
+            Tap("tab Account");
+            Assert.Contains("[tap]: Speech", Tap("tab Assistant"));
         }
 
         [Fact]
-        public void SettingsMenuOffersRevertOnceAnOriginalFittingIsStoredAndDebugEntriesInDebugMode()
+        public void SettingsMenuSharesDataOnConsentAndOffersDebugEntriesFromTheDebugMenu()
         {
-            Start();
             OpenChat();
             var menu = Tap("Settings");
             Assert.Contains("[tap] Data sharing", menu);
@@ -189,16 +266,13 @@ namespace FrontEnd.Tests
             Tap("OK");
             Assert.True(Adapter.GetConfiguration<bool>(ConfigurationKeys.ShareDataWithHcpConsentGivenConfigurationKey).Result);
 
-            Tap("Speech");
-            Tap("Too soft");
-            Chat.IsDebugMode = true;
+            _app.ShowDebugPage();
+            Tap("Digital assistant");
             menu = Tap("Settings");
-            Assert.Contains("[tap] Revert to original settings", menu);
             Assert.Contains("[tap] Reset usage tracker", menu);
             Tap("Session id");
             Assert.Contains(Adapter.GetSessionId(), Screen.Render());
             Tap("OK");
-
             Tap("Settings");
             var screen = Tap("Environment: Staging");
             Assert.Contains("Environment: Stage", screen);
@@ -208,124 +282,97 @@ namespace FrontEnd.Tests
         [Fact]
         public void TheOriginalFittingIsCapturedOnFirstUseAndRevertWritesItBackToTheSameHearingAids()
         {
-            Start();
             OpenChat();
             Tap("Speech");
             Tap("Too soft");
-            var stored = Adapter.GetConfiguration<Dictionary<string, Component.DigitalAssistant.Chat.OriginalFittingSetting>>("originalFittingSettings").Result;
-            Assert.Equal(0, stored[_aids.Guid].ActorSettings.CBFS_GainOffsets.Relax["Band03"]);
-            Assert.Contains("\"FittingId\":\"" + _aids.Guid, Get($"cloud-persistency/original-fitting/{_aids.Guid}"));
+            var stored = Adapter.GetConfiguration<Dictionary<string, OriginalFittingSetting>>("originalFittingSettings").Result;
+            Assert.Equal(0, stored[Guid].ActorSettings.CBFS_GainOffsets.Relax["Band03"]);
+            Assert.Contains($"\"FittingId\":\"{Guid}\"", Backend.Held($"original-fitting/{Guid}"));
 
-            _aids.Guid = "6d1f5c4e-0000-4000-8000-000000000002";
+            Simulator.Disconnect(Side.Left);
+            Tap("Settings");
+            Tap("Revert to original settings");
+            Assert.Contains("Your hearing aids are not connected.", Tap("OK"));
+            Tap("OK");
+            Simulator.Connect(Side.Left);
+
+            var guid = Right.Values("DigitalAssistantGuid");
+            Right.Set("DigitalAssistantGuid", guid.Reverse().ToArray());
             Tap("Settings");
             Tap("Revert to original settings");
             Assert.Contains("The original settings belong to other hearing aids.", Tap("OK"));
             Tap("OK");
 
-            _aids.Guid = "6d1f5c4e-0000-4000-8000-000000000001";
+            Right.Set("DigitalAssistantGuid", guid);
             Tap("Settings");
             Tap("Revert to original settings");
             Tap("OK");
-            Assert.Equal(0, _aids.Settings.CBFS_GainOffsets.Relax["Band03"]);
-            Assert.False(_aids.WasChanged);
-            // The update dialog closes itself, then the revert is tracked.
-            TestApp.Run(Until(() => _tracked.Any(e => e.Any(p => p.Key == "RevertToHcpSettings"))));
+            TestApp.RunUntil(() => Logged("[RevertToHcpSettings, True]"));
+            Assert.Equal(new double[8], Right.Values("CbfsGainOffsetRelax"));
+            Assert.Equal(0, Left["DigitalAssistantSettingsChanged"]);
         }
 
         [Fact]
         public void BackendStateIsStoredInTheCloudAndLoadedOnANewInstall()
         {
-            Start();
             OpenChat();
             Tap("Music");
             Tap("Too loud");
-            Assert.Contains("\"step\":1", Get($"cloud-persistency/backend-state/{_aids.Guid}"));
+            Assert.Contains("\"step\":1", Backend.Held($"backend-state/{Guid}").Replace(" ", string.Empty));
 
-            Start();
             OpenChat();
             Assert.Equal("Music-TooLoud-gain", (string)((Newtonsoft.Json.Linq.JToken)_app.Get<DigitalAssistantChatContext>().BackendState)["solution_key"]);
         }
 
         [Fact]
-        public void GraphIsCachedWithItsETagAndTheIntroductionIsSkippedWithinTwoWeeksOfUse()
+        public void ContextReadoutPairsTheSidesAndTakesSingleValuesFromTheRight()
         {
-            Start();
-            TestApp.Run(Adapter.SetConfiguration("RightHiTypeUri", "hi-type-1"));
-            var screen = OpenChat();
-            Assert.Contains("Hello! I am your hearing assistant.", screen);
-            Assert.StartsWith("\"", Adapter.GetConfiguration<string>("DialogEngineETag").Result);
-            Assert.NotEmpty(Adapter.GetConfiguration<List<NodeSource>>("DialogEngineGraph").Result);
+            _app = TestApp.Start();
+            Left.Set("AudiogramAc", 10, 15, 20, 25, 30, 35, 40, 45, 50, 55, 60);
+            Right["NaturalFocusStrengthPreset"] = 6;
+            Left["FapiRulesetMajorNumber"] = 13;
 
-            Tap("Settings");
-            Tap("Restart chat");
-            screen = Tap("Restart chat");
-            Assert.DoesNotContain("Hello! I am your hearing assistant.", screen);
-            Assert.Contains("What would you like to improve?", screen);
+            var read = _app.Get<IHearingSystemAdapter>().GetContextInformationAsync();
+            TestApp.Run(read);
+            var context = read.Result;
 
-            TestApp.Run(_app.Get<Component.DigitalAssistant.Utility.IDigitalAssistantUsageTracker>().Reset());
-            Tap("Settings");
-            Tap("Restart chat");
-            Assert.Contains("Hello! I am your hearing assistant.", Tap("Restart chat"));
-        }
-
-        [Fact]
-        public void OnboardingIsShownOnceForHearingAidsReadyForTheAssistant()
-        {
-            Start();
-            var facade = _app.Get<IDigitalAssistantFacade>();
-            TestApp.Run(facade.InitializeHiConnection(true, Guid.Empty));
-            Assert.False(facade.IsReadyForDA().Result);
-            TestApp.Run(facade.InitializeHiConnection(true, Guid.NewGuid()));
-
-            Assert.Contains("Your hearing assistant", OpenChat());
-            Tap("OK");
-            Assert.False(facade.ShouldShowOnboarding().Result);
+            Assert.Equal((15, 20), (context.PersonalContext.HearingLoss.AudiogramAc.LeftHearingSystemValue[Component.DigitalAssistant.Configuration.Therapy.AirConditionFrequencyPoints.Frequency250Hz],
+                context.PersonalContext.HearingLoss.AudiogramAc.RightHearingSystemValue[Component.DigitalAssistant.Configuration.Therapy.AirConditionFrequencyPoints.Frequency250Hz]));
+            Assert.Equal(("13.2.3.4", "12.2.3.4"), (context.DeviceInformationContext.FapiRulesetVersion.LeftHearingSystemValue, context.DeviceInformationContext.FapiRulesetVersion.RightHearingSystemValue));
+            Assert.Equal("Step07", context.HiSettingsContext.ActorSettings.NaturalFocusStrength);
+            Assert.Equal(Guid, context.HiSettingsContext.DigitalAssistantStatus.DigitalAssistantGUID);
+            Assert.Equal(new[] { FourBandLevelMeter.Level01, FourBandLevelMeter.Level02, FourBandLevelMeter.Level03, FourBandLevelMeter.Level04 }, context.AcousticalContextCurrent.LevelMeter4Channel.Keys);
+            Assert.Equal(100, context.AcousticalContextCurrent.Classes.Class1);
+            Assert.Equal(Component.DigitalAssistant.Wrapper.Model.StreamingSource.None, context.HiStatus.StreamingSource);
         }
 
         [Fact]
         public void TheAssistantsTokenIsTheSignedInUsersToken()
         {
-            Start();
-            var token = _app.Get<IAuthenticationService>().GetToken(AuthenticationScope.TeleCareAudiologistMobile.ToString(), true).Result;
+            _app = TestApp.Start();
+            TestApp.SignIn();
+            var broker = _app.Get<IAuthenticationService>();
 
-            Assert.Equal("signed-in-user", token.Token);
-        }
-
-        private App Start(string dataFolder = null, bool signedIn = true)
-        {
-            _app = TestApp.Start(dataFolder,
-                registrations: services =>
-                {
-                    services.AddSingleton<IHearingSystemAdapter>(_aids);
-                    services.AddSingleton<IDataTrackingService>(new RecordingTracker(_tracked));
-                    services.AddTransient<TestSignIn>();
-                },
-                beforeStart: app =>
-                {
-                    if (signedIn)
-                    {
-                        app.Get<IAuthenticationService>().RegisterTokenProvider<TestSignIn>("adb2c");
-                    }
-                },
-                backends: DigitalAssistantBackend.HostNames.ToDictionary(host => host, host => _backend.Port));
-            return _app;
+            Assert.Equal(broker.GetToken("adb2c", true).Result.Token, broker.GetToken(AuthenticationScope.TeleCareAudiologistMobile.ToString(), true).Result.Token);
         }
 
         /// <summary>
-        /// What the backend stand-in holds at <paramref name="path"/>.
+        /// Starts the App on a new phone, signs in and opens the assistant's tab, past its
+        /// onboarding.
         /// </summary>
-        private string Get(string path)
-        {
-            var client = new System.Net.Http.HttpClient();
-            client.DefaultRequestHeaders.Add("Authorization", "test");
-            return client.GetStringAsync($"http://127.0.0.1:{_backend.Port}/digital-assistant/{path}").Result;
-        }
-
         private string OpenChat()
         {
-            TestApp.Run(_app.Get<INavigationService>().NavigateAsync(DigitalAssistantStartup.DigitalAssistantPagePath));
-            TestApp.Run(_app.Get<IDigitalAssistantFacade>().WaitForInitilizationCompletionAsync);
-            return Screen.Render();
+            _app = TestApp.Start();
+            TestApp.SignIn();
+            Tap("tab Assistant");
+            return Tap("OK");
+        }
+
+        private string Restart()
+        {
+            Tap("Settings");
+            Tap("Restart chat");
+            return Tap("Restart chat");
         }
 
         /// <summary>
@@ -334,107 +381,11 @@ namespace FrontEnd.Tests
         private string Tap(string name)
         {
             Screen.Tap(name);
-            TestApp.Run(Until(() => !Chat.IsBusy));
+            TestApp.RunUntil(() => !_app.Get<DigitalAssistantViewModel>().IsBusy);
             TestApp.Run(_app.Get<IDigitalAssistantFacade>().WaitForInitilizationCompletionAsync);
             return Screen.Render();
         }
 
-        private static async Task Until(Func<bool> condition)
-        {
-            for (var waited = 0; !condition() && waited < 5000; waited += 10)
-            {
-                await Task.Delay(10);
-            }
-        }
-
-        private sealed class RecordingTracker : IDataTrackingService
-        {
-            private readonly List<DataTrackingEvent> _events;
-
-            public RecordingTracker(List<DataTrackingEvent> events) => _events = events;
-
-            public Task TrackEvent(DataTrackingEvent dataTrackingEvent)
-            {
-                _events.Add(dataTrackingEvent);
-                return Task.CompletedTask;
-            }
-        }
-
-        private sealed class TestSignIn : IAuthenticationTokenProvider
-        {
-            public Task<AuthenticationToken> GetToken(bool silent = false) => Task.FromResult(new AuthenticationToken { AuthType = "Bearer", Token = "signed-in-user" });
-        }
-
-        /// <summary>
-        /// Hearing aids as the assistant's adapter sees them: their actor settings, assistant id
-        /// and changed flag.
-        /// </summary>
-        private sealed class TestHearingAids : IHearingSystemAdapter
-        {
-            /// <summary>
-            /// As read from the device: every offset is there, 0 as fitted.
-            /// </summary>
-            public ActorSettings Settings { get; private set; } = new ActorSettings
-            {
-                CBFS_GainOffsets = new ClassBasedFrequencyOffset { Relax = Bands(), Challenging = Bands(), Music = Bands(), Car = Bands() },
-                NaturalFocusStrength = "Step08",
-            };
-
-            public string Guid { get; set; } = "6d1f5c4e-0000-4000-8000-000000000001";
-
-            public bool WasChanged { get; set; }
-
-            public bool IsConnected { get; set; } = true;
-
-            public bool DidErrorOccurOnLastDeviceAccess { get; set; }
-
-            public Task<ContextInformation> GetContextInformationAsync() => Task.FromResult(new ContextInformation
-            {
-                HiSettingsContext = new HiSettingsContext
-                {
-                    ActorSettings = Settings,
-                    DigitalAssistantStatus = new DigitalAssistantStatus { DigitalAssistantAvailable = true, DigitalAssistantGUID = Guid, DigitalAssistantSettingsChanged = WasChanged },
-                },
-            });
-
-            public Task<bool> ResetUserConfigurableFeaturesToDefaultAsync() => Task.FromResult(true);
-
-            public Task<bool> SetDigitalAssistantActorSettingsAsync(ActorSettings actorSettings)
-            {
-                Settings = new ActorSettings
-                {
-                    CBFS_GainOffsets = actorSettings.CBFS_GainOffsets ?? Settings.CBFS_GainOffsets,
-                    CBFS_CR1Offsets = actorSettings.CBFS_CR1Offsets ?? Settings.CBFS_CR1Offsets,
-                    CBFS_CR2Offsets = actorSettings.CBFS_CR2Offsets ?? Settings.CBFS_CR2Offsets,
-                    NaturalFocusStrength = actorSettings.NaturalFocusStrength ?? Settings.NaturalFocusStrength,
-                    OwnVoiceStrength = actorSettings.OwnVoiceStrength ?? Settings.OwnVoiceStrength,
-                    Sbss = actorSettings.Sbss ?? Settings.Sbss,
-                };
-                return Task.FromResult(true);
-            }
-
-            public Task ResetHearingProgramToDefault() => Task.CompletedTask;
-
-            public Task<StreamingSource> GetStreamingSource() => Task.FromResult(StreamingSource.None);
-
-            public Task<AppContextInformation> GetAppContextInformationAsync() => Task.FromResult(new AppContextInformation { AppVersion = "1.0.0" });
-
-            public Task<bool> SetDigitalAssistantWasChangedAsync()
-            {
-                var newlySet = !WasChanged;
-                WasChanged = true;
-                return Task.FromResult(newlySet);
-            }
-
-            public Task<bool> ResetDigitalAssistantWasChangedAsync()
-            {
-                WasChanged = false;
-                return Task.FromResult(true);
-            }
-
-            public Task<string> GetDigitalAssistantGuidAsync() => Task.FromResult(Guid);
-
-            private static Dictionary<string, int> Bands() => Enumerable.Range(1, 8).ToDictionary(band => $"Band{band:00}", band => 0);
-        }
+        private static bool Logged(string text) => Log.Instance.GetAllEntries().Any(entry => entry.Content.Contains(text));
     }
 }

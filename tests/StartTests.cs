@@ -12,9 +12,12 @@ namespace FrontEnd.Tests
     public class StartTests
     {
         [Fact]
-        public void AppStartsOnTheDebugPage()
+        public void AppStartsOnTheIntroductionPageAndTheDebugPageStaysReachable()
         {
-            TestApp.Start();
+            var app = TestApp.Start();
+            Assert.StartsWith("== Page: IntroductionPage", Screen.Render());
+
+            app.ShowDebugPage();
 
             Assert.StartsWith("== Page: Debug Page", Screen.Render());
         }
@@ -22,11 +25,12 @@ namespace FrontEnd.Tests
         [Fact]
         public void LogPageShowsTheAppLogAndExportsAndSharesIt()
         {
-            TestApp.Start();
+            TestApp.Start().ShowDebugPage();
+            var logged = RENBEVIA.Foundation.Logger.Log.Instance.GetAllEntries().Last().Content;
             Screen.Tap("Log");
             var screen = Screen.Render();
             Assert.Contains("== Page: Log", screen);
-            Assert.Contains("Active brand created  - Vibe", screen);
+            Assert.Contains(logged, screen);
 
             Screen.Tap("Export");
             var stored = Directory.GetFiles(FileStorageService.DownloadFolder, "AppLog_*.txt").Single();
@@ -65,7 +69,9 @@ namespace FrontEnd.Tests
             Assert.DoesNotContain("== Popup", Screen.Render());
 
             TestApp.Start(dataFolder, beforeStart: RegisterOnboarding);
-            Assert.DoesNotContain("== Popup", Screen.Render());
+            // Only wellbeing's page is new: wellbeing became active when the pair connected.
+            Assert.DoesNotContain("Welcome text", Screen.Render());
+            Assert.DoesNotContain("First feature", Screen.Render());
         }
 
         [Fact]

@@ -88,12 +88,13 @@ namespace Component.Wellbeing.NormeVan.Forms
             viewRepository.Register<WellbeingOnboardingPage>(NavigationPaths.Onboarding);
             viewRepository.Register<CalorieCalculationSettingsPage>(NavigationPaths.CalorieConfigurationSettingsPage);
 
-            // Init is started but not awaited, so Configure returns before the theme resources
-            // finish loading, and any failure inside it is not seen here.
-            WellbeingResourceDictionaryLoader.Init(ServiceProvider.GetRequiredService<ResourceDictionary>(),
+            // Init is started on the main thread, which owns the app's resources, but not
+            // awaited, so Configure returns before the theme resources finish loading, and any
+            // failure inside it is not seen here.
+            Device.BeginInvokeOnMainThread(() => WellbeingResourceDictionaryLoader.Init(ServiceProvider.GetRequiredService<ResourceDictionary>(),
                 ServiceProvider.GetRequiredService<IDeviceInformationService>(),
                 ServiceProvider.GetRequiredService<IColorRepository>(),
-                ServiceProvider.GetRequiredService<IThemeManager>()).ConfigureAwait(false);
+                ServiceProvider.GetRequiredService<IThemeManager>()).ConfigureAwait(false));
         }
     }
 }

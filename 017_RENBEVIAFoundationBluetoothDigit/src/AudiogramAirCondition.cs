@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Component.DigitalAssistant.Configuration.Therapy;
 
 namespace RENBEVIA.Foundation.Bluetooth.DigitalAssistant
 {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using FourBandLevel = Component.DigitalAssistant.Configuration.DigitalAssistant.FourBandLevelMeter;
 
 namespace RENBEVIA.Foundation.Bluetooth.DigitalAssistant
 {

@@ -148,10 +148,10 @@ namespace Component.DigitalAssistant.Forms.Services
         public Task NavigateBack() => _navigationService.GoBackAsync();
 
         /// <summary>
-        /// The firmware of the connected hearing aids comes with the device bridge; until then the
-        /// graph request sends the assistant's default (0.0.0.0).
+        /// The firmware of the hearing aids that connected last (null before any did: the graph
+        /// request then sends the assistant's default, 0.0.0.0).
         /// </summary>
-        public string GetFirmwareVersion() => null;
+        public string GetFirmwareVersion() => GetConfiguration<string>(HearingSystemAdapter.FirmwareVersionKey).Result;
 
         private static ConfigurationKey<T> ToConfigurationKey<T>(string key)
         {

@@ -4,6 +4,9 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
+using Component.ADB2CAuthorization.Forms;
+using Component.ADB2CAuthorization.Forms.Services;
+using Component.ADB2CAuthorization.Service;
 using Component.Contracts;
 using Component.Contracts.Models;
 using Component.Permission.Abstractions;
@@ -31,8 +34,17 @@ namespace Phone.Platform
             services.AddSingleton<IApplicationInfo>(provider => provider.GetRequiredService<DeviceAndAppInformation>());
             services.AddSingleton<IApplicationVersionService>(provider => provider.GetRequiredService<DeviceAndAppInformation>());
             services.AddSingleton<ISettingPageService, SettingPageService>();
+            services.AddSingleton<ILauncher, AppLauncher>();
+            services.AddSingleton<IConnectivity, ConnectivityImplementation>();
             services.AddSingleton<IPermissionManager, PermissionManager>();
             services.AddSingleton<IFileStorageService, FileStorageService>();
+            services.AddSingleton<INetworkService, NetworkService>();
+            services.AddSingleton<IUIContextProvider, UIContextProvider>();
+            services.AddSingleton<IAppMinimizeService, AppMinimizeService>();
+            services.AddSingleton<IWebViewCacheService, WebViewCacheService>();
+            services.AddSingleton<PhoneClock>();
+            services.AddSingleton<IDateTimeProvider>(provider => provider.GetRequiredService<PhoneClock>());
+            services.AddSingleton<ITimerFactory>(provider => provider.GetRequiredService<PhoneClock>());
             services.ConfigureHttpClientDefaults(builder => builder.ConfigurePrimaryHttpMessageHandler(() => new LoopbackHandler(backends)));
         }
 
@@ -51,6 +63,10 @@ namespace Phone.Platform
 
             protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
             {
+                if (!PhoneSettings.IsOnline)
+                {
+                    throw new HttpRequestException("The phone is offline.");
+                }
                 if (!_backends.TryGetValue(request.RequestUri.Host, out var port))
                 {
                     // Off the phone there is no network: only the mapped stand-ins answer.
@@ -58,9 +74,10 @@ namespace Phone.Platform
                 }
                 else
                 {
+                    request.Headers.Host = request.RequestUri.Authority;
                     request.RequestUri = new UriBuilder(request.RequestUri) { Scheme = "http", Host = "127.0.0.1", Port = port }.Uri;
                 }
-                return base.SendAsync(request, cancellationToken);
+                return HeadlessForms.Dispatcher.Track(base.SendAsync(request, cancellationToken));
             }
         }
     }

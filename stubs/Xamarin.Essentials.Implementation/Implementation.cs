@@ -21,6 +21,11 @@ namespace Xamarin.Essentials.Implementation
         public static string DataFolder { get; set; } = Path.Combine(Path.GetTempPath(), "draladex-app");
 
         public static DisplayInfo Display { get; set; } = new DisplayInfo(1080, 2340, 2.75, DisplayOrientation.Portrait, DisplayRotation.Rotation0);
+
+        /// <summary>
+        /// Whether the phone has internet access.
+        /// </summary>
+        public static bool IsOnline { get; set; } = true;
     }
 
     public class AppInfoImplementation : IAppInfo
@@ -100,15 +105,34 @@ namespace Xamarin.Essentials.Implementation
         public DisplayInfo MainDisplayInfo => PhoneSettings.Display;
     }
 
+    public class ConnectivityImplementation : IConnectivity
+    {
+        public NetworkAccess NetworkAccess => PhoneSettings.IsOnline ? NetworkAccess.Internet : NetworkAccess.None;
+    }
+
+    /// <summary>
+    /// The phone's mail app, browser and dialer: each opens its address on the phone.
+    /// </summary>
     public class EmailImplementation : IEmail
     {
+        public Task ComposeAsync(string subject, string body, params string[] to)
+        {
+            Device.OpenUri(new Uri($"mailto:{string.Join(",", to)}"));
+            return Task.CompletedTask;
+        }
     }
 
     public class BrowserImplementation : IBrowser
     {
+        public Task OpenAsync(Uri uri)
+        {
+            Device.OpenUri(uri);
+            return Task.CompletedTask;
+        }
     }
 
     public class PhoneDialerImplementation : IPhoneDialer
     {
+        public void Open(string number) => Device.OpenUri(new Uri($"tel:{number}"));
     }
 }

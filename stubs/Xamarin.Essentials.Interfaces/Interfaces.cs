@@ -41,13 +41,28 @@ namespace Xamarin.Essentials.Interfaces
 
     public interface IEmail
     {
+        Task ComposeAsync(string subject, string body, params string[] to);
     }
 
     public interface IBrowser
     {
+        Task OpenAsync(Uri uri);
     }
 
     public interface IPhoneDialer
     {
+        void Open(string number);
+    }
+
+    public interface ILauncher
+    {
+        Task<bool> CanOpenAsync(string uri);
+
+        Task OpenAsync(string uri);
+    }
+
+    public interface IConnectivity
+    {
+        NetworkAccess NetworkAccess { get; }
     }
 }

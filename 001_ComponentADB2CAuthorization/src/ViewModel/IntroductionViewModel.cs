@@ -9,6 +9,9 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Component.Onboarding.ViewModels;
+using ICommand = System.Windows.Input.ICommand;
+using IAlertService = Component.ADB2CAuthorization.Service.IAlertService;
 
 namespace Component.ADB2CAuthorization.ViewModel
 {

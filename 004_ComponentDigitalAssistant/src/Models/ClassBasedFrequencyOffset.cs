@@ -3,8 +3,7 @@ using System.Collections.Generic;
 namespace Component.DigitalAssistant.Models
 {
     /// <summary>
-    /// Offsets per sound class, each keyed by band (Band01 to Band08). The values are written to
-    /// the device in the order of their keys, so the bands must be added in band order.
+    /// Offsets per sound class, each keyed by band (Band01 to Band08) in device band order.
     /// </summary>
     public class ClassBasedFrequencyOffset
     {

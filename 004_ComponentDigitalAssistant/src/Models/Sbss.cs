@@ -3,8 +3,8 @@ using System.Collections.Generic;
 namespace Component.DigitalAssistant.Models
 {
     /// <summary>
-    /// Streaming settings: near-end listening enhancement and, per streamed source, the microphone
-    /// attenuation and the gain offsets. A null member leaves that setting unchanged.
+    /// Streaming settings: near-end listening enhancement and, per streamed source, microphone
+    /// attenuation and gain offsets. A null value leaves that setting unchanged.
     /// </summary>
     public class Sbss
     {
@@ -14,10 +14,6 @@ namespace Component.DigitalAssistant.Models
         public SbssStreamingSettings TV { get; set; }
     }
 
-    /// <summary>
-    /// The settings of one streamed source. The numbers are the device's step values: the enable
-    /// step (On 0, Off 1) and the attenuation step.
-    /// </summary>
     public class SbssStreamingSettings
     {
         public int? MicAttenuationEnable { get; set; }

@@ -6,6 +6,7 @@ using FapiAccessLayer.Abstractions;
 using RENBEVIA.Foundation.Bluetooth.DigitalAssistant.Abstractions.Models;
 using RENBEVIA.Foundation.Logger;
 using RenbeviaFmcBtWrap = FapiAccessLayer.ProductFapiService.DigitalAssistant;
+using FourBandLevel = Component.DigitalAssistant.Configuration.DigitalAssistant.FourBandLevelMeter;
 
 namespace RENBEVIA.Foundation.Bluetooth.DigitalAssistant.FapiServices
 {

@@ -1,9 +1,8 @@
 namespace Component.DigitalAssistant.Configuration.DigitalAssistant
 {
     /// <summary>
-    /// Bands of the four-band level meter. Same members and values as the device layer's
-    /// FourBandLevel (017), which this part cannot reference (017 references this part), so the
-    /// device bridge casts one into the other.
+    /// Keys of the four-band level meter; None is also given a key when the meter is prefilled.
+    /// The device layer (016/017) keys its meter by this enum too.
     /// </summary>
     public enum FourBandLevelMeter
     {

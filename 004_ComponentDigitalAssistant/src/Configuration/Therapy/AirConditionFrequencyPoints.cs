@@ -1,9 +1,9 @@
 namespace Component.DigitalAssistant.Configuration.Therapy
 {
     /// <summary>
-    /// Frequency points of the air-conduction audiogram. Same members and values as the device
-    /// layer's AirConditionFrequencyPoints (017), which this part cannot reference (017 references
-    /// this part), so the device bridge casts one into the other.
+    /// Frequency points of the air-conduction audiogram. Values start at 1 so that the raw-value
+    /// index plus one gives the frequency point; None (0) is never produced by the device layer
+    /// (016/017), which keys its audiogram by this enum too.
     /// </summary>
     public enum AirConditionFrequencyPoints
     {

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using Component.DigitalAssistant.Configuration.Therapy;
+using FourBandLevel = Component.DigitalAssistant.Configuration.DigitalAssistant.FourBandLevelMeter;
 
 namespace RENBEVIA.Foundation.Bluetooth.DigitalAssistant.Abstractions.Models
 {
