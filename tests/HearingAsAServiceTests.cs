@@ -2,10 +2,8 @@ using System;
 using System.Linq;
 using Component.Contracts;
 using Component.HearingAsAService;
-using Component.HearingAsAService.Forms.Views.ContentViews;
 using Component.HearingAsAService.Models;
 using Component.HearingAsAService.Services;
-using Component.HearingAsAService.ViewModels.ContentViews;
 using HearingAidSimulation;
 using Host;
 using LicenseBackend;
@@ -69,19 +67,7 @@ namespace FrontEnd.Tests
         [Fact]
         public void LicencePageShowsAStoredExpiredContractAsExpiredWithTheBackendBanner()
         {
-            var app = TestApp.Start(beforeStart: started =>
-            {
-                var configuration = started.Get<IConfigurationService>();
-                configuration.SetConfiguration(ConfigurationKeys.CurrentHearingSystemContract, new HearingSystemContract
-                {
-                    Id = "0Q0EXPIRED01",
-                    PaymentExpiryDate = DateTime.UtcNow.AddDays(-1),
-                    LeftHearingDevice = new HearingDevice("SIM0001L"),
-                    RightHearingDevice = new HearingDevice("SIM0001R"),
-                    IsActive = true,
-                });
-                configuration.SetConfiguration(ConfigurationKeys.IsLeasingHourUpdatedInHi, true);
-            });
+            var app = TestApp.Start(beforeStart: started => StoreExpiredContract(started, hoursWritten: true));
 
             OpenLicencePage("Get help");
 
@@ -95,25 +81,15 @@ namespace FrontEnd.Tests
         }
 
         [Fact]
-        public void ExpiredBadgeFollowsTheStoredPaymentState()
+        public void DebugPageOpenedBySixTapsOnTheVolumeTitleShowsEachEarsLeasingValues()
         {
             var app = TestApp.Start();
-            var badge = new LicenseStatusView { BindingContext = app.Get<LicenseStatusViewModel>() };
-            TestApp.Run(app.Get<LicenseStatusViewModel>().Init());
-            Assert.False(badge.IsVisible);
-
-            TestApp.Run(app.Get<IConfigurationService>().SetConfiguration(ConfigurationKeys.CurrentPaymentState, PaymentState.Expired));
-            Assert.True(badge.IsVisible);
-            TestApp.Run(app.Get<IConfigurationService>().SetConfiguration(ConfigurationKeys.CurrentPaymentState, PaymentState.Active));
-            Assert.False(badge.IsVisible);
-        }
-
-        [Fact]
-        public void DebugPageShowsEachEarsLeasingValues()
-        {
-            var app = TestApp.Start();
-            app.ShowDebugPage();
+            TestApp.SignIn();
             app.Get<HearingAidSimulator>().Pair.Instrument(Side.Right)["HaasEnabled"] = 1;
+            for (var tap = 0; tap < 6; tap++)
+            {
+                Screen.Tap("VolumeTitle");
+            }
 
             Screen.Tap("HaaS");
 
@@ -140,6 +116,24 @@ namespace FrontEnd.Tests
 
             Assert.Equal(2, Requests().Length);
             Assert.Null(app.Get<IErrorMessageService>().GetErrorMessage());
+        }
+
+        /// <summary>
+        /// Stores a contract whose payment expired, as an earlier sync left it, with the hours
+        /// written to the aids or not.
+        /// </summary>
+        internal static void StoreExpiredContract(DRALADEX.App app, bool hoursWritten)
+        {
+            var configuration = app.Get<IConfigurationService>();
+            configuration.SetConfiguration(ConfigurationKeys.CurrentHearingSystemContract, new HearingSystemContract
+            {
+                Id = "0Q0EXPIRED01",
+                PaymentExpiryDate = DateTime.UtcNow.AddDays(-1),
+                LeftHearingDevice = new HearingDevice("SIM0001L"),
+                RightHearingDevice = new HearingDevice("SIM0001R"),
+                IsActive = true,
+            }).GetAwaiter().GetResult();
+            configuration.SetConfiguration(ConfigurationKeys.IsLeasingHourUpdatedInHi, hoursWritten).GetAwaiter().GetResult();
         }
 
         private string[] Requests()

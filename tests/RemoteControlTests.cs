@@ -134,6 +134,31 @@ namespace FrontEnd.Tests
         }
 
         [Fact]
+        public void WellbeingShortcutShowsTheWellbeingTab()
+        {
+            Home();
+
+            Screen.Tap("WellbeingButton");
+
+            var screen = Screen.Render();
+            Assert.Contains("[tap] tab Wellbeing (selected)", screen);
+            Assert.Contains("Steps", screen);
+        }
+
+        [Fact]
+        public void LicenceBadgeShowsOnTheVolumeTabOnceTheSyncFindsTheStoredContractExpired()
+        {
+            Home();
+            Assert.DoesNotContain("Licence expired", Screen.Render());
+
+            HearingAsAServiceTests.StoreExpiredContract(_app, hoursWritten: false);
+            Simulator.Disconnect(Side.Left);
+            Simulator.Connect(Side.Left);
+
+            TestApp.RunUntil(() => Screen.Render().Contains("Licence expired"));
+        }
+
+        [Fact]
         public void CrosTabSetsTheCrosVolumeAndTheAidsOwnVolume()
         {
             Home(aids => aids.Pair.Instrument(Side.Left).Set("CrosVolumeSupportedPrograms", 0, 1, 2, 3));

@@ -78,12 +78,17 @@ namespace DRALADEX
         {
             ((_shownPage as ContentPage)?.Content as MainMenu)?.Cleanup();
             _shownPage = CurrentPage;
+            // A tab's screen model is told when its tab is shown, as when navigated to.
+            ((CurrentPage as ContentPage)?.Content?.BindingContext as INavigatedAware)?.OnNavigatedTo(new NavigationParameters());
             if ((CurrentPage as ContentPage)?.Content is MainMenu menu)
             {
                 await menu.Setup();
             }
-            // A tab's screen model is told when its tab is shown, as when navigated to.
-            CurrentPageChanged += (sender, args) => ((CurrentPage as ContentPage)?.Content?.BindingContext as INavigatedAware)?.OnNavigatedTo(new NavigationParameters());
         }
+
+        /// <summary>
+        /// Shows the tab of the view at <paramref name="viewPath"/>.
+        /// </summary>
+        public void ShowTab(string viewPath) => CurrentPage = Children.First(tab => tab.Title == Tabs.Find(shown => shown.ViewPath == viewPath).Title);
     }
 }

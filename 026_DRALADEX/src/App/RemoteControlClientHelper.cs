@@ -54,7 +54,14 @@ namespace DRALADEX
         /// </summary>
         public bool IsRunDevice => _applicationFeatureService.GetApplicationFeatureStatus("IsRunDevice").GetAwaiter().GetResult() == FeatureStatus.Enabled;
 
-        public Task OpenNormeVanAsync() => _navigationService.NavigateAsync(Component.Wellbeing.Contracts.NavigationPaths.MainMenu);
+        /// <summary>
+        /// Wellbeing is a tab of the home screen, beside the remote control: the shortcut shows it.
+        /// </summary>
+        public Task OpenNormeVanAsync()
+        {
+            ((HomePage)((Xamarin.Forms.NavigationPage)Xamarin.Forms.Application.Current.MainPage).RootPage).ShowTab(Component.Wellbeing.Contracts.NavigationPaths.MainMenu);
+            return Task.CompletedTask;
+        }
 
         public Task DisplayToneStatusErrorAsync(ToneStatusException toneStatusException)
         {
