@@ -119,7 +119,8 @@ namespace Host
 
         private static string Title(Page page) => string.IsNullOrEmpty(page.Title) ? page.GetType().Name : $"{page.Title} ({page.GetType().Name})";
 
-        private static void AppendTree(StringBuilder text, Element element, int depth)
+        /// <param name="isRow">The element is a list row, which a tap on its text selects.</param>
+        private static void AppendTree(StringBuilder text, Element element, int depth, bool isRow = false)
         {
             if (element is VisualElement visual && !visual.IsVisible)
             {
@@ -128,11 +129,13 @@ namespace Host
             var line = Describe(element);
             if (line != null)
             {
-                text.Append(' ', depth * 2).AppendLine(line);
+                text.Append(' ', depth * 2).AppendLine(isRow && !line.StartsWith("[") ? $"[tap] {line}" : line);
+                isRow = false;
             }
+            var rows = element is ListView || (element is SelectableItemsView selectable && selectable.SelectionMode != SelectionMode.None);
             foreach (var child in Children(element))
             {
-                AppendTree(text, child, depth + (line == null ? 0 : 1));
+                AppendTree(text, child, depth + (line == null ? 0 : 1), rows || isRow);
             }
         }
 
