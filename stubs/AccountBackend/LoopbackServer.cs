@@ -1,6 +1,6 @@
-// The HTTP side of the backends' stand-ins (the account backend here, the pairing backend too): a
-// small server on 127.0.0.1 that reads one request a connection (request line, headers, a body of
-// Content-Length bytes) and writes the stand-in's answer.
+// The HTTP side of the backends' stand-ins (the account backend here; the pairing, licence and
+// wellbeing upload backends too): a small server on 127.0.0.1 that reads one request a connection
+// (request line, headers, a body of Content-Length bytes) and writes the stand-in's answer.
 using System;
 using System.Collections.Generic;
 using System.IO;
