@@ -113,6 +113,10 @@ namespace Host
             {
                 app.Services.GetRequiredService<Component.Contracts.IConfigurationService>().SetConfiguration(SELLATIX.Apps.Component.PairingIdSync.ConsumedConfigurationKeys.IsHiRenamed, true).GetAwaiter().GetResult();
             }
+            if (settings.ConnectedWithTeleCare)
+            {
+                app.Services.GetRequiredService<Component.Contracts.IConfigurationService>().SetConfiguration(Component.DigitalAssistant.ConfigurationKeys.ConnectWithTeleCare, true).GetAwaiter().GetResult();
+            }
             beforeStart?.Invoke(app);
             app.SendStart();
             Screen.Pump();

@@ -39,6 +39,12 @@ namespace Host
         /// </summary>
         public bool HiRenamed { get; set; }
 
+        /// <summary>
+        /// The user is connected with remote care (by its part, which is not in this repo), so the
+        /// digital assistant offers remote help where it has no solution.
+        /// </summary>
+        public bool ConnectedWithTeleCare { get; set; }
+
         public static HostSettings Load()
         {
             var path = Path.Combine(AppContext.BaseDirectory, "host.settings.json");

@@ -13,7 +13,8 @@ namespace Host
 {
     /// <summary>
     /// Starts the app and reads the user's input from standard input, one line a step:
-    /// tap X | type X TEXT | set X VALUE | back | network on|off | backend up|down | wait MINUTES |
+    /// tap X | type X TEXT | set X VALUE | back | network on|off | backend up|down |
+    /// signin cancel|accept | wait MINUTES |
     /// aid SIDE SETTING VALUE... | connect SIDE | disconnect SIDE | quit. It ends at quit or at the
     /// input's end.
     /// </summary>
@@ -89,6 +90,11 @@ namespace Host
                         server.FailWith = failWith;
                     }
                     break;
+                case "signin":
+                    // The user closes the sign-in browser (cancel) or signs in (accept) when the
+                    // app asks.
+                    ((DRALADEX.App)Application.Current).Services.GetRequiredService<IdentityProvider.SignInService>().Cancel = argument == "cancel";
+                    break;
                 case "wait":
                     // The minutes pass: the hearing aids log them, then the phone's clock and its
                     // timers catch up.
@@ -116,7 +122,7 @@ namespace Host
                     _simulator.Disconnect(Enum.Parse<Side>(argument));
                     break;
                 default:
-                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back, network, backend, wait, aid, connect, disconnect or quit.");
+                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back, network, backend, signin, wait, aid, connect, disconnect or quit.");
             }
         }
 

@@ -86,14 +86,16 @@ namespace FrontEnd.Tests
         }
 
         [Fact]
-        public void GraphIsCachedWithItsETagAndTheIntroductionIsSkippedWithinTwoWeeksOfUse()
+        public void GraphIsCachedWithItsETagAndARestartSkipsTheIntroductionWithinTwoWeeksOfUse()
         {
             OpenChat();
+            Tap("Music");
             Assert.StartsWith("\"", Adapter.GetConfiguration<string>("DialogEngineETag").Result);
             Assert.NotEmpty(Adapter.GetConfiguration<List<Component.DigitalAssistant.Models.NodeSource>>("DialogEngineGraph").Result);
 
             var screen = Restart();
             Assert.DoesNotContain("Hello! I am your hearing assistant.", screen);
+            Assert.DoesNotContain("How does music sound?", screen);
             Assert.Contains("What would you like to improve?", screen);
 
             TestApp.Run(_app.Get<Component.DigitalAssistant.Utility.IDigitalAssistantUsageTracker>().Reset());
@@ -175,7 +177,7 @@ namespace FrontEnd.Tests
             Assert.Contains("Sorry, I have no further solution for this.", screen);
             Assert.Contains("What else can I help you with?", screen);
 
-            TestApp.Run(Adapter.SetConfiguration(ConfigurationKeys.ConnectWithTeleCare.Id, true));
+            OpenChat(settings => settings.ConnectedWithTeleCare = true);
             Tap("My own voice");
             screen = Tap("Hollow");
             Assert.Contains("Would you like to ask your hearing care professional for remote help?", screen);
@@ -237,15 +239,11 @@ namespace FrontEnd.Tests
         }
 
         [Fact]
-        public void RestartStartsOverAndThatsAllEndsTheConversation()
+        public void TipShowsItsVideoAndThatsAllEndsTheConversationUntilTheTabIsShownAgain()
         {
             OpenChat();
-            Tap("Music");
-            var screen = Restart();
-            Assert.DoesNotContain("How does music sound?", screen);
-            Assert.Contains("What would you like to improve?", screen);
 
-            screen = Tap("Show me a tip");
+            var screen = Tap("Show me a tip");
             Assert.Contains("Clean hearing aids sound best.", screen);
             Tap("Cleaning your hearing aids");
             Assert.Contains(new Uri("https://media.draladex.example/videos/cleaning.mp4"), Phone.Platform.HeadlessForms.OpenedUris);
@@ -360,9 +358,9 @@ namespace FrontEnd.Tests
         /// Starts the App on a new phone, signs in and opens the assistant's tab, past its
         /// onboarding.
         /// </summary>
-        private string OpenChat()
+        private string OpenChat(Action<HostSettings> settings = null)
         {
-            _app = TestApp.Start();
+            _app = TestApp.Start(settings: settings);
             TestApp.SignIn();
             Tap("tab Assistant");
             return Tap("OK");
