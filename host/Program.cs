@@ -14,7 +14,7 @@ namespace Host
     /// <summary>
     /// Starts the app and reads the user's input from standard input, one line a step:
     /// tap X | type X TEXT | set X VALUE | back | network on|off | backend up|down | wait MINUTES |
-    /// aid SIDE SETTING VALUE... | connect SIDE | disconnect SIDE | quit. It ends at quit or at the
+    /// aid SIDE SETTING VALUE... | connect SIDE | disconnect SIDE | bluetooth on|off | quit. It ends at quit or at the
     /// input's end.
     /// </summary>
     public static class Program
@@ -103,8 +103,11 @@ namespace Host
                 case "disconnect":
                     _simulator.Disconnect(Enum.Parse<Side>(argument));
                     break;
+                case "bluetooth":
+                    _simulator.SetBluetooth(argument == "on");
+                    break;
                 default:
-                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back, network, backend, wait, aid, connect, disconnect or quit.");
+                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back, network, backend, wait, aid, connect, disconnect, bluetooth or quit.");
             }
         }
 

@@ -15,7 +15,9 @@ namespace Host
 {
     /// <summary>
     /// Stands in for the phone's screen and touch: prints what is on screen (page, popups, alerts)
-    /// and acts on an element named by its x:Name, AutomationId or text.
+    /// and acts on an element named by its x:Name, AutomationId or text (an entry also by its
+    /// placeholder; a tappable element that shows no text by its type, as printed); "NAME#2" is
+    /// the second element of that name.
     /// </summary>
     public static class Screen
     {
@@ -86,13 +88,13 @@ namespace Host
                     {
                         text.AppendLine($"  [tap] tab {tab.Title}{(tab == tabbed.CurrentPage ? " (selected)" : string.Empty)}");
                     }
-                    AppendTree(text, Resolve(tabbed.CurrentPage), 1);
+                    AppendTree(text, Resolve(tabbed.CurrentPage), 1, new Dictionary<string, int>());
                 }
                 else
                 {
-                    AppendTree(text, layer, 1);
+                    AppendTree(text, layer, 1, new Dictionary<string, int>());
                 }
-                foreach (var item in layer.ToolbarItems)
+                foreach (var item in ToolbarItems(layer))
                 {
                     text.AppendLine($"  [tap] {item.Text}");
                 }
@@ -117,29 +119,41 @@ namespace Host
             return text.ToString();
         }
 
+        /// <summary>
+        /// The page's toolbar items, with those of a tabbed page's shown tab.
+        /// </summary>
+        private static IEnumerable<ToolbarItem> ToolbarItems(Page page) =>
+            page.ToolbarItems.Concat((page as TabbedPage)?.CurrentPage?.ToolbarItems ?? Enumerable.Empty<ToolbarItem>());
+
         private static string Title(Page page) => string.IsNullOrEmpty(page.Title) ? page.GetType().Name : $"{page.Title} ({page.GetType().Name})";
 
-        private static void AppendTree(StringBuilder text, Element element, int depth)
+        private static void AppendTree(StringBuilder text, Element element, int depth, Dictionary<string, int> typeNames)
         {
             if (element is VisualElement visual && !visual.IsVisible)
             {
                 return;
             }
-            var line = Describe(element);
+            var typeName = TypeName(element);
+            if (typeName != null)
+            {
+                typeNames[typeName] = typeNames.TryGetValue(typeName, out var count) ? count + 1 : 1;
+                typeName = typeNames[typeName] == 1 ? typeName : $"{typeName}#{typeNames[typeName]}";
+            }
+            var line = Describe(element, typeName);
             if (line != null)
             {
                 text.Append(' ', depth * 2).AppendLine(line);
             }
             foreach (var child in Children(element))
             {
-                AppendTree(text, child, depth + (line == null ? 0 : 1));
+                AppendTree(text, child, depth + (line == null ? 0 : 1), typeNames);
             }
         }
 
-        private static string Describe(Element element)
+        private static string Describe(Element element, string typeName)
         {
-            var name = NameOf(element);
-            var named = name == null ? string.Empty : $" {name}";
+            var name = NameOf(element) ?? typeName ?? (element as Entry)?.Placeholder;
+            var named = string.IsNullOrEmpty(name) ? string.Empty : $" {name}";
             switch (element)
             {
                 case Button button:
@@ -166,7 +180,7 @@ namespace Host
                     return $"[set]{named}: {datePicker.Date:yyyy-MM-dd}";
                 case Label label:
                     var labelText = label.FormattedText?.ToString() ?? label.Text;
-                    if (string.IsNullOrWhiteSpace(labelText))
+                    if (IsIcon(labelText))
                     {
                         return HasTap(label) ? $"[tap]{named}" : null;
                     }
@@ -175,8 +189,11 @@ namespace Host
                     return HasTap(span) ? $"[tap]: {span.Text}" : null;
                 case WebView webView:
                     return $"[web]{named}: {Browser.Describe(webView)}";
+                case Microcharts.Forms.ChartView chartView when chartView.Chart?.Entries?.Any(e => !string.IsNullOrEmpty(e.Label)) == true:
+                    // The drawn chart's bars, by their labels (the chart stand-in keeps its PNG).
+                    return $"[chart]{named}: {string.Join(" | ", chartView.Chart.Entries.Where(e => !string.IsNullOrEmpty(e.Label)).Select(e => $"{e.Label} {(string.IsNullOrEmpty(e.ValueLabel) ? e.Value.ToString(CultureInfo.InvariantCulture) : e.ValueLabel)}"))}";
                 case View view when HasTap(view):
-                    return $"[tap]{(name == null ? $" {view.GetType().Name}" : named)}";
+                    return $"[tap]{named}";
                 default:
                     return null;
             }
@@ -188,6 +205,21 @@ namespace Host
         }
 
         private static bool HasTap(IGestureRecognizers element) => element.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
+
+        /// <summary>
+        /// No text to read: empty, or only an icon font's glyphs (the private use area).
+        /// </summary>
+        private static bool IsIcon(string text) => string.IsNullOrWhiteSpace(text) || text.All(c => char.IsWhiteSpace(c) || (c >= '\uE000' && c <= '\uF8FF'));
+
+        /// <summary>
+        /// The name of a switch, or of a tappable element that shows no text of its own, without
+        /// x:Name or AutomationId: its type.
+        /// </summary>
+        private static string TypeName(Element element)
+        {
+            var showsNoText = element is Label label ? IsIcon(label.FormattedText?.ToString() ?? label.Text) : !(element is Button);
+            return element is View view && (element is Switch || (showsNoText && HasTap(view))) && NameOf(element) == null ? element.GetType().Name : null;
+        }
 
         /// <summary>
         /// The element's x:Name, else its AutomationId.
@@ -260,7 +292,8 @@ namespace Host
 
         /// <summary>
         /// The first visible element of the top layer named <paramref name="name"/>: x:Name,
-        /// AutomationId or text.
+        /// AutomationId, text, an entry's placeholder or the type of a tappable element without
+        /// text; "NAME#N": the Nth of them.
         /// </summary>
         public static Element Find(string name)
         {
@@ -270,8 +303,17 @@ namespace Host
                 return null;
             }
             var root = layer is TabbedPage tabbed ? Resolve(tabbed.CurrentPage) : layer;
-            return Walk(root).FirstOrDefault(e => NameOf(e) == name || TextOf(e) == name);
+            var found = Walk(root).FirstOrDefault(e => Named(e, name));
+            var hash = name.LastIndexOf('#');
+            if (found == null && hash > 0 && int.TryParse(name.Substring(hash + 1), out var number))
+            {
+                found = Walk(root).Where(e => Named(e, name.Substring(0, hash))).Skip(number - 1).FirstOrDefault();
+            }
+            return found;
         }
+
+        private static bool Named(Element element, string name) =>
+            NameOf(element) == name || TextOf(element) == name || TypeName(element) == name || (element is Entry entry && entry.Placeholder == name);
 
         private static string TextOf(Element element)
         {
@@ -303,7 +345,7 @@ namespace Host
                 Pump();
                 return;
             }
-            var toolbarItem = layer?.ToolbarItems.FirstOrDefault(item => item.Text == name);
+            var toolbarItem = layer == null ? null : ToolbarItems(layer).FirstOrDefault(item => item.Text == name);
             if (toolbarItem != null)
             {
                 ((IMenuItemController)toolbarItem).Activate();

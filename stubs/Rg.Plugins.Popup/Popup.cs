@@ -17,6 +17,10 @@ namespace Rg.Plugins.Popup.Pages
     /// </summary>
     public class PopupPage : ContentPage
     {
+        /// <summary>
+        /// The phone's back button closes a popup unless the popup returns true here.
+        /// </summary>
+        protected override bool OnBackButtonPressed() => false;
     }
 }
 

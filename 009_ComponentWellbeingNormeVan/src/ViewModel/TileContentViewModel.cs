@@ -20,6 +20,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel
     {
         private readonly IDataTrackingService _dataTrackingService;
         private readonly IPopupNavigationService _popupNavigationService;
+        private IAsyncCommand _activityTileInfoIconCommand;
         private string _tileHeader;
         private TileType _tileType;
 
@@ -29,7 +30,14 @@ namespace Component.Wellbeing.NormeVan.ViewModel
 
         public abstract Task Update(WellbeingData wellbeingData);
 
-        public IAsyncCommand ActivityTileInfoIconCommand { get; private set; }
+        /// <summary>
+        /// Notifies: the tile's template binds it before Initialize creates it.
+        /// </summary>
+        public IAsyncCommand ActivityTileInfoIconCommand
+        {
+            get => _activityTileInfoIconCommand;
+            private set => SetValue(ref _activityTileInfoIconCommand, value);
+        }
 
         public string TileHeader
         {

@@ -17,6 +17,8 @@ namespace DRALADEX
         public const string Path = "/home";
 
         private readonly IViewRepository _viewRepository;
+        private readonly INavigationService _navigationService;
+        private readonly ILocalizationService _localizationService;
         private Page _shownPage;
 
         /// <summary>
@@ -31,9 +33,11 @@ namespace DRALADEX
             ("Licence", "/HearingAsAService/LicenseInfoView"),
         };
 
-        public HomePage(IViewRepository viewRepository)
+        public HomePage(IViewRepository viewRepository, INavigationService navigationService, ILocalizationService localizationService)
         {
             _viewRepository = viewRepository;
+            _navigationService = navigationService;
+            _localizationService = localizationService;
             CurrentPageChanged += OnCurrentPageChanged;
             // A part registers its main view when it starts; wellbeing starts once it is active,
             // so its tab joins then.
@@ -64,11 +68,25 @@ namespace DRALADEX
                     }
                     var page = view as Page ?? new ContentPage { Content = (View)view };
                     page.Title = title;
+                    if (view is MainMenu)
+                    {
+                        // Wellbeing's settings for the calorie calculation are reached from its tab.
+                        page.ToolbarItems.Add(new ToolbarItem { Text = _localizationService.GetLocalizedString("Wellbeing_Settings_Calculation_Of_Calories_Title"), Command = new Command(() => _navigationService.NavigateAsync(NavigationPaths.CalorieConfigurationSettingsPage)) });
+                    }
                     Children.Insert(index, page);
                 }
                 index++;
             }
             return Children.Count == Tabs.Count;
+        }
+
+        /// <summary>
+        /// Shows the tab of the view at <paramref name="viewPath"/>, once it has joined.
+        /// </summary>
+        public void ShowTab(string viewPath)
+        {
+            var title = Tabs.First(tab => tab.ViewPath == viewPath).Title;
+            CurrentPage = Children.FirstOrDefault(tab => tab.Title == title) ?? CurrentPage;
         }
 
         /// <summary>

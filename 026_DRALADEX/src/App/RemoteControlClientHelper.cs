@@ -54,7 +54,14 @@ namespace DRALADEX
         /// </summary>
         public bool IsRunDevice => _applicationFeatureService.GetApplicationFeatureStatus("IsRunDevice").GetAwaiter().GetResult() == FeatureStatus.Enabled;
 
-        public Task OpenNormeVanAsync() => _navigationService.NavigateAsync(Component.Wellbeing.Contracts.NavigationPaths.MainMenu);
+        /// <summary>
+        /// The wellbeing menu is a tab of the home screen, which holds the remote control.
+        /// </summary>
+        public Task OpenNormeVanAsync()
+        {
+            ((Xamarin.Forms.Application.Current.MainPage as Xamarin.Forms.NavigationPage)?.RootPage as HomePage)?.ShowTab(Component.Wellbeing.Contracts.NavigationPaths.MainMenu);
+            return Task.CompletedTask;
+        }
 
         public Task DisplayToneStatusErrorAsync(ToneStatusException toneStatusException)
         {
