@@ -27,13 +27,8 @@ namespace FrontEnd.Tests
     /// readout, storage, calculation, sync, upload, CSV export and debug pages; then the rules
     /// they rest on.
     /// </summary>
-    public class WellbeingDataTests
+    public class WellbeingDataTests : WellbeingAppTests
     {
-        private DRALADEX.App _app;
-        private HearingAidSimulator _simulator;
-        private PhoneClock _clock;
-        private DateTime _signedIn;
-
         [Fact]
         public void WellbeingActivatesWhenThePairConnectsAndItsMenuBecomesAHomeTab()
         {
@@ -320,50 +315,6 @@ namespace FrontEnd.Tests
             Assert.Equal(4, backend.Received.Single().Body["TrackingData"].Count());
         }
 
-        /// <summary>
-        /// The phone's clock shows 10:00 of the next day, so the hours of these tests stay in one
-        /// part of the day.
-        /// </summary>
-        private void StartSignedIn(Action<DRALADEX.App> beforeStart = null, string dataFolder = null)
-        {
-            _app = TestApp.Start(dataFolder, beforeStart: app =>
-            {
-                var clock = app.Get<PhoneClock>();
-                clock.Advance(DateTime.Today.AddDays(1).AddHours(10) - clock.Now);
-                beforeStart?.Invoke(app);
-            });
-            _simulator = _app.Get<HearingAidSimulator>();
-            _clock = _app.Get<PhoneClock>();
-            TestApp.SignIn();
-            _signedIn = Setting(Component.Wellbeing.Data.Processing.ConsumedConfigurationKeys.Adb2CUserSignedInDate).ToUniversalTime();
-        }
-
-        private void StartWellbeing(string dataFolder = null)
-        {
-            StartSignedIn(dataFolder: dataFolder);
-            TestApp.RunUntil(() => Screen.Render().Contains("tab Wellbeing"));
-        }
-
-        /// <summary>
-        /// The minutes pass for the hearing aids and the phone; the readout that the phone's timer
-        /// starts has stored where the hearing aids stand.
-        /// </summary>
-        private void Pass(int minutes)
-        {
-            _simulator.AdvanceTime(minutes);
-            _clock.Advance(TimeSpan.FromMinutes(minutes));
-            var operationTime = (int)_simulator.Pair.Instrument(Side.Left)["SystemOperationTime"];
-            TestApp.RunUntil(() => Setting(ReadoutKeys.LatestFitPacketOperationTime) == operationTime);
-        }
-
-        private static void OpenDebugMenu()
-        {
-            for (var tap = 0; tap < 5; tap++)
-            {
-                Screen.Tap("TA-TodayLabel");
-            }
-        }
-
         private static WellbeingServer Backend()
         {
             var backend = WellbeingServer.On(TestApp.WellbeingBackendPort);
@@ -371,11 +322,7 @@ namespace FrontEnd.Tests
             return backend;
         }
 
-        private static int LogCount(string text) => Log.Instance.GetAllEntries().Count(entry => entry.Content.Contains(text));
-
         private List<FitbitPackage> Rows() => _app.Get<IFitbitPackageRepository>().GetAll(TimeZoneInfo.Local, null).Result.ToList();
-
-        private T Setting<T>(ConfigurationKey<T> key) => _app.Get<IConfigurationService>().GetConfiguration(key).Result;
 
         private static List<HistoricActivity> History(HistoricPeriod period, IDateTimeProvider clock, params FitbitPackage[] rows) =>
             ActivityTrackingCalculator.CreateHistoricActivity(period, rows, clock).ToList();
