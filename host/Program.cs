@@ -14,8 +14,8 @@ namespace Host
     /// <summary>
     /// Starts the app and reads the user's input from standard input, one line a step:
     /// tap X | type X TEXT | set X VALUE | back | network on|off | backend up|down |
-    /// signin cancel|accept | wait MINUTES |
-    /// aid SIDE SETTING VALUE... | connect SIDE | disconnect SIDE | quit. It ends at quit or at the
+    /// signin cancel|accept | wait MINUTES | aid SIDE SETTING VALUE... | connect SIDE |
+    /// disconnect SIDE | bluetooth on|off | quit. It ends at quit or at the
     /// input's end.
     /// </summary>
     public static class Program
@@ -121,8 +121,11 @@ namespace Host
                 case "disconnect":
                     _simulator.Disconnect(Enum.Parse<Side>(argument));
                     break;
+                case "bluetooth":
+                    _simulator.SetBluetooth(argument == "on");
+                    break;
                 default:
-                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back, network, backend, signin, wait, aid, connect, disconnect or quit.");
+                    throw new InvalidOperationException($"Unknown command '{command[0]}': use tap, type, set, back, network, backend, signin, wait, aid, connect, disconnect, bluetooth or quit.");
             }
         }
 
