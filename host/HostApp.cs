@@ -2,6 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
+using Component.Branding;
+using Component.Branding.Services;
+using Component.Contracts.Models;
 using AccountBackend;
 using Component.ADB2CAuthorization;
 using Component.ADB2CAuthorization.Forms;
@@ -106,6 +110,10 @@ namespace Host
                 {
                     services.AddSingleton<IActiveBrandIdentifierProvider>(new SignInBrand(Enum.Parse<BrandIdentifier>(settings.SignInBrand)));
                 }
+                if (settings.FeatureToggles.Count > 0)
+                {
+                    services.AddSingleton<Component.Contracts.IApplicationFeatureService>(provider => new FeatureToggles(settings.FeatureToggles, new ApplicationFeatureService(provider.GetRequiredService<IActiveBrandProvider>())));
+                }
                 moreRegistrations?.Invoke(services);
             });
             Application.Current = app;
@@ -123,6 +131,26 @@ namespace Host
             app.Services.GetRequiredService<HearingAidSimulator>().ConnectPair();
             Screen.Pump();
             return app;
+        }
+
+        /// <summary>
+        /// The brand's feature switches, but for those the host's settings name.
+        /// </summary>
+        private class FeatureToggles : Component.Contracts.IApplicationFeatureService
+        {
+            private readonly IReadOnlyDictionary<string, bool> _toggles;
+            private readonly Component.Contracts.IApplicationFeatureService _brand;
+
+            public FeatureToggles(IReadOnlyDictionary<string, bool> toggles, Component.Contracts.IApplicationFeatureService brand)
+            {
+                _toggles = toggles;
+                _brand = brand;
+            }
+
+            public Task<FeatureStatus> GetApplicationFeatureStatus(string featureName) =>
+                _toggles.TryGetValue(featureName, out var isOn)
+                    ? Task.FromResult(isOn ? FeatureStatus.Enabled : FeatureStatus.Disabled)
+                    : _brand.GetApplicationFeatureStatus(featureName);
         }
 
         /// <summary>

@@ -34,6 +34,12 @@ namespace Host
         public string SignInBrand { get; set; }
 
         /// <summary>
+        /// Feature switches that differ from the brand's own, as in a build of the brand with
+        /// them (both brands switch "Logout" off, for example); empty: the brand's.
+        /// </summary>
+        public Dictionary<string, bool> FeatureToggles { get; set; } = new Dictionary<string, bool>();
+
+        /// <summary>
         /// The hearing aids were renamed (by the part that configures them, which is not in this
         /// repo), so a completed fitting asks to restart them.
         /// </summary>

@@ -129,7 +129,7 @@ namespace FrontEnd.Tests
         [Fact]
         public void LogoutAsksWithTheAccountsEmailThenSignsOutAndShowsTheIntroductionAgain()
         {
-            var app = TestApp.Start(registrations: services => services.AddSingleton<IApplicationFeatureService>(new LogoutOnly()));
+            var app = TestApp.Start(settings: host => host.FeatureToggles["Logout"] = true);
             TestApp.SignIn();
             Screen.Tap("tab Account");
             Screen.Tap("Manage account");
@@ -262,12 +262,6 @@ namespace FrontEnd.Tests
             {
                 Screen.Pump();
             }
-        }
-
-        private class LogoutOnly : IApplicationFeatureService
-        {
-            public Task<FeatureStatus> GetApplicationFeatureStatus(string featureName) =>
-                Task.FromResult(featureName == "Logout" ? FeatureStatus.Enabled : FeatureStatus.Disabled);
         }
     }
 }
