@@ -39,14 +39,15 @@ namespace DRALADEX.Core.DebugPages.Services
         /// </summary>
         public async Task ShareLogFile(IEnumerable<LogMessage> logs)
         {
-            // Cleanup runs in the background and is not awaited, so sharing does not wait on
-            // directory scans.
-            Task.Run(DeleteOldLogFiles).AsFireAndForget();
+            // Cleanup runs in the background while the logs are formatted; it ends before the
+            // new file is written, so it never deletes the file being shared.
+            Task cleanup = Task.Run(DeleteOldLogFiles);
 
             // Sorting and formatting run off the calling thread, which keeps the UI responsive
             // with large logs.
             StringBuilder logStringBuilder = await Task.Run(() => StringifyLogs(logs));
 
+            await cleanup;
             string path = BuildTempFilePath();
             // The file is fully written and its writer disposed before the share request reads it.
             await WriteLogsToFile(path, logStringBuilder);
