@@ -2,7 +2,6 @@ namespace Component.DigitalAssistant.Configuration.DigitalAssistant
 {
     /// <summary>
     /// Keys of the four-band level meter; None is also given a key when the meter is prefilled.
-    /// The device layer (016/017) keys its meter by this enum too.
     /// </summary>
     public enum FourBandLevelMeter
     {

@@ -1,9 +1,8 @@
 namespace Component.DigitalAssistant.Configuration.Therapy
 {
     /// <summary>
-    /// Frequency points of the air-conduction audiogram. Values start at 1 so that the raw-value
-    /// index plus one gives the frequency point; None (0) is never produced by the device layer
-    /// (016/017), which keys its audiogram by this enum too.
+    /// Values start at 1 so that the raw-value index plus one gives the frequency point; None (0)
+    /// is never produced by the raw-value constructor.
     /// </summary>
     public enum AirConditionFrequencyPoints
     {
