@@ -43,18 +43,33 @@ namespace Host
                 .Select(url => new Uri(url).Host).Distinct();
 
         /// <summary>
+        /// The host names of the use-case API, which the account backend's stand-in answers.
+        /// </summary>
+        public static IEnumerable<string> AccountHosts => UrlService.DraladexUseCaseApiBaseUrls.Values.Select(url => new Uri(url).Host);
+
+        /// <summary>
+        /// The host names of the wellbeing upload.
+        /// </summary>
+        public static IEnumerable<string> WellbeingHosts => new[] { Configs.ProdBaseUrl, Configs.StagingBaseUrl }.Select(baseUrl => baseUrl.TrimEnd('/'));
+
+        /// <summary>
         /// The pairing backend's stand-in on each port that Backends maps for those host names,
         /// started at the first call.
         /// </summary>
-        public static IEnumerable<PairingServer> PairingServers(HostSettings settings) =>
-            PairingHosts.Where(settings.Backends.ContainsKey).Select(host => PairingServer.On(settings.Backends[host])).Distinct().ToList();
+        public static IEnumerable<PairingServer> PairingServers(HostSettings settings) => Servers(settings, PairingHosts, PairingServer.On);
 
         /// <summary>
         /// The digital assistant backend's stand-in on each port that Backends maps for its host
         /// names, started at the first call.
         /// </summary>
-        public static IEnumerable<DigitalAssistantServer> DigitalAssistantServers(HostSettings settings) =>
-            DigitalAssistantServer.HostNames.Where(settings.Backends.ContainsKey).Select(host => DigitalAssistantServer.On(settings.Backends[host])).Distinct().ToList();
+        public static IEnumerable<DigitalAssistantServer> DigitalAssistantServers(HostSettings settings) => Servers(settings, DigitalAssistantServer.HostNames, DigitalAssistantServer.On);
+
+        /// <summary>
+        /// A stand-in on each port that Backends maps for <paramref name="hosts"/>, started at the
+        /// first call.
+        /// </summary>
+        private static List<T> Servers<T>(HostSettings settings, IEnumerable<string> hosts, Func<int, T> on) =>
+            hosts.Where(settings.Backends.ContainsKey).Select(host => on(settings.Backends[host])).Distinct().ToList();
 
         public static App Start(HostSettings settings, Action<IServiceCollection> moreRegistrations = null, Action<App> beforeStart = null)
         {
@@ -71,32 +86,12 @@ namespace Host
             typeof(ImageConstants).GetField("_brandName", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             // The wellbeing part starts its modules once for the process's life.
             typeof(Component.Wellbeing.Forms.Startup).GetMethod("ResetIsInitialized", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
-            // The account backend's stand-in answers for the use-case API's host names.
-            foreach (var url in UrlService.DraladexUseCaseApiBaseUrls.Values)
-            {
-                if (settings.Backends.TryGetValue(new Uri(url).Host, out var port))
-                {
-                    AccountServer.On(port);
-                }
-            }
+            Servers(settings, AccountHosts, AccountServer.On);
             PairingServers(settings);
             DigitalAssistantServers(settings);
-            // The wellbeing upload's stand-in answers for the upload's host names.
-            foreach (var baseUrl in new[] { Configs.ProdBaseUrl, Configs.StagingBaseUrl })
-            {
-                if (settings.Backends.TryGetValue(baseUrl.TrimEnd('/'), out var port))
-                {
-                    WellbeingServer.On(port);
-                }
-            }
+            Servers(settings, WellbeingHosts, WellbeingServer.On);
             // The licence server's stand-in refuses every call.
-            foreach (var host in LicenseServer.HostNames)
-            {
-                if (settings.Backends.TryGetValue(host, out var port))
-                {
-                    LicenseServer.On(port);
-                }
-            }
+            Servers(settings, LicenseServer.HostNames, LicenseServer.On);
             var app = new App(services =>
             {
                 PhonePlatform.Register(services, settings.Backends);

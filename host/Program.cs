@@ -99,9 +99,8 @@ namespace Host
                     // The minutes pass: the hearing aids log them, then the phone's clock and its
                     // timers catch up.
                     var minutes = int.Parse(argument);
-                    var services = ((DRALADEX.App)Application.Current).Services;
-                    services.GetRequiredService<HearingAidSimulator>().AdvanceTime(minutes);
-                    services.GetRequiredService<PhoneClock>().Advance(TimeSpan.FromMinutes(minutes));
+                    _simulator.AdvanceTime(minutes);
+                    ((DRALADEX.App)Application.Current).Services.GetRequiredService<PhoneClock>().Advance(TimeSpan.FromMinutes(minutes));
                     break;
                 case "aid":
                     // What the wearer changes on a hearing aid itself: a setting of one side;

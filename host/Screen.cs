@@ -182,7 +182,7 @@ namespace Host
                 case DatePicker datePicker:
                     return $"[set]{named}: {datePicker.Date:yyyy-MM-dd}";
                 case Label label:
-                    var labelText = label.FormattedText?.ToString() ?? label.Text;
+                    var labelText = TextOf(label);
                     if (IsIcon(labelText))
                     {
                         return HasTap(label) ? $"[tap]{named}" : null;
@@ -220,7 +220,7 @@ namespace Host
         /// </summary>
         private static string TypeName(Element element)
         {
-            var showsNoText = element is Label label ? IsIcon(label.FormattedText?.ToString() ?? label.Text) : !(element is Button);
+            var showsNoText = element is Label label ? IsIcon(TextOf(label)) : !(element is Button);
             return element is View view && (element is Switch || (showsNoText && HasTap(view))) && NameOf(element) == null ? element.GetType().Name : null;
         }
 

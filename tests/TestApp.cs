@@ -1,10 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using Component.ADB2CAuthorization.Service;
 using Component.Contracts;
-using Component.Wellbeing.Data.Processing;
 using DigitalAssistant.Backend;
 using DRALADEX;
 using Host;
@@ -53,17 +52,17 @@ namespace FrontEnd.Tests
                 PackageName = packageName,
                 DataFolder = dataFolder ?? NewDataFolder(),
             };
-            foreach (var url in UrlService.DraladexUseCaseApiBaseUrls.Values)
+            foreach (var host in HostApp.AccountHosts)
             {
-                hostSettings.Backends[new Uri(url).Host] = BackendPort;
+                hostSettings.Backends[host] = BackendPort;
             }
             foreach (var host in HostApp.PairingHosts)
             {
                 hostSettings.Backends[host] = PairingPort;
             }
-            foreach (var baseUrl in new[] { Configs.ProdBaseUrl, Configs.StagingBaseUrl })
+            foreach (var host in HostApp.WellbeingHosts)
             {
-                hostSettings.Backends[baseUrl.TrimEnd('/')] = WellbeingBackendPort;
+                hostSettings.Backends[host] = WellbeingBackendPort;
             }
             foreach (var host in LicenseServer.HostNames)
             {
@@ -95,9 +94,7 @@ namespace FrontEnd.Tests
         /// </summary>
         public static T Setting<T>(this App app, Component.Contracts.Models.ConfigurationKey<T> key)
         {
-            var read = app.Get<IConfigurationService>().GetConfiguration(key);
-            Run(read);
-            return read.Result;
+            return Run(app.Get<IConfigurationService>().GetConfiguration(key));
         }
 
         /// <summary>
@@ -123,6 +120,36 @@ namespace FrontEnd.Tests
             Phone.Platform.HeadlessForms.Dispatcher.RunUntil(work, TimeSpan.FromSeconds(10));
             Screen.Pump();
         }
+
+        /// <summary>
+        /// Runs <paramref name="work"/> on the app's main thread and gives its result.
+        /// </summary>
+        public static T Run<T>(System.Threading.Tasks.Task<T> work)
+        {
+            Run((System.Threading.Tasks.Task)work);
+            return work.Result;
+        }
+
+        /// <summary>
+        /// Taps <paramref name="name"/> <paramref name="times"/> times.
+        /// </summary>
+        public static void Tap(string name, int times)
+        {
+            for (var tap = 0; tap < times; tap++)
+            {
+                Screen.Tap(name);
+            }
+        }
+
+        /// <summary>
+        /// The screen's text with line ends as on every system.
+        /// </summary>
+        public static string Lines(string screen) => screen.Replace("\r", string.Empty);
+
+        /// <summary>
+        /// How many entries of the app's log contain <paramref name="text"/>.
+        /// </summary>
+        public static int LogCount(string text) => RENBEVIA.Foundation.Logger.Log.Instance.GetAllEntries().Count(entry => entry.Content.Contains(text));
 
         /// <summary>
         /// Runs the app's main thread until <paramref name="done"/> holds (work that the app does

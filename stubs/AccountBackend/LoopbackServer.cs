@@ -17,6 +17,7 @@ namespace AccountBackend
     {
         private static readonly Dictionary<int, LoopbackServer> Running = new Dictionary<int, LoopbackServer>();
         private readonly TcpListener _listener;
+        private readonly Dictionary<string, string> _held = new Dictionary<string, string>();
 
         protected LoopbackServer(int port)
         {
@@ -38,6 +39,28 @@ namespace AccountBackend
                     Running[port] = server = start(port);
                 }
                 return (T)server;
+            }
+        }
+
+        /// <summary>
+        /// The body last held under <paramref name="key"/>, or null.
+        /// </summary>
+        public string Held(string key)
+        {
+            lock (_held)
+            {
+                return _held.TryGetValue(key, out var content) ? content : null;
+            }
+        }
+
+        /// <summary>
+        /// Keeps <paramref name="content"/> under <paramref name="key"/>, in place of what was there.
+        /// </summary>
+        protected void Hold(string key, string content)
+        {
+            lock (_held)
+            {
+                _held[key] = content;
             }
         }
 

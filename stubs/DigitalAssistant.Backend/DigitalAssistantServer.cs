@@ -23,7 +23,6 @@ namespace DigitalAssistant.Backend
         private const string StorePath = "/cloud-persistency/";
         private static readonly string Graph = ReadGraph();
         private static readonly string GraphETag = $"\"{Convert.ToHexString(SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(Graph))).Substring(0, 16)}\"";
-        private readonly Dictionary<string, string> _store = new Dictionary<string, string>();
 
         private DigitalAssistantServer(int port)
             : base(port)
@@ -34,18 +33,6 @@ namespace DigitalAssistant.Backend
         /// Answers every request with this status instead.
         /// </summary>
         public HttpStatusCode? FailWith { get; set; }
-
-        /// <summary>
-        /// What the app stored under <paramref name="key"/> (kind/id, e.g.
-        /// original-fitting/GUID), or null.
-        /// </summary>
-        public string Held(string key)
-        {
-            lock (_store)
-            {
-                return _store.TryGetValue(key, out var json) ? json : null;
-            }
-        }
 
         /// <summary>
         /// The server on <paramref name="port"/>, started at the first call.
@@ -86,17 +73,16 @@ namespace DigitalAssistant.Backend
             }
             if (path.Contains(StorePath))
             {
-                // Keeps the last body posted to a kind/id and gives it back; 404 for none.
+                // Keeps the last body posted to a kind/id (e.g. original-fitting/GUID) and gives it
+                // back; 404 for none.
                 var key = path.Substring(path.IndexOf(StorePath) + StorePath.Length);
-                lock (_store)
+                if (method == "POST")
                 {
-                    if (method == "POST")
-                    {
-                        _store[key] = content;
-                        return (HttpStatusCode.OK, null, null);
-                    }
-                    return _store.TryGetValue(key, out var stored) ? (HttpStatusCode.OK, Json, stored) : (HttpStatusCode.NotFound, null, null);
+                    Hold(key, content);
+                    return (HttpStatusCode.OK, null, null);
                 }
+                var stored = Held(key);
+                return stored != null ? (HttpStatusCode.OK, Json, stored) : (HttpStatusCode.NotFound, null, null);
             }
             return (HttpStatusCode.NotFound, null, null);
         }

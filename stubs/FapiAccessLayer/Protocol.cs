@@ -86,8 +86,6 @@ namespace DORVINIX.SAT.Fitting.DeviceAccess.FapiFramework.Contracts
         public double[] Values { get; set; }
 
         public string AnswerKey { get; set; }
-
-        public override string ToString() => $"{Kind} {Setting}{(Program == null ? string.Empty : "/" + Program)}{(Values.Length == 0 ? string.Empty : " " + string.Join(",", Values))}";
     }
 
     /// <summary>
@@ -228,7 +226,7 @@ namespace FapiAccessLayer
                 Setting = setting,
                 Program = program,
                 Values = values.ToArray(),
-                AnswerKey = FapiNames.Key(GetType(), setting),
+                AnswerKey = FapiNames.Key(GetType(), setting) + (program == null ? string.Empty : "/" + program),
             });
         }
     }
@@ -300,7 +298,6 @@ namespace FapiAccessLayer
     internal class FapiRequestGenerator : IFapiRequestGenerator
     {
         private readonly List<FapiOperation> _operations = new List<FapiOperation>();
-        private readonly Dictionary<Type, FapiCommunication> _services = new Dictionary<Type, FapiCommunication>();
         private FapiRequestMode _mode = FapiRequestMode.Default;
 
         public IFapiRequestGenerator AsReadOnlySetting()
@@ -315,15 +312,7 @@ namespace FapiAccessLayer
             return this;
         }
 
-        public T SelectService<T>() where T : FapiCommunication, new()
-        {
-            if (!_services.TryGetValue(typeof(T), out var service))
-            {
-                service = new T { Operations = _operations };
-                _services.Add(typeof(T), service);
-            }
-            return (T)service;
-        }
+        public T SelectService<T>() where T : FapiCommunication, new() => new T { Operations = _operations };
 
         public FapiRequest SerializeFapiCommunicationRequest() => new FapiRequest(_mode, _operations.ToList());
     }

@@ -156,7 +156,7 @@ namespace HearingAidSimulation
                 switch (operation.Kind)
                 {
                     case FapiOperationKind.Read:
-                        request.Answers[operation.Program == null ? operation.AnswerKey : $"{operation.AnswerKey}/{operation.Program}"] = Values(key);
+                        request.Answers[operation.AnswerKey] = Values(key);
                         break;
                     case FapiOperationKind.Write:
                         Set(key, operation.Values);

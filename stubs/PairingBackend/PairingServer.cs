@@ -14,7 +14,6 @@ namespace PairingBackend
     {
         public const string ApiPath = "/vibeapi/";
         private const string Json = "application/json";
-        private readonly Dictionary<string, string> _held = new Dictionary<string, string>();
 
         private PairingServer(int port)
             : base(port)
@@ -25,17 +24,6 @@ namespace PairingBackend
         /// Answers every API request with this status instead.
         /// </summary>
         public HttpStatusCode? FailWith { get; set; }
-
-        /// <summary>
-        /// The JSON last sent to <paramref name="path"/>, or null.
-        /// </summary>
-        public string Held(string path)
-        {
-            lock (_held)
-            {
-                return _held.TryGetValue(path, out var json) ? json : null;
-            }
-        }
 
         /// <summary>
         /// The server on <paramref name="port"/>, started at the first call.
@@ -56,18 +44,17 @@ namespace PairingBackend
             {
                 return (FailWith.Value, Json, null);
             }
-            lock (_held)
+            // The JSON last sent to a path is held under that path.
+            switch (method)
             {
-                switch (method)
-                {
-                    case "GET":
-                        return _held.TryGetValue(url.AbsolutePath, out var held) ? (HttpStatusCode.OK, Json, held) : (HttpStatusCode.NotFound, Json, null);
-                    case "POST":
-                        _held[url.AbsolutePath] = content;
-                        return (HttpStatusCode.NoContent, Json, null);
-                    default:
-                        return (HttpStatusCode.MethodNotAllowed, Json, null);
-                }
+                case "GET":
+                    var held = Held(url.AbsolutePath);
+                    return held != null ? (HttpStatusCode.OK, Json, held) : (HttpStatusCode.NotFound, Json, null);
+                case "POST":
+                    Hold(url.AbsolutePath, content);
+                    return (HttpStatusCode.NoContent, Json, null);
+                default:
+                    return (HttpStatusCode.MethodNotAllowed, Json, null);
             }
         }
 

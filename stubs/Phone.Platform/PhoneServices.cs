@@ -53,7 +53,7 @@ namespace Phone.Platform
     /// </summary>
     public class DeviceAndAppInformation : IDeviceInformationService, IApplicationInfo, IApplicationVersionService
     {
-        public static string AppVersion { get; set; } = "1.0.0";
+        private const string AppVersion = "1.0.0";
 
         public Version CurrentVersion => Version.Parse(AppVersion);
 
@@ -105,13 +105,11 @@ namespace Phone.Platform
     }
 
     /// <summary>
-    /// Permission dialogs: each permission is granted when asked for, unless the host denies it.
+    /// Permission dialogs: each permission is granted when asked for.
     /// </summary>
     public class PermissionManager : IPermissionManager
     {
         private static readonly Dictionary<PermissionType, PermissionStatus> Statuses = new Dictionary<PermissionType, PermissionStatus>();
-
-        public static bool DenyRequests { get; set; }
 
         public Task<PermissionStatus> GetPermissionStatusAsync(PermissionType permissionType, CancellationToken cancellationToken)
         {
@@ -120,7 +118,7 @@ namespace Phone.Platform
 
         public Task<PermissionResult> RequestPermissionAsync(PermissionType permissionType, CancellationToken cancellationToken)
         {
-            Statuses[permissionType] = DenyRequests ? PermissionStatus.Denied : PermissionStatus.Granted;
+            Statuses[permissionType] = PermissionStatus.Granted;
             return Task.FromResult(new PermissionResult(Statuses[permissionType]));
         }
     }
