@@ -10,6 +10,8 @@ namespace Component.Contracts
     {
         void Register<TView>(string path);
 
+        bool IsRegistered(string path);
+
         Task<TView> Retrieve<TView>(string path);
     }
 

@@ -54,7 +54,7 @@ namespace Component.Wellbeing.Data.Processing
 
         public static readonly ConfigurationKey<string> ClaimEmailId = new ConfigurationKey<string>(Adb2CServiceName, nameof(ClaimEmailId));
 
-        public static readonly ConfigurationKey<DateTime> Adb2CUserSignedInDate = new ConfigurationKey<DateTime>(Adb2CServiceName, nameof(Adb2CUserSignedInDate));
+        public static readonly ConfigurationKey<DateTime> Adb2CUserSignedInDate = Contracts.ConfigurationKeys.Adb2CUserSignedInDate;
 
         public static readonly ConfigurationKey<string> BackendEnvironment = new ConfigurationKey<string>("BackendConfiguration", nameof(BackendEnvironment));
 

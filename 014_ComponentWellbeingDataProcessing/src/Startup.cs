@@ -34,7 +34,6 @@ namespace Component.Wellbeing.Data.Processing
             services.AddSingleton<ISyncTimeSpanCalculator, SyncTimeSpanCalculator>();
             services.AddSingleton<IDataAggregationService, DataAggregationService>();
             services.AddSingleton<IFitbitDataProviderService, FitbitDataProviderService>();
-            services.AddHttpClient();
             services.AddSingleton<IHttpClient, FitbitDataProviderHttpClient>();
             services.AddSingleton<SyncTimeTrigger>();
             services.AddSingleton<SyncReminderDebugPageViewModel>();

@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using Component.Contracts;
 using Component.Contracts.Models;
@@ -33,18 +34,19 @@ namespace Component.Branding.Services
     /// </summary>
     public class ColorRepository : IColorRepository
     {
-        private readonly IActiveBrandProvider _activeBrandProvider;
+        private readonly Lazy<IBrand> _brand;
 
         public ColorRepository(IActiveBrandProvider activeBrandProvider)
         {
-            _activeBrandProvider = activeBrandProvider;
+            // The brand follows the app's package name, which stays for the app's life, so it is
+            // created once for all the colours. The brand provider completes synchronously, so
+            // callers that block do not wait on a context.
+            _brand = new Lazy<IBrand>(() => activeBrandProvider.GetActiveBrand().GetAwaiter().GetResult());
         }
 
         public Task<System.Drawing.Color> Retrieve(ColorKey colorKey)
         {
-            // The brand provider completes synchronously, so callers that block do not wait on a
-            // context.
-            var brand = _activeBrandProvider.GetActiveBrand().GetAwaiter().GetResult();
+            var brand = _brand.Value;
             if (brand != null && brand.Colors.TryGetValue(colorKey.ToString(), out var hex))
             {
                 return Task.FromResult(System.Drawing.ColorTranslator.FromHtml(hex));

@@ -25,6 +25,8 @@ namespace Component.Core.Navigation
             _views[path] = typeof(TView);
         }
 
+        public bool IsRegistered(string path) => _views.ContainsKey(path);
+
         public Task<TView> Retrieve<TView>(string path)
         {
             if (!_views.TryGetValue(path, out var viewType))

@@ -144,15 +144,11 @@ namespace DRALADEX
         {
             for (var attempt = 0; attempt < 100; attempt++)
             {
-                try
+                if (Services.GetRequiredService<IViewRepository>().IsRegistered(path))
                 {
-                    await Services.GetRequiredService<IViewRepository>().Retrieve<VisualElement>(path);
                     return true;
                 }
-                catch (KeyNotFoundException)
-                {
-                    await Task.Delay(50);
-                }
+                await Task.Delay(50);
             }
             return false;
         }

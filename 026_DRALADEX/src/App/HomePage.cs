@@ -58,15 +58,11 @@ namespace DRALADEX
             {
                 if (Children.All(tab => tab.Title != title))
                 {
-                    VisualElement view;
-                    try
-                    {
-                        view = _viewRepository.Retrieve<VisualElement>(viewPath).Result;
-                    }
-                    catch (KeyNotFoundException)
+                    if (!_viewRepository.IsRegistered(viewPath))
                     {
                         continue;
                     }
+                    var view = _viewRepository.Retrieve<VisualElement>(viewPath).Result;
                     var page = view as Page ?? new ContentPage { Content = (View)view };
                     page.Title = title;
                     if (view is MainMenu)
