@@ -136,10 +136,7 @@ namespace FrontEnd.Tests
         [Fact]
         public void StreamedSoundIsAdjustedByItsStreamingSettingsUntilTheStreamingChanges()
         {
-            _app = TestApp.Start(beforeStart: app => app.Get<HearingAidSimulator>().Pair.SetAll("StreamingSource", (double)StreamingSource.TvBox));
-            TestApp.SignIn();
-            Tap("tab Assistant");
-            Tap("OK");
+            OpenChat(beforeStart: app => app.Get<HearingAidSimulator>().Pair.SetAll("StreamingSource", (double)StreamingSource.TvBox));
 
             Assert.Contains("You are streaming audio. How does it sound?", Tap("Streamed sound"));
             Tap("Too soft");
@@ -330,9 +327,7 @@ namespace FrontEnd.Tests
             Right["NaturalFocusStrengthPreset"] = 6;
             Left["FapiRulesetMajorNumber"] = 13;
 
-            var read = _app.Get<IHearingSystemAdapter>().GetContextInformationAsync();
-            TestApp.Run(read);
-            var context = read.Result;
+            var context = TestApp.Run(_app.Get<IHearingSystemAdapter>().GetContextInformationAsync());
 
             Assert.Equal((15, 20), (context.PersonalContext.HearingLoss.AudiogramAc.LeftHearingSystemValue[Component.DigitalAssistant.Configuration.Therapy.AirConditionFrequencyPoints.Frequency250Hz],
                 context.PersonalContext.HearingLoss.AudiogramAc.RightHearingSystemValue[Component.DigitalAssistant.Configuration.Therapy.AirConditionFrequencyPoints.Frequency250Hz]));
@@ -358,9 +353,9 @@ namespace FrontEnd.Tests
         /// Starts the App on a new phone, signs in and opens the assistant's tab, past its
         /// onboarding.
         /// </summary>
-        private string OpenChat(Action<HostSettings> settings = null)
+        private string OpenChat(Action<HostSettings> settings = null, Action<DRALADEX.App> beforeStart = null)
         {
-            _app = TestApp.Start(settings: settings);
+            _app = TestApp.Start(settings: settings, beforeStart: beforeStart);
             TestApp.SignIn();
             Tap("tab Assistant");
             return Tap("OK");
@@ -384,6 +379,6 @@ namespace FrontEnd.Tests
             return Screen.Render();
         }
 
-        private static bool Logged(string text) => Log.Instance.GetAllEntries().Any(entry => entry.Content.Contains(text));
+        private static bool Logged(string text) => TestApp.LogCount(text) > 0;
     }
 }

@@ -34,17 +34,17 @@ namespace FrontEnd.Tests
         public void SyncAsksForTheContractOnConnectionAndLifecycleAndStopsAtTheRefusal()
         {
             var app = TestApp.Start();
-            WaitFor(() => Requests().Length == 2);
+            TestApp.RunUntil(() => Requests().Length == 2);
             Assert.Equal(new[] { "GET /api/hearing-system-contracts/device/SIM0001L", "GET /api/hearing-system-contracts/device/SIM0001R" }, Requests());
 
             app.SendSleep();
-            WaitFor(() => Requests().Length == 4);
+            TestApp.RunUntil(() => Requests().Length == 4);
             app.SendResume();
-            WaitFor(() => Requests().Length == 6);
+            TestApp.RunUntil(() => Requests().Length == 6);
 
             Assert.Equal(ErrorDefinition.BackendNotReachable, app.Get<IErrorMessageService>().GetErrorMessage().ErrorDefinition);
-            Assert.Null(Setting(app, ConfigurationKeys.CurrentHearingSystemContract));
-            Assert.Equal(PaymentState.Active, Setting(app, ConfigurationKeys.CurrentPaymentState));
+            Assert.Null(app.Setting(ConfigurationKeys.CurrentHearingSystemContract));
+            Assert.Equal(PaymentState.Active, app.Setting(ConfigurationKeys.CurrentPaymentState));
             AssertNothingWrittenToTheAids(app);
         }
 
@@ -55,7 +55,7 @@ namespace FrontEnd.Tests
 
             OpenLicencePage("Refresh");
 
-            WaitFor(() => Requests().Length == 4);
+            TestApp.RunUntil(() => Requests().Length == 4);
             var screen = Screen.Render();
             Assert.Contains("Licence status:", screen);
             Assert.DoesNotContain("Active", screen);
@@ -86,10 +86,7 @@ namespace FrontEnd.Tests
             var app = TestApp.Start();
             TestApp.SignIn();
             app.Get<HearingAidSimulator>().Pair.Instrument(Side.Right)["HaasEnabled"] = 1;
-            for (var tap = 0; tap < 6; tap++)
-            {
-                Screen.Tap("VolumeTitle");
-            }
+            TestApp.Tap("VolumeTitle", 6);
 
             Screen.Tap("HaaS");
 
@@ -106,7 +103,7 @@ namespace FrontEnd.Tests
         public void SyncAsksNoBackendForAidsWithoutLeasingOrWithoutSerialNumber(bool haasSupported, string serialNumber)
         {
             var app = TestApp.Start();
-            WaitFor(() => Requests().Length == 2);
+            TestApp.RunUntil(() => Requests().Length == 2);
             app.Get<HearingAidSimulator>().Pair.SetAll("HaasSupported", haasSupported ? 1 : 0);
             TestApp.Run(app.Get<IConfigurationService>().SetConfiguration(ConfigurationKeys.MasterSerialNumber, serialNumber));
             TestApp.Run(app.Get<IConfigurationService>().SetConfiguration(ConfigurationKeys.SlaveSerialNumber, string.Empty));
@@ -144,8 +141,6 @@ namespace FrontEnd.Tests
             }
         }
 
-        private static T Setting<T>(DRALADEX.App app, Component.Contracts.Models.ConfigurationKey<T> key) => app.Get<IConfigurationService>().GetConfiguration(key).Result;
-
         private static void AssertNothingWrittenToTheAids(DRALADEX.App app)
         {
             foreach (var instrument in app.Get<HearingAidSimulator>().Pair.Instruments)
@@ -161,17 +156,7 @@ namespace FrontEnd.Tests
         {
             TestApp.SignIn();
             Screen.Tap("tab Licence");
-            WaitFor(() => Screen.Render().Contains(shown));
-        }
-
-        private static void WaitFor(Func<bool> done)
-        {
-            var deadline = DateTime.UtcNow.AddSeconds(10);
-            while (!done() && DateTime.UtcNow < deadline)
-            {
-                Screen.Pump();
-            }
-            Assert.True(done());
+            TestApp.RunUntil(() => Screen.Render().Contains(shown));
         }
     }
 }

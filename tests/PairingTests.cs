@@ -81,10 +81,8 @@ namespace FrontEnd.Tests
         public void RenamedHearingAidsAreToBeRestartedAfterTheFitting()
         {
             TestApp.Start(settings: settings => settings.HiRenamed = true);
-            Screen.Tap("TA-GoToSignUpPage");
-            Screen.Tap("NextButton");
-            Screen.Tap("Finish fitting");
-            Assert.Contains("== Popup: DialogAndPopupView\n  Setup complete\n  Restart your hearing aids", Screen.Render().Replace("\r", string.Empty));
+            TestApp.SignIn();
+            Assert.Contains("== Popup: DialogAndPopupView\n  Setup complete\n  Restart your hearing aids", TestApp.Lines(Screen.Render()));
 
             Screen.Tap("OK");
 
@@ -122,7 +120,7 @@ namespace FrontEnd.Tests
             {
                 backend.FailWith = null;
             }
-            Assert.Contains("== Popup: DialogAndPopupView\n  ⚠\n  Something went wrong", Screen.Render().Replace("\r", string.Empty));
+            Assert.Contains("== Popup: DialogAndPopupView\n  ⚠\n  Something went wrong", TestApp.Lines(Screen.Render()));
             Assert.True(app.Setting(ConfigurationKeys.IsPairingIdSyncRequired));
             var pairing = app.Setting(ConfigurationKeys.PairingId).ArcPairing;
 
@@ -139,7 +137,7 @@ namespace FrontEnd.Tests
             var app = TestApp.Start(packageName: "com.co.app");
             Assert.Equal(BrandDisplayId.Orion, Startup.BrandIdentifier);
             Screen.Tap("TA-GoToSignUpPage");
-            Assert.StartsWith("== Page: Fit your hearing aids (EasyFitIntroductionPage)\n  [tap] BackButton", Screen.Render().Replace("\r", string.Empty));
+            Assert.StartsWith("== Page: Fit your hearing aids (EasyFitIntroductionPage)\n  [tap] BackButton", TestApp.Lines(Screen.Render()));
 
             Screen.Tap("BackButton");
 

@@ -61,7 +61,7 @@ namespace FrontEnd.Tests
             Screen.Tap("CloseButton");
 
             var screen = Screen.Render();
-            Assert.Contains("Program 2\n    Kitchen", screen.Replace("\r", string.Empty));
+            Assert.Contains("Program 2\n    Kitchen", TestApp.Lines(screen));
             Assert.DoesNotContain("Universal", screen);
             Assert.Equal("Kitchen", _app.Get<IProgramService>().Programs.Single(program => program.ProgramId == 1).Program.UserDefinedName);
         }
@@ -121,10 +121,7 @@ namespace FrontEnd.Tests
         public void SixthTapOnTheVolumeTitleOpensTheDebugPage()
         {
             Home();
-            for (var tap = 0; tap < 5; tap++)
-            {
-                Screen.Tap("VolumeTitle");
-            }
+            TestApp.Tap("VolumeTitle", 5);
             Assert.StartsWith("== Page: HomePage", Screen.Render());
 
             Screen.Tap("VolumeTitle");
@@ -191,7 +188,7 @@ namespace FrontEnd.Tests
             Screen.Set("SoundBalanceSlider", "3");
 
             Assert.Equal((3, 3), (Left["SoundBalancePosition"], Right["SoundBalancePosition"]));
-            Assert.Equal(3, Run(_app.Get<IProgramService>().GetCurrentProgram()).ScValue);
+            Assert.Equal(3, TestApp.Run(_app.Get<IProgramService>().GetCurrentProgram()).ScValue);
         }
 
         [Fact]
@@ -262,12 +259,12 @@ namespace FrontEnd.Tests
         {
             Home();
             var information = _app.Get<IInformationProvider>();
-            Assert.True(Run(information.IsVolumeControlDecoupled()) && Run(information.IsAnyProgramSupportsTinnitus()) && Run(information.IsAnyProgramSupportsSoundBalance()) && Run(information.IsDirectionalHearingSupported()));
+            Assert.True(TestApp.Run(information.IsVolumeControlDecoupled()) && TestApp.Run(information.IsAnyProgramSupportsTinnitus()) && TestApp.Run(information.IsAnyProgramSupportsSoundBalance()) && TestApp.Run(information.IsDirectionalHearingSupported()));
 
             Simulator.Disconnect(Side.Right);
             Simulator.Disconnect(Side.Left);
 
-            Assert.False(Run(information.IsVolumeControlDecoupled()) || Run(information.IsAnyProgramSupportsTinnitus()) || Run(information.IsAnyProgramSupportsSoundBalance()) || Run(information.IsDirectionalHearingSupported()));
+            Assert.False(TestApp.Run(information.IsVolumeControlDecoupled()) || TestApp.Run(information.IsAnyProgramSupportsTinnitus()) || TestApp.Run(information.IsAnyProgramSupportsSoundBalance()) || TestApp.Run(information.IsDirectionalHearingSupported()));
         }
 
         [Fact]
@@ -281,8 +278,8 @@ namespace FrontEnd.Tests
             Simulator.Disconnect(Side.Right);
             Simulator.Disconnect(Side.Left);
 
-            Assert.Equal(3, Run(_app.Get<IVolumeService>().GetAsync(Side.Left)).SliderValue);
-            Assert.Equal(2, Run(_app.Get<ITinnitusVolumeService>().GetAsync(Side.Right)).SliderValue);
+            Assert.Equal(3, TestApp.Run(_app.Get<IVolumeService>().GetAsync(Side.Left)).SliderValue);
+            Assert.Equal(2, TestApp.Run(_app.Get<ITinnitusVolumeService>().GetAsync(Side.Right)).SliderValue);
             Assert.Contains("[set] LeftVolumeSlider: 3", Screen.Render());
         }
 
@@ -337,12 +334,6 @@ namespace FrontEnd.Tests
             {
                 TestApp.SignIn();
             }
-        }
-
-        private static T Run<T>(Task<T> task)
-        {
-            TestApp.Run(task);
-            return task.Result;
         }
     }
 }

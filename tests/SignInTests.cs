@@ -35,9 +35,9 @@ namespace FrontEnd.Tests
             TestApp.SignIn();
 
             Assert.StartsWith("== Page: HomePage", Screen.Render());
-            Assert.Equal("test.user@example.com", Setting(app, ConfigurationKeys.ClaimEmailId));
-            Assert.Equal("test-user", Setting(app, ConfigurationKeys.ClaimUserId));
-            Assert.Equal("Test", Setting(app, ConfigurationKeys.ClaimUserFirstName));
+            Assert.Equal("test.user@example.com", app.Setting(ConfigurationKeys.ClaimEmailId));
+            Assert.Equal("test-user", app.Setting(ConfigurationKeys.ClaimUserId));
+            Assert.Equal("Test", app.Setting(ConfigurationKeys.ClaimUserFirstName));
             TestApp.Start(dataFolder);
             Assert.StartsWith("== Page: HomePage", Screen.Render());
         }
@@ -48,7 +48,7 @@ namespace FrontEnd.Tests
             var app = TestApp.Start();
             Screen.Tap(SignUp);
 
-            var token = Run(app.Get<Component.Contracts.IAuthenticationService>().GetToken("adb2c", true));
+            var token = TestApp.Run(app.Get<Component.Contracts.IAuthenticationService>().GetToken("adb2c", true));
 
             Assert.Equal("Bearer", token.AuthType);
             Assert.Contains("test.user@example.com", Claims(token.Token));
@@ -64,7 +64,7 @@ namespace FrontEnd.Tests
             Screen.Tap("Continue as guest");
 
             Assert.StartsWith("== Page: HomePage", Screen.Render());
-            Assert.Null(Setting(app, ConfigurationKeys.Adb2CUserAccountId));
+            Assert.Null(app.Setting(ConfigurationKeys.Adb2CUserAccountId));
             TestApp.Start(dataFolder, settings: NorriVio);
             Assert.StartsWith("== Page: HomePage", Screen.Render());
         }
@@ -73,14 +73,14 @@ namespace FrontEnd.Tests
         public void SixthTapOnTheIntroductionImageOpensTheEnvironmentPicker()
         {
             var app = TestApp.Start();
-            TapImage(5);
+            TestApp.Tap("TA-IntroductionPageImage", 5);
             Assert.DoesNotContain("== Alert", Screen.Render());
 
-            TapImage(1);
+            TestApp.Tap("TA-IntroductionPageImage", 1);
             Screen.Tap("Testing");
             Screen.Tap("OK");
 
-            Assert.Equal("https://usecase-api-stage.example/api/v1/user/account", Run(app.Get<IUrlService>().GetAccountDeletionUrl()));
+            Assert.Equal("https://usecase-api-stage.example/api/v1/user/account", TestApp.Run(app.Get<IUrlService>().GetAccountDeletionUrl()));
         }
 
         [Fact]
@@ -89,7 +89,7 @@ namespace FrontEnd.Tests
             TestApp.Start(packageName: "com.co.app");
             Assert.StartsWith("== Page: Adb2CIntroductionPage", Screen.Render());
 
-            TapImage(7);
+            TestApp.Tap("TA-IntroductionPageImage", 7);
 
             Assert.DoesNotContain("== Alert", Screen.Render());
         }
@@ -104,8 +104,8 @@ namespace FrontEnd.Tests
 
             Assert.DoesNotContain("== Popup", Screen.Render());
             Assert.Contains("You are signed in.", Screen.Render());
-            Assert.True(Run(app.Get<IConfigurationService>().GetConfiguration(ConfigurationKeys.OnboardingCompleted)));
-            Assert.Equal("test-user", Setting(app, ConfigurationKeys.Adb2CUserAccountId));
+            Assert.True(app.Setting(ConfigurationKeys.OnboardingCompleted));
+            Assert.Equal("test-user", app.Setting(ConfigurationKeys.Adb2CUserAccountId));
         }
 
         [Fact]
@@ -129,14 +129,11 @@ namespace FrontEnd.Tests
         [Fact]
         public void LogoutAsksWithTheAccountsEmailThenSignsOutAndShowsTheIntroductionAgain()
         {
-            var app = TestApp.Start(settings: host => host.FeatureToggles["Logout"] = true);
-            TestApp.SignIn();
-            Screen.Tap("tab Account");
-            Screen.Tap("Manage account");
+            var app = OpenAccountManagement(settings: host => host.FeatureToggles["Logout"] = true);
             Screen.Tap("Log out");
             Assert.Contains("test.user@example.com", Screen.Render());
             Screen.Tap("Close");
-            Assert.Equal("test-user", Setting(app, ConfigurationKeys.Adb2CUserAccountId));
+            Assert.Equal("test-user", app.Setting(ConfigurationKeys.Adb2CUserAccountId));
 
             Screen.Tap("Log out");
             Screen.Tap("TA-PopupButton1");
@@ -144,8 +141,8 @@ namespace FrontEnd.Tests
             var screen = Screen.Render();
             Assert.StartsWith("== Page: IntroductionPage", screen);
             Assert.Contains("== Phone: cleared the web view cache", screen);
-            Assert.Null(Setting(app, ConfigurationKeys.Adb2CUserAccountId));
-            Assert.Null(Setting(app, ConfigurationKeys.ClaimEmailId));
+            Assert.Null(app.Setting(ConfigurationKeys.Adb2CUserAccountId));
+            Assert.Null(app.Setting(ConfigurationKeys.ClaimEmailId));
         }
 
         [Fact]
@@ -153,18 +150,15 @@ namespace FrontEnd.Tests
         {
             var backend = AccountServer.On(TestApp.BackendPort);
             var deleted = backend.DeletedAccounts.Count;
-            var app = TestApp.Start();
-            TestApp.SignIn();
-            Screen.Tap("tab Account");
-            Screen.Tap("Manage account");
+            var app = OpenAccountManagement();
             Assert.DoesNotContain("Log out", Screen.Render());
 
             Screen.Tap("Delete account");
             Screen.Tap("Delete");
-            PumpUntil(() => Screen.Render().StartsWith("== Page: IntroductionPage"));
+            TestApp.RunUntil(() => Screen.Render().StartsWith("== Page: IntroductionPage"));
 
             Assert.StartsWith("== Page: IntroductionPage", Screen.Render());
-            Assert.Null(Setting(app, ConfigurationKeys.Adb2CUserAccountId));
+            Assert.Null(app.Setting(ConfigurationKeys.Adb2CUserAccountId));
             Assert.Equal(deleted + 1, backend.DeletedAccounts.Count);
             Assert.Contains("test-user", Claims(backend.DeletedAccounts.Last()));
         }
@@ -173,10 +167,7 @@ namespace FrontEnd.Tests
         public void AFailedOrCancelledDeletionKeepsTheAccount()
         {
             var backend = AccountServer.On(TestApp.BackendPort);
-            var app = TestApp.Start();
-            TestApp.SignIn();
-            Screen.Tap("tab Account");
-            Screen.Tap("Manage account");
+            var app = OpenAccountManagement();
             Screen.Tap("Delete account");
             Screen.Tap("Cancel");
             Assert.DoesNotContain("== Popup", Screen.Render());
@@ -186,7 +177,7 @@ namespace FrontEnd.Tests
             {
                 Screen.Tap("Delete account");
                 Screen.Tap("Delete");
-                PumpUntil(() => Screen.Render().Contains("Account not deleted"));
+                TestApp.RunUntil(() => Screen.Render().Contains("Account not deleted"));
             }
             finally
             {
@@ -194,12 +185,12 @@ namespace FrontEnd.Tests
             }
 
             Assert.Contains("Account not deleted", Screen.Render());
-            Assert.Equal("test-user", Setting(app, ConfigurationKeys.Adb2CUserAccountId));
+            Assert.Equal("test-user", app.Setting(ConfigurationKeys.Adb2CUserAccountId));
             PhoneSettings.IsOnline = false;
             Screen.Tap("OK");
             Screen.Tap("Delete account");
             Screen.Tap("Delete");
-            PumpUntil(() => Screen.Render().Contains("Something went wrong"));
+            TestApp.RunUntil(() => Screen.Render().Contains("Something went wrong"));
             Assert.Contains("Something went wrong", Screen.Render());
         }
 
@@ -213,8 +204,8 @@ namespace FrontEnd.Tests
             var app = TestApp.Start(dataFolder, settings: settings => settings.TestAccount = new TestAccount { DeletedElsewhere = true });
 
             Assert.StartsWith("== Page: IntroductionPage", Screen.Render());
-            Assert.Null(Setting(app, ConfigurationKeys.Adb2CUserAccountId));
-            Assert.True(Run(app.Get<IConfigurationService>().GetConfiguration(ConfigurationKeys.AccountDeletedInExternalDevice)));
+            Assert.Null(app.Setting(ConfigurationKeys.Adb2CUserAccountId));
+            Assert.True(app.Setting(ConfigurationKeys.AccountDeletedInExternalDevice));
         }
 
         [Fact]
@@ -226,42 +217,27 @@ namespace FrontEnd.Tests
 
             Assert.StartsWith("== Page: IntroductionPage", Screen.Render());
             Assert.DoesNotContain("== Popup", Screen.Render());
-            Assert.Null(Setting(app, ConfigurationKeys.Adb2CUserAccountId));
+            Assert.Null(app.Setting(ConfigurationKeys.Adb2CUserAccountId));
         }
 
         private static void NorriVio(HostSettings settings) => settings.SignInBrand = "NorriVio";
 
-        private static void TapImage(int times)
+        /// <summary>
+        /// Signs in and opens the account management from the Account tab.
+        /// </summary>
+        private static DRALADEX.App OpenAccountManagement(Action<HostSettings> settings = null)
         {
-            for (var i = 0; i < times; i++)
-            {
-                Screen.Tap("TA-IntroductionPageImage");
-            }
+            var app = TestApp.Start(settings: settings);
+            TestApp.SignIn();
+            Screen.Tap("tab Account");
+            Screen.Tap("Manage account");
+            return app;
         }
-
-        private static string Setting(DRALADEX.App app, ConfigurationKey<string> key) => Run(app.Get<IConfigurationService>().GetConfiguration(key));
 
         private static string Claims(string token)
         {
             var payload = token.Split('.')[1].Replace('-', '+').Replace('_', '/');
             return Encoding.UTF8.GetString(Convert.FromBase64String(payload.PadRight((payload.Length + 3) / 4 * 4, '=')));
-        }
-
-        private static T Run<T>(Task<T> task)
-        {
-            TestApp.Run(task);
-            return task.Result;
-        }
-
-        /// <summary>
-        /// A backend answers on another thread: the screen follows once its answer is in.
-        /// </summary>
-        private static void PumpUntil(Func<bool> done)
-        {
-            for (var i = 0; i < 50 && !done(); i++)
-            {
-                Screen.Pump();
-            }
         }
     }
 }

@@ -65,13 +65,8 @@ namespace FrontEnd.Tests
 
         protected static void OpenDebugMenu()
         {
-            for (var tap = 0; tap < 5; tap++)
-            {
-                Screen.Tap("TA-TodayLabel");
-            }
+            TestApp.Tap("TA-TodayLabel", 5);
         }
-
-        protected static int LogCount(string text) => Log.Instance.GetAllEntries().Count(entry => entry.Content.Contains(text));
 
         protected T Setting<T>(ConfigurationKey<T> key) => _app.Get<IConfigurationService>().GetConfiguration(key).Result;
     }

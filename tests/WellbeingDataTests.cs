@@ -183,10 +183,10 @@ namespace FrontEnd.Tests
         [Fact]
         public void AHearingAidBelowTheBrandsMinimumFirmwareLeavesWellbeingOff()
         {
-            var refusals = LogCount("Firmware version is not supported.");
+            var refusals = TestApp.LogCount("Firmware version is not supported.");
             StartSignedIn(app => app.Get<HearingAidSimulator>().Pair.Instrument(Side.Right).Set("FirmwareVersion", 0, 9, 0));
 
-            TestApp.RunUntil(() => LogCount("Firmware version is not supported.") > refusals);
+            TestApp.RunUntil(() => TestApp.LogCount("Firmware version is not supported.") > refusals);
             Assert.False(Setting(ConfigurationKeys.IsWellbeingActive));
             Assert.DoesNotContain("tab Wellbeing", Screen.Render());
         }
@@ -296,12 +296,12 @@ namespace FrontEnd.Tests
             StartWellbeing();
             var backend = Backend();
             backend.FailWith = HttpStatusCode.InternalServerError;
-            var failures = LogCount("does not indicate success: 500");
+            var failures = TestApp.LogCount("does not indicate success: 500");
             try
             {
                 Pass(1);
                 Pass(60);
-                TestApp.RunUntil(() => LogCount("does not indicate success: 500") > failures);
+                TestApp.RunUntil(() => TestApp.LogCount("does not indicate success: 500") > failures);
                 Assert.Equal(default, Setting(Component.Wellbeing.Data.Processing.ConfigurationKeys.LastRecordFetchDateTime));
             }
             finally

@@ -33,10 +33,10 @@ namespace FrontEnd.Tests
 
             var menu = Screen.Render();
             Assert.Contains("Updated just now", menu);
-            Assert.Contains($"Steps\n    {Today(Activity.Steps).StepCount}\n    179% of your goal", Lines(menu));
-            Assert.Contains("Movement\n    90 min\n    300% of your goal", Lines(menu));
-            Assert.Contains("Hearing\n    3 h 00 min\n    33% of your goal", Lines(menu));
-            Assert.Contains("Conversations\n    Very high", Lines(menu));
+            Assert.Contains($"Steps\n    {Today(Activity.Steps).StepCount}\n    179% of your goal", TestApp.Lines(menu));
+            Assert.Contains("Movement\n    90 min\n    300% of your goal", TestApp.Lines(menu));
+            Assert.Contains("Hearing\n    3 h 00 min\n    33% of your goal", TestApp.Lines(menu));
+            Assert.Contains("Conversations\n    Very high", TestApp.Lines(menu));
             Screen.Tap("Updated just now");
             Assert.Contains("Your hearing aids send their data to the app from time to time.", Screen.Render());
             Screen.Back();
@@ -71,7 +71,7 @@ namespace FrontEnd.Tests
 
             Screen.Tap("Movement");
 
-            Assert.Contains("Movement\n  [tap] Label\n  90 min\n  30 min\n  300% of your goal\n  Moderate\n  [tap] Label#2\n  30\n  min\n  Fast\n  [tap] Label#3\n  60\n  min", Lines(Screen.Render()));
+            Assert.Contains("Movement\n  [tap] Label\n  90 min\n  30 min\n  300% of your goal\n  Moderate\n  [tap] Label#2\n  30\n  min\n  Fast\n  [tap] Label#3\n  60\n  min", TestApp.Lines(Screen.Render()));
             Assert.Contains("Well done, you reached your goal.", Screen.Render());
             var chart = (WellbeingPhysicalActivityHistoryChart)HistoryChart().Chart;
             AssertBars(chart.Entries, History(HistoricPeriod.LastSevenDays, Activity.ModerateMovement).Select(r => (float)r.Duration.TotalHours));
@@ -87,7 +87,7 @@ namespace FrontEnd.Tests
 
             Screen.Tap("Hearing");
 
-            Assert.Contains("Hearing\n  [tap] Label\n  3 h 00 min\n  9 h 00 min\n  33% of your goal", Lines(Screen.Render()));
+            Assert.Contains("Hearing\n  [tap] Label\n  3 h 00 min\n  9 h 00 min\n  33% of your goal", TestApp.Lines(Screen.Render()));
             AssertBars(HistoryChart().Chart.Entries, History(HistoricPeriod.LastSevenDays, Activity.Wearing).Select(r => (float)r.Duration.TotalHours));
             Assert.Equal(3f, HistoryChart().Chart.Entries.ElementAt(6).Value);
             AssertDrawn(HistoryChart().Chart.Entries.ElementAt(6).Color);
@@ -101,7 +101,7 @@ namespace FrontEnd.Tests
             Screen.Tap("Conversations");
 
             Assert.Equal((4, true), (_app.Get<ProgressBarViewModel>().ProgressBarStatus, _app.Get<ProgressBarViewModel>().IsBarFull));
-            Assert.Contains("Conversations:\n  Very high", Lines(Screen.Render()));
+            Assert.Contains("Conversations:\n  Very high", TestApp.Lines(Screen.Render()));
             AssertBars(HistoryChart().Chart.Entries, History(HistoricPeriod.LastSevenDays, Activity.Social).Select(r => (float)r.Level));
             AssertDrawn(HistoryChart().Chart.Entries.ElementAt(6).Color);
         }
@@ -114,7 +114,7 @@ namespace FrontEnd.Tests
             Screen.Tap("Steps");
 
             var steps = Today(Activity.Steps).StepCount;
-            Assert.Contains($"Steps\n  [tap] Label\n  {steps}\n  5000\n  179% of your goal\n  Distance walked\n  [tap] Label#2\n  5.84 km\n  Calories burned\n  [tap] Label#3\n  431 kcal", Lines(Screen.Render()));
+            Assert.Contains($"Steps\n  [tap] Label\n  {steps}\n  5000\n  179% of your goal\n  Distance walked\n  [tap] Label#2\n  5.84 km\n  Calories burned\n  [tap] Label#3\n  431 kcal", TestApp.Lines(Screen.Render()));
             AssertBars(HistoryChart().Chart.Entries, History(HistoricPeriod.LastSevenDays, Activity.Steps).Select(r => (float)r.StepCount));
             Assert.Equal(steps, HistoryChart().Chart.Entries.ElementAt(6).Value);
             AssertDrawn(HistoryChart().Chart.Entries.ElementAt(6).Color);
@@ -127,13 +127,13 @@ namespace FrontEnd.Tests
             Screen.Tap("Movement");
 
             Screen.Tap("Label");
-            Assert.Contains("== Popup: PopupPage\n  Movement\n  How long you moved today.", Lines(Screen.Render()));
+            Assert.Contains("== Popup: PopupPage\n  Movement\n  How long you moved today.", TestApp.Lines(Screen.Render()));
             Screen.Back();
             Screen.Tap("Label#3");
-            Assert.Contains("== Popup: PopupPage\n  Fast", Lines(Screen.Render()));
+            Assert.Contains("== Popup: PopupPage\n  Fast", TestApp.Lines(Screen.Render()));
             Screen.Tap("OK");
             Assert.DoesNotContain("== Popup", Screen.Render());
-            Assert.Equal(2, LogCount("InfoPopupShown"));
+            Assert.Equal(2, TestApp.LogCount("InfoPopupShown"));
         }
 
         [Fact]
@@ -148,7 +148,7 @@ namespace FrontEnd.Tests
             AssertBars(HistoryChart().Chart.Entries, History(HistoricPeriod.LastFourWeeks, Activity.Wearing).Select(r => (float)r.Duration.TotalHours));
             Screen.Tap("TA-YearButton");
             AssertBars(HistoryChart().Chart.Entries, History(HistoricPeriod.LastTwelveMonths, Activity.Wearing).Select(r => (float)r.Duration.TotalHours));
-            Assert.Equal(3, LogCount("HearingActivityHistoricPeriodChange"));
+            Assert.Equal(3, TestApp.LogCount("HearingActivityHistoricPeriodChange"));
         }
 
         [Fact]
@@ -163,7 +163,7 @@ namespace FrontEnd.Tests
 
             Screen.Tap("More info");
 
-            Assert.Contains("== Popup: PopupPage\n  Average\n  The average of the days with data in this period.", Lines(Screen.Render()));
+            Assert.Contains("== Popup: PopupPage\n  Average\n  The average of the days with data in this period.", TestApp.Lines(Screen.Render()));
         }
 
         [Fact]
@@ -182,10 +182,10 @@ namespace FrontEnd.Tests
             Screen.Tap("Save");
 
             Assert.Equal((TimeSpan.FromMinutes(60), 10000), (Setting(NormeVanKeys.PhysicalActivityTargetSettings), Setting(NormeVanKeys.StepCounterTargetSettings)));
-            Assert.Contains("10000\n  89% of your goal", Lines(Screen.Render()));
+            Assert.Contains("10000\n  89% of your goal", TestApp.Lines(Screen.Render()));
             Assert.Contains("More than halfway there, keep going.", Screen.Render());
             Screen.Back();
-            Assert.Contains("Movement\n    90 min\n    150% of your goal", Lines(Screen.Render()));
+            Assert.Contains("Movement\n    90 min\n    150% of your goal", TestApp.Lines(Screen.Render()));
         }
 
         [Fact]
@@ -201,7 +201,7 @@ namespace FrontEnd.Tests
 
             Assert.False(Setting(NormeVanKeys.ShowPhysicalActivityBanner));
             Assert.DoesNotContain("TA-InfoBannerCloseButton", Screen.Render());
-            Assert.EndsWith("Why movement matters\n  Moving every day keeps you fit and well.\n", Lines(Screen.Render()));
+            Assert.EndsWith("Why movement matters\n  Moving every day keeps you fit and well.\n", TestApp.Lines(Screen.Render()));
         }
 
         [Fact]
@@ -257,7 +257,7 @@ namespace FrontEnd.Tests
 
             Assert.Equal((190.0, 100.0), (Setting(NormeVanKeys.UserHeight).HeightInCm, Setting(NormeVanKeys.UserWeight).WeightInKg));
             // The tile reckons with the height as shown in feet and inches: 190 cm is 6 ft 3 in.
-            Assert.Contains("Distance walked\n  [tap] Label#2\n  7.09 km\n  Calories burned\n  [tap] Label#3\n  638 kcal", Lines(Screen.Render()));
+            Assert.Contains("Distance walked\n  [tap] Label#2\n  7.09 km\n  Calories burned\n  [tap] Label#3\n  638 kcal", TestApp.Lines(Screen.Render()));
             Assert.Contains("Calories are estimated from your distance and weight.", Screen.Render());
         }
 
@@ -306,7 +306,7 @@ namespace FrontEnd.Tests
             Screen.Type("kg", "100");
             Screen.Tap("ft/in");
             Screen.Tap("lbs");
-            Assert.Contains("[type] ft: 5\n  [type] in: 11", Lines(Screen.Render()));
+            Assert.Contains("[type] ft: 5\n  [type] in: 11", TestApp.Lines(Screen.Render()));
             Assert.Contains("[type] lbs: 220", Screen.Render());
             Screen.Type("ft", "6");
             Screen.Type("in", "0");
@@ -373,7 +373,7 @@ namespace FrontEnd.Tests
 
             Assert.Equal((TimeSpan.FromMinutes(15), false), (Setting(NormeVanKeys.HearingActivityTargetSettings), Setting(NormeVanKeys.HearingActivityTargetSettingsEnabled)));
             Assert.Contains("No goal set", Screen.Render());
-            Assert.Contains("[tap] Frame\n    Set goal", Lines(Screen.Render()));
+            Assert.Contains("[tap] Frame\n    Set goal", TestApp.Lines(Screen.Render()));
         }
 
         /// <summary>
@@ -403,8 +403,6 @@ namespace FrontEnd.Tests
         private IEnumerable<ActivityRecord> History(HistoricPeriod period, Activity activity) => Data().ForHistoricPeriod(period, activity);
 
         private static ChartView HistoryChart() => (ChartView)Screen.Find("TA-ActivityChart");
-
-        private static string Lines(string screen) => screen.Replace("\r", string.Empty);
 
         /// <summary>
         /// The chart's bars are the records' values; a last empty entry closes the chart.
