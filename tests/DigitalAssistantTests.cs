@@ -107,25 +107,33 @@ namespace FrontEnd.Tests
         {
             OpenChat();
             Left["CurrentVcPosition"] = 12;
+            // The hearing aids' own fitting, which every step moves from.
+            var fitting = new double[] { 1, 1, 1, 1, 1, 1, 1, 1 };
+            foreach (var side in new[] { Left, Right })
+            {
+                side.Set("CbfsGainOffsetRelax", fitting);
+                side["NaturalFocusStrengthPreset"] = 4;
+            }
             Tap("Speech");
 
             var screen = Tap("Too soft");
             Assert.Contains("Your hearing aids have new settings.", screen);
-            Assert.Equal(new double[] { 2, 2, 2, 2, 2, 2, 2, 2 }, Left.Values("CbfsGainOffsetRelax"));
+            Assert.Equal(new double[] { 3, 3, 3, 3, 3, 3, 3, 3 }, Left.Values("CbfsGainOffsetRelax"));
             Assert.Equal(new double[8], Right.Values("CbfsGainOffsetMusic"));
             Assert.Equal(2, Right.Values("CbfsGainOffsetChallenging")[7]);
             Assert.Equal(7, Left["CurrentVcPosition"]);
             Assert.Equal(1, Right["DigitalAssistantSettingsChanged"]);
 
-            Tap("Improve further");
-            Assert.Equal(4, Left.Values("CbfsGainOffsetChallenging")[7]);
-
             screen = Tap("Undo the change");
             Assert.Contains("I undid the change.", screen);
-            Assert.Equal(2, Left.Values("CbfsGainOffsetChallenging")[7]);
+            Assert.Equal(fitting, Left.Values("CbfsGainOffsetRelax"));
+            Assert.Equal(fitting, Right.Values("CbfsGainOffsetRelax"));
 
+            // Another way starts from the same fitting.
             Tap("Try something else");
-            Assert.Equal(9, Right["NaturalFocusStrengthPreset"]);
+            Assert.Equal(6, Right["NaturalFocusStrengthPreset"]);
+            Tap("Improve further");
+            Assert.Equal(8, Left["NaturalFocusStrengthPreset"]);
 
             screen = Tap("Keep it");
             Assert.Contains("Good, the new settings stay.", screen);
