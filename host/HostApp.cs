@@ -112,6 +112,14 @@ namespace Host
                 moreRegistrations?.Invoke(services);
             });
             Application.Current = app;
+            // As a renderer does, a page set as the main page is shown at once, so its dialogs come up.
+            app.PropertyChanged += (_, change) =>
+            {
+                if (change.PropertyName == nameof(Application.MainPage))
+                {
+                    app.MainPage.IsPlatformEnabled = true;
+                }
+            };
             if (settings.HiRenamed)
             {
                 app.Services.GetRequiredService<Component.Contracts.IConfigurationService>().SetConfiguration(SELLATIX.Apps.Component.PairingIdSync.ConsumedConfigurationKeys.IsHiRenamed, true).GetAwaiter().GetResult();

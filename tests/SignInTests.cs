@@ -95,7 +95,7 @@ namespace FrontEnd.Tests
         }
 
         [Fact]
-        public void OnboardingSignInStepSignsInAndClosesTheOnboarding()
+        public void OnboardingSignInStepSignsInClosesTheOnboardingAndGoesOnAsAfterTheIntroduction()
         {
             var app = TestApp.Start(settings: NorriVio);
             Assert.Contains("== Popup: FeaturePageShell", Screen.Render());
@@ -106,6 +106,12 @@ namespace FrontEnd.Tests
             Assert.Contains("You are signed in.", Screen.Render());
             Assert.True(app.Setting(ConfigurationKeys.OnboardingCompleted));
             Assert.Equal("test-user", app.Setting(ConfigurationKeys.Adb2CUserAccountId));
+
+            // The signed-in user's hearing aids are set up, then the home screen shows.
+            Screen.Tap("OK");
+            Screen.Tap("NextButton");
+            Screen.Tap("Finish fitting");
+            Assert.StartsWith("== Page: HomePage", Screen.Render());
         }
 
         [Fact]

@@ -104,6 +104,15 @@ namespace DRALADEX
             Component.Onboarding.Forms.Startup.Configure(Services);
             Component.ADB2CAuthorization.Forms.Startup.Configure(Services);
             await Component.ADB2CAuthorization.Forms.Startup.RegisterOnboardingAsync(Services.GetRequiredService<IOnboardingService>(), Services.GetRequiredService<Component.ADB2CAuthorization.IActiveBrandIdentifierProvider>());
+            // A sign-in from the onboarding's own sign-in step completes the onboarding; the app
+            // goes on as after a sign-in from the introduction page.
+            Services.GetRequiredService<IConfigurationService>().ConfigurationChanged += (_, change) =>
+            {
+                if (change.TryGetValue(Component.ADB2CAuthorization.ConfigurationKeys.OnboardingCompleted, out var completed) && completed)
+                {
+                    SetUpHearingAids().AsFireAndForget();
+                }
+            };
             Component.HearingAsAService.Forms.Startup.Configure(Services);
             Component.DigitalAssistant.Forms.Startup.Configure(Services);
             Core.DebugPages.Startup.Configure(Services);
