@@ -16,8 +16,9 @@ namespace Host
     /// <summary>
     /// Stands in for the phone's screen and touch: prints what is on screen (page, popups, alerts)
     /// and acts on an element named by its x:Name, AutomationId or text (an entry also by its
-    /// placeholder; a tappable element that shows no text by its type, as printed); "NAME#2" is
-    /// the second element of that name.
+    /// placeholder; a switch, a date or time picker, an entry without a placeholder and a tappable
+    /// element that shows no text by its type, as printed); "NAME#2" is the second element of that
+    /// name.
     /// </summary>
     public static class Screen
     {
@@ -181,6 +182,8 @@ namespace Host
                     return $"[set]{named}: {picker.SelectedItem} ({string.Join(" | ", PickerItems(picker))})";
                 case DatePicker datePicker:
                     return $"[set]{named}: {datePicker.Date:yyyy-MM-dd}";
+                case TimePicker timePicker:
+                    return $"[set]{named}: {timePicker.Time:hh\\:mm}";
                 case Label label:
                     var labelText = TextOf(label);
                     if (IsIcon(labelText))
@@ -215,13 +218,14 @@ namespace Host
         private static bool IsIcon(string text) => string.IsNullOrWhiteSpace(text) || text.All(c => char.IsWhiteSpace(c) || (c >= '\uE000' && c <= '\uF8FF'));
 
         /// <summary>
-        /// The name of a switch, or of a tappable element that shows no text of its own, without
-        /// x:Name or AutomationId: its type.
+        /// The name of a switch, a date or time picker, an entry without a placeholder, or a
+        /// tappable element that shows no text of its own, without x:Name or AutomationId: its type.
         /// </summary>
         private static string TypeName(Element element)
         {
             var showsNoText = element is Label label ? IsIcon(TextOf(label)) : !(element is Button);
-            return element is View view && (element is Switch || (showsNoText && HasTap(view))) && NameOf(element) == null ? element.GetType().Name : null;
+            var settable = element is Switch || element is DatePicker || element is TimePicker || (element is Entry entry && string.IsNullOrEmpty(entry.Placeholder));
+            return element is View view && (settable || (showsNoText && HasTap(view))) && NameOf(element) == null ? element.GetType().Name : null;
         }
 
         /// <summary>
@@ -464,6 +468,9 @@ namespace Host
                     break;
                 case DatePicker datePicker:
                     datePicker.Date = DateTime.Parse(value, CultureInfo.InvariantCulture);
+                    break;
+                case TimePicker timePicker:
+                    timePicker.Time = TimeSpan.Parse(value, CultureInfo.InvariantCulture);
                     break;
                 default:
                     throw new InvalidOperationException($"Nothing to set named '{name}'.");
