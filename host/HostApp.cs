@@ -117,7 +117,7 @@ namespace Host
             {
                 if (change.PropertyName == nameof(Application.MainPage))
                 {
-                    app.MainPage.IsPlatformEnabled = true;
+                    Screen.EnablePlatform();
                 }
             };
             if (settings.HiRenamed)

@@ -509,7 +509,7 @@ namespace Host
         /// <summary>
         /// A renderer would mark each shown page as ready; dialogs wait for that.
         /// </summary>
-        private static void EnablePlatform()
+        internal static void EnablePlatform()
         {
             var root = Application.Current?.MainPage;
             if (root == null)
