@@ -103,10 +103,10 @@ namespace Component.ADB2CAuthorization
             }
         }
 
-        public virtual void OnNavigatedTo(INavigationParameters parameters)
+        public virtual async void OnNavigatedTo(INavigationParameters parameters)
         {
-            // Blocks the navigation thread until the feature toggles have been read.
-            Initialize().Wait();
+            // Waits asynchronously until the feature toggles have been read.
+            await Initialize();
             _logger.LogInformation("Component.ADB2C.AccountManagementViewModel, OnNavigatedTo-Start");
 
             // The handler is optional. Without it, the actions still run but no result is reported
@@ -153,6 +153,7 @@ namespace Component.ADB2CAuthorization
             if (deleteResult)
             {
                 await LogDataTracking(Constants.DataTrackingEventUserAccountDeletion);
+                await _navigationService.GoBackAsync();
                 _logger.LogInformation("Delete completed and navigate back");
                 ManageAccountResult manageAccountResult = new ManageAccountResult()
                 {
