@@ -114,7 +114,16 @@ namespace Component.ADB2CAuthorization.ViewModel
                                     {
                                         ActivityViewVisibility = true;
                                         _logger.LogInformation("ConfirmCommand execution started");
-                                        var result = await _logOutService.Logout();
+                                        bool result;
+                                        try
+                                        {
+                                            result = await _logOutService.Logout();
+                                        }
+                                        catch (Exception e)
+                                        {
+                                            _logger.LogError(e, "Logout failed");
+                                            result = false;
+                                        }
 
                                         // The caller gets the result before the popup is removed
                                         // and before onboarding is registered, so the caller's
