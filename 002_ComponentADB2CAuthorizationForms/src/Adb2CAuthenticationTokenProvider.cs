@@ -33,7 +33,7 @@ namespace Component.ADB2CAuthorization.Forms
             _logger.LogInformation($"Getting token using adb2c, silent: {silent}");
             // A silent request passes the whole UI context provider, an interactive one only its
             // current UI context, read at call time.
-            var accessToken = silent ? await _authorizationService.GetAccessTokenSilently(_uIContextProvider, silent)
+            var accessToken = silent ? await _authorizationService.GetAccessTokenSilently(_uIContextProvider, false)
                                      : await _authorizationService.GetAccessTokenInteractively(_uIContextProvider.UIContext);
             // AuthType is always "Bearer", whichever path produced the token.
             return new AuthenticationToken
