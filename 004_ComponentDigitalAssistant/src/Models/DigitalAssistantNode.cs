@@ -26,6 +26,8 @@ namespace Component.DigitalAssistant.Models
         private const string StreamingStopped = "StreamingStopped";
         private const string HowIsAudioStreaming = "HowIsAudioStreaming";
         private const string NoBluetooth = "HiNotConnected";
+        private string _streamingChildContentType;
+        private Dictionary<string, string> _streamingChildState;
 
         #region Properties
 
@@ -187,6 +189,11 @@ namespace Component.DigitalAssistant.Models
                 // Must run before Children[0] is touched: it caches the templates and removes the
                 // stopped/no-Bluetooth children so the streaming child becomes Children[0].
                 CreateOriginalAudioStreamingChildNode();
+                if (_streamingChildState == null)
+                {
+                    _streamingChildContentType = Children[0].ContentType;
+                    _streamingChildState = new Dictionary<string, string>(Children[0].State ?? new Dictionary<string, string>());
+                }
 
                 // Grandchildren are cleared on every visit so the AddRange calls below do not pile
                 // up duplicates.
@@ -235,6 +242,8 @@ namespace Component.DigitalAssistant.Models
 
         private void AssignOptionDisplayStyle()
         {
+            this.Children[0].ContentType = _streamingChildContentType;
+            this.Children[0].State = new Dictionary<string, string>(_streamingChildState);
             this.Children[0].State[StateStyle] = "optionStyle";
         }
 
