@@ -95,7 +95,14 @@ namespace Component.DigitalAssistant.Services
             {
                 await Task.Delay(HttpRetryDelayInMilliSeconds);
                 var retryRequest = GetRequestMessage(dialogGraphRequestModel, handlingGraphEndpoint);
-                response = await _httpClient.SendAsync(retryRequest);
+                try
+                {
+                    response = await _httpClient.SendAsync(retryRequest);
+                }
+                catch (Exception)
+                {
+                    return null;
+                }
             }
             catch (Exception)
             {
