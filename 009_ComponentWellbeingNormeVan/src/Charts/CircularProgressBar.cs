@@ -34,7 +34,7 @@ namespace Component.Wellbeing.NormeVan.Charts
 
 		public override void DrawContent(SKCanvas canvas, int width, int height)
 		{
-		    if (Entries == null || canvas == null)
+		    if (Entries == null || canvas == null || !Entries.Any())
 		    {
 		        return;
 		    }
@@ -48,7 +48,7 @@ namespace Component.Wellbeing.NormeVan.Charts
             var lineSize = LineSize;
             var radius = Radius < 0 ? smallest : Radius;
 
-            // Throws if Entries is empty; only the first entry is drawn.
+            // Only the first entry is drawn.
             var entry = Entries.ElementAt(0);
 
             DrawProgressBarBackground(canvas, radius, cx, cy, lineSize);
@@ -69,9 +69,8 @@ namespace Component.Wellbeing.NormeVan.Charts
             })
             using (var path = new SKPath())
             {
-                // A negative StartAngle is used as the sweep too, so at the default -90 the
-                // background is a quarter arc rather than the 330-degree track.
-                var mDegree = StartAngle < 0 ? StartAngle : 330;
+                // The background always sweeps the 330-degree track.
+                var mDegree = 330;
                 // A non-negative StartAngle is shifted by 15 degrees so the 30-degree gap is
                 // centred on it.
                 var startAngle = StartAngle < 0 ? StartAngle : StartAngle + 15;
