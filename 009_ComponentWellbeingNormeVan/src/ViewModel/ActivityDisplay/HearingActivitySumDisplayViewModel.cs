@@ -29,6 +29,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.ActivityDisplay
             ShouldShowTotalHours = true;
             ShouldShowTotalMinutes = false;
             ShouldShowHoursAndMinutes = false;
+            OnPropertyChanged(nameof(ActivityAsString));
         }
 
         public override void UpdateForOverview(TimeSpan activity) => UpdateInternal(activity);
@@ -39,6 +40,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.ActivityDisplay
             ShouldShowTotalHours = false;
             ShouldShowTotalMinutes = false;
             ShouldShowHoursAndMinutes = true;
+            OnPropertyChanged(nameof(ActivityAsString));
         }
 
         private void UpdateTimeComponentInternal(TimeSpan activity)
