@@ -142,8 +142,8 @@ namespace Component.Wellbeing.NormeVan.ViewModel.Settings
             if (HasValues())
             {
                 // The current input is built the same way Store builds it, so that equality with
-                // the stored copy means the save button has nothing to write. Fields that do not
-                // parse make this throw.
+                // the stored copy means the save button has nothing to write. HasValues has
+                // checked that every field parses.
                 var currentHeight = new MetricAndImperialHeight(
                     PreferredUnit.ToMeasurementUnit(),
                     ParseCurrentInputInCm(DisplayHeightInCm),
@@ -158,8 +158,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.Settings
 
         public bool HasValues()
         {
-            return !string.IsNullOrEmpty(DisplayHeightInCm) && !string.IsNullOrEmpty(DisplayHeightInFeet) &&
-                   !string.IsNullOrEmpty(DisplayHeightInInches);
+            return IsNumber(DisplayHeightInCm) && IsNumber(DisplayHeightInFeet) && IsNumber(DisplayHeightInInches);
         }
 
         public async Task Reset()
@@ -188,16 +187,24 @@ namespace Component.Wellbeing.NormeVan.ViewModel.Settings
             return Math.Round(double.Parse(input, CultureInfo.CurrentUICulture));
         }
 
+        /// <summary>
+        /// Parses as the ParseCurrentInput methods do, so a field that fails here would make them
+        /// throw.
+        /// </summary>
+        private static bool IsNumber(string input) =>
+            double.TryParse(input, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out _);
+
         private double ParseCurrentInputInFeetAndInches(string feetInput, string inchesInput)
         {
-            // Parses with the current culture rather than the UI culture. Feet are rounded and
-            // inches are not, for example 5 ft and 9.5 in gives 69.5 inches.
-            return (Math.Round(double.Parse(feetInput)) * InchesInOneFoot) + double.Parse(inchesInput);
+            // Parses with the UI culture. Feet and inches are both rounded, for example 5 ft and
+            // 9.4 in gives 69 inches.
+            return (Math.Round(double.Parse(feetInput, CultureInfo.CurrentUICulture)) * InchesInOneFoot)
+                   + Math.Round(double.Parse(inchesInput, CultureInfo.CurrentUICulture));
         }
 
         private void SetHeightInCm()
         {
-            if (string.IsNullOrEmpty(DisplayHeightInCm))
+            if (!IsNumber(DisplayHeightInCm))
             {
                 return;
             }
@@ -210,7 +217,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.Settings
 
         private void SetHeightInFeetAndInches()
         {
-            if (string.IsNullOrEmpty(DisplayHeightInFeet) || string.IsNullOrEmpty(DisplayHeightInInches))
+            if (!IsNumber(DisplayHeightInFeet) || !IsNumber(DisplayHeightInInches))
             {
                 return;
             }
