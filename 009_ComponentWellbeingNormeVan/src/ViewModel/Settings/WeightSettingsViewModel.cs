@@ -143,7 +143,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.Settings
 
         public bool HasValues()
         {
-            return !string.IsNullOrEmpty(DisplayWeightInKg) && !string.IsNullOrEmpty(DisplayWeightInLbs);
+            return IsNumber(DisplayWeightInKg) && IsNumber(DisplayWeightInLbs);
         }
 
         public async Task Reset()
@@ -163,9 +163,9 @@ namespace Component.Wellbeing.NormeVan.ViewModel.Settings
 
         private void SetWeightInKg()
         {
-            // Whitespace-only input is skipped here. HasValues still treats it as a value, though,
-            // and CanStore would then fail to parse it.
-            if (string.IsNullOrWhiteSpace(DisplayWeightInKg))
+            // Input that does not parse, whitespace included, is skipped here, and HasValues does
+            // not count it as a value.
+            if (!IsNumber(DisplayWeightInKg))
             {
                 return;
             }
@@ -178,7 +178,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.Settings
 
         private void SetWeightInLbs()
         {
-            if (string.IsNullOrWhiteSpace(DisplayWeightInLbs))
+            if (!IsNumber(DisplayWeightInLbs))
             {
                 return;
             }
@@ -198,6 +198,12 @@ namespace Component.Wellbeing.NormeVan.ViewModel.Settings
         {
             DisplayWeightInLbs = weightInLbs.ToString(NumberFormatString, CultureInfo.CurrentUICulture);
         }
+
+        /// <summary>
+        /// Parses as ParseCurrentInput does, so a field that fails here would make it throw.
+        /// </summary>
+        private static bool IsNumber(string input) =>
+            double.TryParse(input, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out _);
 
         private double ParseCurrentInput(string input)
         {
