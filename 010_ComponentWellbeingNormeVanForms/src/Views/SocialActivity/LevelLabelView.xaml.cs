@@ -8,7 +8,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Views.SocialActivity
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LevelLabelView : ContentView
     {
-        private static readonly BindableProperty LabelProperty =
+        public static readonly BindableProperty LabelProperty =
                BindableProperty.Create(
                    "Label",
                    typeof(string),
