@@ -85,6 +85,10 @@ namespace Component.Wellbeing.Data.DeviceReadout.Services
                 await _semaphoreSlim.WaitAsync();
                 await OnReadoutTriggeredInternal(sender, args);
             }
+            catch (Exception ex)
+            {
+                _logger.LogError(ex, "FitPacket readout failed");
+            }
             finally
             {
                 _semaphoreSlim.Release();
