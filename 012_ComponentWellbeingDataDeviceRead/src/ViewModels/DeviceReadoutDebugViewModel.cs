@@ -115,12 +115,21 @@ public class DeviceReadoutDebugViewModel : INotifyPropertyChanged
 
         IsRefreshing = true;
 
-        // Stored settings are read first. Each device read then checks the connection on its own.
-        await ReadFetchingConfig();
-        await ReadLongTermData();
-        await ReadDataLoggingResetTimestamp();
-
-        IsRefreshing = false;
+        try
+        {
+            // Stored settings are read first. Each device read then checks the connection on its own.
+            await ReadFetchingConfig();
+            await ReadLongTermData();
+            await ReadDataLoggingResetTimestamp();
+        }
+        catch (Exception)
+        {
+            // A failed read leaves the previously shown values in place.
+        }
+        finally
+        {
+            IsRefreshing = false;
+        }
     }
 
     private async Task ReadFetchingConfig()
