@@ -61,7 +61,7 @@ namespace Component.Wellbeing.Data.Processing.Services
             var latestFitPackageReceivedDateTimeUtc = latestFitPackageReceived.ToUniversalTime();
             var currentTime = _dateTimeProvider.UtcNow;
             // On the first sync there is no previous time, so the elapsed days are recorded as 0.
-            if (latestFitPackageReceivedDateTimeUtc == default)
+            if (latestFitPackageReceived == default)
             {
                 await _configurationService.SetConfiguration(Wellbeing.Contracts.ConfigurationKeys.ElapsedDaysSincePreviousSync, 0d);
             }
