@@ -118,7 +118,7 @@ namespace RENBEVIA.Foundation.Bluetooth.DigitalAssistant.FapiServices
                 return;
             }
 
-            Version version = contractsArray.Single(x => x.Id == Details.Service.Id).Version;
+            var version = contractsArray.Single(x => x.Id == Details.Service.Id).Version;
 
             // Reverses the read mapping: the OvdStrength value is lowered by one to get the device
             // step, so value 3 is sent as step 2.
