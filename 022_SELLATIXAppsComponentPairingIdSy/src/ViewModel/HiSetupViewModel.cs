@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Component.Command;
@@ -60,8 +61,8 @@ namespace SELLATIX.Apps.Component.PairingIdSync.ViewModel
         }
 
         /// <summary>
-        /// The loader shown in OnNavigatedTo is dismissed only here, after the address is set; if
-        /// fetching or building the address throws, the loader stays up.
+        /// The loader shown in OnNavigatedTo is dismissed here, after the address is set; if
+        /// fetching or building the address throws, OnNavigatedTo dismisses it instead.
         /// </summary>
         private async Task SetWebViewSourceAsync(HiSetUpFeature hiSetUpFeature)
         {
@@ -168,7 +169,15 @@ namespace SELLATIX.Apps.Component.PairingIdSync.ViewModel
             if (parameters.TryGetValue("HiSetUpFeature", out HiSetUpFeature hiSetUpFeature))
             {
                 await _activityLoaderDialogService.ShowLoader();
-                await SetWebViewSourceAsync(hiSetUpFeature);
+                try
+                {
+                    await SetWebViewSourceAsync(hiSetUpFeature);
+                }
+                catch (Exception ex)
+                {
+                    _logger.LogError(ex, "Failed to set the web view source url");
+                    await _activityLoaderDialogService.DismissLoader();
+                }
             }
         }
 
