@@ -282,8 +282,15 @@ namespace SELLATIX.Apps.Component.RemoteControl.ViewModels
             }
             // Handlers go onto the new BleHearingSystem before Init so later connection and
             // program events from it are not missed.
-            RegisterBluetoothEvents();
-            await Init();
+            try
+            {
+                RegisterBluetoothEvents();
+                await Init();
+            }
+            catch (HearingSystemNotAvailableException ex)
+            {
+                Logger.LogError(ex, "HearingSystemNotAvailableException at OnBleHearingSystemChanged() ");
+            }
         }
 
         private void RegisterBluetoothEvents()
@@ -525,11 +532,19 @@ namespace SELLATIX.Apps.Component.RemoteControl.ViewModels
         #endregion
 
         /// <summary>
-        /// Event handlers are not removed here, so sources can still call into this instance after
+        /// Event handlers are removed here, so sources no longer call into this instance after
         /// disposal.
         /// </summary>
         public void Dispose()
         {
+            HearingSystemProvider.BleHearingSystemChanged -= OnBleHearingSystemChanged;
+            ProgramService.ProgramChangedByUser -= OnProgramChangedByUser;
+            _remoteControlClientHelper.Refresh -= RefreshUi;
+            if (HearingSystemProvider.BluetoothAvailable)
+            {
+                BleHearingSystem.DeviceState().ConnectionStatusChanged -= OnConnectionStateChanged;
+                BleHearingSystem.Program().Changed -= OnProgramChanged;
+            }
             HomeModel = null;
             _semaphoreSlim.Dispose();
         }
