@@ -434,9 +434,9 @@ namespace SELLATIX.Apps.Component.RemoteControl.ViewModels
 
         private async void OnProgramChangedByUser(object sender, ProgramInfoChangedArgs e)
         {
-            // The refresh is skipped while the master side is connected over Bluetooth. Values are
-            // only re-read here when it is not connected.
-            if (HearingSystemProvider.BluetoothConnected(HearingSystemProvider.MasterSide))
+            // The refresh is skipped while the master side is not connected over Bluetooth. Values
+            // are only re-read here when it is connected.
+            if (!HearingSystemProvider.BluetoothConnected(HearingSystemProvider.MasterSide))
             {
                 return;
             }
