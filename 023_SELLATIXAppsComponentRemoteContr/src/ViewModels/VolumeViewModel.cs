@@ -425,6 +425,11 @@ namespace SELLATIX.Apps.Component.RemoteControl.ViewModels
                 return;
             }
 
+            if (args.OldHearingSystem != null)
+            {
+                UnRegisterBluetoothEvents(args.OldHearingSystem);
+            }
+
             // HearingSystem reads the provider's current system, so this attaches to the new one,
             // not the old one.
             RegisterBluetoothEvents();
