@@ -15,7 +15,7 @@ namespace DRALADEX.Branding.Brand
     public class Vibe : AbstractBrand
     {
         /// <summary>
-        /// Holds the shared static dictionary itself rather than a copy.
+        /// Holds a copy of the shared static dictionary with this brand's addresses.
         /// </summary>
         private readonly IDictionary<string, string> _emailId;
         private readonly HashSet<BrandDisplayId> _telecareBrandDisplayIds = new HashSet<BrandDisplayId>(){
@@ -23,10 +23,9 @@ namespace DRALADEX.Branding.Brand
         };
         public Vibe()
         {
-            // Writing through this field changes SalesMarketEmailldConstant.EmaildList for the
-            // whole process. Creating Vibe even once, for example in GetSupportedBrands, changes
-            // the "JP" and "US" addresses every other brand reads.
-            _emailId = SalesMarketEmailldConstant.EmaildList;
+            // Writing through this field changes only this brand's copy of
+            // SalesMarketEmailldConstant.EmaildList; other brands keep the shared addresses.
+            _emailId = new Dictionary<string, string>(SalesMarketEmailldConstant.EmaildList);
             _emailId["JP"] = "support-jp@brand-two.example";
             _emailId["US"] = "support@brand-two.example";
         }
@@ -90,7 +89,7 @@ namespace DRALADEX.Branding.Brand
         {
             {MetaDataConstantKeys.RateTheAppiOSId,"id0000000001"},
             {MetaDataConstantKeys.TelecareBrandDisplayIds, _telecareBrandDisplayIds},
-            {MetaDataConstantKeys.SalesMarketMailIds,SalesMarketEmailldConstant.EmaildList},
+            {MetaDataConstantKeys.SalesMarketMailIds,_emailId},
             {MetaDataConstantKeys.WellbeingFeatureRequirements, WellbeingFeatureRequirementsConstant.Create(Component.Wellbeing.Abstractions.Models.Theme.Flat)}
         };
     }
