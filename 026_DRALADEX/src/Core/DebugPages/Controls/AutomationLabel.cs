@@ -3,8 +3,8 @@ using Xamarin.Forms;
 namespace DRALADEX.Core.DebugPages.Controls
 {
     /// <summary>
-    /// A Label whose AutomationId can be bound. Changes are copied onto the element's own
-    /// AutomationId.
+    /// A Label whose AutomationId can be bound. The first value is copied onto the element's own
+    /// AutomationId, which can only be set once.
     /// </summary>
     public class AutomationLabel : Label
     {
@@ -20,7 +20,9 @@ namespace DRALADEX.Core.DebugPages.Controls
 
         private static void OnAutomationIdChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            ((Element)(bindable as Label)).AutomationId = newValue as string;
+            var element = (Element)(bindable as Label);
+            if (element.AutomationId == null)
+                element.AutomationId = newValue as string;
         }
     }
 }
