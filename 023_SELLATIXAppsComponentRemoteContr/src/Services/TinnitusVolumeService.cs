@@ -296,8 +296,12 @@ namespace SELLATIX.Apps.Component.RemoteControl.Services
                 return;
             }
 
-            // A new system gets the handler attached again. No unsubscribe from the old system
-            // happens here.
+            if (args.OldHearingSystem != null)
+            {
+                UnRegisterBluetoothEvents(args.OldHearingSystem);
+            }
+
+            // A new system gets the handler attached again, after it is taken off the old system.
             RegisterBluetoothEvents();
         }
 

@@ -368,6 +368,11 @@ namespace SELLATIX.Apps.Component.RemoteControl.Services
                 return;
             }
 
+            if (args.OldHearingSystem != null)
+            {
+                UnRegisterBluetoothEvents(args.OldHearingSystem);
+            }
+
             RegisterBluetoothEvents();
         }
 

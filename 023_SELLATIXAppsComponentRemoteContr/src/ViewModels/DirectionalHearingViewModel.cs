@@ -350,6 +350,11 @@ namespace SELLATIX.Apps.Component.RemoteControl.ViewModels
                 UnRegisterBluetoothEvents(args.OldHearingSystem);
                 return;
             }
+            if (args.OldHearingSystem != null)
+            {
+                UnRegisterBluetoothEvents(args.OldHearingSystem);
+            }
+
             await UpdateSlnfSupportedAsync();
             // Handlers are attached to the new BleHearingSystem before the state is re-read, so
             // changes arriving afterwards are not missed.

@@ -280,6 +280,11 @@ namespace SELLATIX.Apps.Component.RemoteControl.ViewModels
                 UnRegisterBluetoothEvents(args.OldHearingSystem);
                 return;
             }
+            if (args.OldHearingSystem != null)
+            {
+                UnRegisterBluetoothEvents(args.OldHearingSystem);
+            }
+
             // Handlers go onto the new BleHearingSystem before Init so later connection and
             // program events from it are not missed.
             try

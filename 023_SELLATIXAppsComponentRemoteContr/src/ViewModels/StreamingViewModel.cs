@@ -145,6 +145,11 @@ namespace SELLATIX.Apps.Component.RemoteControl.ViewModels
                 return;
             }
 
+            if (args.OldHearingSystem != null)
+            {
+                UnRegisterBluetoothEvents(args.OldHearingSystem);
+            }
+
             RegisterBluetoothEvents();
             Task.Run(Setup).SafeFireAndForget();
         }

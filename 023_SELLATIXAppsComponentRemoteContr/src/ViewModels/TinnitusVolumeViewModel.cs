@@ -425,9 +425,13 @@ namespace SELLATIX.Apps.Component.RemoteControl.ViewModels
                 return;
             }
 
-            // The new system's handlers are attached each time it changes. Detaching only happens
-            // on the null case, so a direct switch between systems leaves handlers on the previous
-            // one.
+            if (args.OldHearingSystem != null)
+            {
+                UnRegisterBluetoothEvents(args.OldHearingSystem);
+            }
+
+            // The new system's handlers are attached each time it changes, after the previous
+            // system's are detached.
             RegisterBluetoothEvents();
             await Setup();
         }
