@@ -249,6 +249,10 @@ namespace FrontEnd.Tests
 
             Screen.Type("cm", "190");
             Screen.Type("kg", "100");
+            // A height that does not parse leaves nothing to save.
+            Screen.Type("cm", "1 90");
+            Assert.Contains("[tap]: Save (disabled)", Screen.Render());
+            Screen.Type("cm", "190");
             Screen.Tap("Save");
             Assert.Contains("Your height and weight were saved.", Screen.Render());
             Screen.Back();
