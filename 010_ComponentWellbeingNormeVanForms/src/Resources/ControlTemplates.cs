@@ -8,7 +8,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 	/// <summary>
 	/// Item control templates used to globally style items across the application. This is the
 	/// compiled form of the dictionary: each template's loader is a nested class whose body stands
-	/// in one of the ControlTemplates.* pieces.
+	/// in the ControlTemplates.* piece named after its template.
 	/// </summary>
 	[Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
 	[ExcludeFromCodeCoverage]
@@ -72,87 +72,87 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 			global::Xamarin.Forms.Internals.NameScope __namescope = new global::Xamarin.Forms.Internals.NameScope();
 			__this.Add("Wellbeing.Invert", __this_Wellbeing_Invert);
 			{
-				var __dataTemplate = new k { parentValues = new object[]{__this_Wellbeing_PhysicalActivityTemplate, __this}, root = __this };
+				var __dataTemplate = new PhysicalActivityTemplateLoader { parentValues = new object[]{__this_Wellbeing_PhysicalActivityTemplate, __this}, root = __this };
 				((global::Xamarin.Forms.Internals.IDataTemplate)__this_Wellbeing_PhysicalActivityTemplate).LoadTemplate = __dataTemplate.LoadDataTemplate;
 			}
 			__this.Add("Wellbeing.PhysicalActivityTemplate", __this_Wellbeing_PhysicalActivityTemplate);
 			{
-				var __dataTemplate = new l { parentValues = new object[]{__this_Wellbeing_SocialActivityTemplate, __this}, root = __this };
+				var __dataTemplate = new SocialActivityTemplateLoader { parentValues = new object[]{__this_Wellbeing_SocialActivityTemplate, __this}, root = __this };
 				((global::Xamarin.Forms.Internals.IDataTemplate)__this_Wellbeing_SocialActivityTemplate).LoadTemplate = __dataTemplate.LoadDataTemplate;
 			}
 			__this.Add("Wellbeing.SocialActivityTemplate", __this_Wellbeing_SocialActivityTemplate);
 			{
-				var __dataTemplate = new m { parentValues = new object[]{__this_Wellbeing_HearingActivityTemplate, __this}, root = __this };
+				var __dataTemplate = new HearingActivityTemplateLoader { parentValues = new object[]{__this_Wellbeing_HearingActivityTemplate, __this}, root = __this };
 				((global::Xamarin.Forms.Internals.IDataTemplate)__this_Wellbeing_HearingActivityTemplate).LoadTemplate = __dataTemplate.LoadDataTemplate;
 			}
 			__this.Add("Wellbeing.HearingActivityTemplate", __this_Wellbeing_HearingActivityTemplate);
 			{
-				var __dataTemplate = new n { parentValues = new object[]{__this_Wellbeing_StepCounterTemplate, __this}, root = __this };
+				var __dataTemplate = new StepCounterTemplateLoader { parentValues = new object[]{__this_Wellbeing_StepCounterTemplate, __this}, root = __this };
 				((global::Xamarin.Forms.Internals.IDataTemplate)__this_Wellbeing_StepCounterTemplate).LoadTemplate = __dataTemplate.LoadDataTemplate;
 			}
 			__this.Add("Wellbeing.StepCounterTemplate", __this_Wellbeing_StepCounterTemplate);
 			{
-				var __dataTemplate = new o { parentValues = new object[]{__this_Wellbeing_PhysicalActivityDetailsTemplate, __this}, root = __this };
+				var __dataTemplate = new PhysicalActivityDetailsTemplateLoader { parentValues = new object[]{__this_Wellbeing_PhysicalActivityDetailsTemplate, __this}, root = __this };
 				((global::Xamarin.Forms.Internals.IDataTemplate)__this_Wellbeing_PhysicalActivityDetailsTemplate).LoadTemplate = __dataTemplate.LoadDataTemplate;
 			}
 			__this.Add("Wellbeing.PhysicalActivityDetailsTemplate", __this_Wellbeing_PhysicalActivityDetailsTemplate);
 			{
-				var __dataTemplate = new p { parentValues = new object[]{__this_Wellbeing_DistanceAndCaloriesTemplate, __this}, root = __this };
+				var __dataTemplate = new DistanceAndCaloriesTemplateLoader { parentValues = new object[]{__this_Wellbeing_DistanceAndCaloriesTemplate, __this}, root = __this };
 				((global::Xamarin.Forms.Internals.IDataTemplate)__this_Wellbeing_DistanceAndCaloriesTemplate).LoadTemplate = __dataTemplate.LoadDataTemplate;
 			}
 			__this.Add("Wellbeing.DistanceAndCaloriesTemplate", __this_Wellbeing_DistanceAndCaloriesTemplate);
 			{
-				var __dataTemplate = new q { parentValues = new object[]{__this_Wellbeing_PhysicalHistoryChartLegend, __this}, root = __this };
+				var __dataTemplate = new PhysicalHistoryChartLegendLoader { parentValues = new object[]{__this_Wellbeing_PhysicalHistoryChartLegend, __this}, root = __this };
 				((global::Xamarin.Forms.Internals.IDataTemplate)__this_Wellbeing_PhysicalHistoryChartLegend).LoadTemplate = __dataTemplate.LoadDataTemplate;
 			}
 			__this.Add("Wellbeing.PhysicalHistoryChartLegend", __this_Wellbeing_PhysicalHistoryChartLegend);
 			{
-				var __dataTemplate = new r { parentValues = new object[]{__this_Wellbeing_SocialHistoryChartLegend, __this}, root = __this };
+				var __dataTemplate = new SocialHistoryChartLegendLoader { parentValues = new object[]{__this_Wellbeing_SocialHistoryChartLegend, __this}, root = __this };
 				((global::Xamarin.Forms.Internals.IDataTemplate)__this_Wellbeing_SocialHistoryChartLegend).LoadTemplate = __dataTemplate.LoadDataTemplate;
 			}
 			__this.Add("Wellbeing.SocialHistoryChartLegend", __this_Wellbeing_SocialHistoryChartLegend);
 			{
-				var __dataTemplate = new s { parentValues = new object[]{__this_Wellbeing_HearingHistoryChartLegend, __this}, root = __this };
+				var __dataTemplate = new HearingHistoryChartLegendLoader { parentValues = new object[]{__this_Wellbeing_HearingHistoryChartLegend, __this}, root = __this };
 				((global::Xamarin.Forms.Internals.IDataTemplate)__this_Wellbeing_HearingHistoryChartLegend).LoadTemplate = __dataTemplate.LoadDataTemplate;
 			}
 			__this.Add("Wellbeing.HearingHistoryChartLegend", __this_Wellbeing_HearingHistoryChartLegend);
 			{
-				var __dataTemplate = new t { parentValues = new object[]{__this_Wellbeing_StepCounterHistoryChartLegend, __this}, root = __this };
+				var __dataTemplate = new StepCounterHistoryChartLegendLoader { parentValues = new object[]{__this_Wellbeing_StepCounterHistoryChartLegend, __this}, root = __this };
 				((global::Xamarin.Forms.Internals.IDataTemplate)__this_Wellbeing_StepCounterHistoryChartLegend).LoadTemplate = __dataTemplate.LoadDataTemplate;
 			}
 			__this.Add("Wellbeing.StepCounterHistoryChartLegend", __this_Wellbeing_StepCounterHistoryChartLegend);
 			{
-				var __dataTemplate = new u { parentValues = new object[]{__this_Wellbeing_AverageDataLegendField, __this}, root = __this };
+				var __dataTemplate = new AverageDataLegendFieldLoader { parentValues = new object[]{__this_Wellbeing_AverageDataLegendField, __this}, root = __this };
 				((global::Xamarin.Forms.Internals.IDataTemplate)__this_Wellbeing_AverageDataLegendField).LoadTemplate = __dataTemplate.LoadDataTemplate;
 			}
 			__this.Add("Wellbeing.AverageDataLegendField", __this_Wellbeing_AverageDataLegendField);
 			{
-				var __dataTemplate = new v { parentValues = new object[]{__this_Wellbeing_StepCounterMenuTileTemplate, __this}, root = __this };
+				var __dataTemplate = new StepCounterMenuTileTemplateLoader { parentValues = new object[]{__this_Wellbeing_StepCounterMenuTileTemplate, __this}, root = __this };
 				((global::Xamarin.Forms.Internals.IDataTemplate)__this_Wellbeing_StepCounterMenuTileTemplate).LoadTemplate = __dataTemplate.LoadDataTemplate;
 			}
 			__this.Add("Wellbeing.StepCounterMenuTileTemplate", __this_Wellbeing_StepCounterMenuTileTemplate);
 			{
-				var __dataTemplate = new w { parentValues = new object[]{__this_Wellbeing_MovementMenuTileTemplate, __this}, root = __this };
+				var __dataTemplate = new MovementMenuTileTemplateLoader { parentValues = new object[]{__this_Wellbeing_MovementMenuTileTemplate, __this}, root = __this };
 				((global::Xamarin.Forms.Internals.IDataTemplate)__this_Wellbeing_MovementMenuTileTemplate).LoadTemplate = __dataTemplate.LoadDataTemplate;
 			}
 			__this.Add("Wellbeing.MovementMenuTileTemplate", __this_Wellbeing_MovementMenuTileTemplate);
 			{
-				var __dataTemplate = new y { parentValues = new object[]{__this_Wellbeing_HearingActivityMenuTileTemplate, __this}, root = __this };
+				var __dataTemplate = new HearingActivityMenuTileTemplateLoader { parentValues = new object[]{__this_Wellbeing_HearingActivityMenuTileTemplate, __this}, root = __this };
 				((global::Xamarin.Forms.Internals.IDataTemplate)__this_Wellbeing_HearingActivityMenuTileTemplate).LoadTemplate = __dataTemplate.LoadDataTemplate;
 			}
 			__this.Add("Wellbeing.HearingActivityMenuTileTemplate", __this_Wellbeing_HearingActivityMenuTileTemplate);
 			{
-				var __dataTemplate = new z { parentValues = new object[]{__this_Wellbeing_SocialActivityMenuTileTemplate, __this}, root = __this };
+				var __dataTemplate = new SocialActivityMenuTileTemplateLoader { parentValues = new object[]{__this_Wellbeing_SocialActivityMenuTileTemplate, __this}, root = __this };
 				((global::Xamarin.Forms.Internals.IDataTemplate)__this_Wellbeing_SocialActivityMenuTileTemplate).LoadTemplate = __dataTemplate.LoadDataTemplate;
 			}
 			__this.Add("Wellbeing.SocialActivityMenuTileTemplate", __this_Wellbeing_SocialActivityMenuTileTemplate);
 			{
-				var __dataTemplate = new aa { parentValues = new object[]{__this_Wellbeing_HeaderAreaTemplate, __this}, root = __this };
+				var __dataTemplate = new HeaderAreaTemplateLoader { parentValues = new object[]{__this_Wellbeing_HeaderAreaTemplate, __this}, root = __this };
 				((global::Xamarin.Forms.Internals.IDataTemplate)__this_Wellbeing_HeaderAreaTemplate).LoadTemplate = __dataTemplate.LoadDataTemplate;
 			}
 			__this.Add("Wellbeing.HeaderAreaTemplate", __this_Wellbeing_HeaderAreaTemplate);
 			{
-				var __dataTemplate = new ab { parentValues = new object[]{__this_Wellbeing_EmptyActivityLoaderTemplate, __this}, root = __this };
+				var __dataTemplate = new EmptyActivityLoaderTemplateLoader { parentValues = new object[]{__this_Wellbeing_EmptyActivityLoaderTemplate, __this}, root = __this };
 				((global::Xamarin.Forms.Internals.IDataTemplate)__this_Wellbeing_EmptyActivityLoaderTemplate).LoadTemplate = __dataTemplate.LoadDataTemplate;
 			}
 			__this.Add("Wellbeing.EmptyActivityLoaderTemplate", __this_Wellbeing_EmptyActivityLoaderTemplate);
@@ -161,7 +161,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 			global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml (this, typeof(global::Component.Wellbeing.NormeVan.Forms.Resources.ControlTemplates));
 		}
 
-		private sealed partial class k {
+		private sealed partial class PhysicalActivityTemplateLoader {
 			internal object[] parentValues;
 			internal ControlTemplates root;
 		}

@@ -7,7 +7,7 @@ using Xamarin.Forms.Xaml.Internals;
 namespace Component.Wellbeing.NormeVan.Forms.Resources {
     public partial class ControlTemplates : global::Xamarin.Forms.ResourceDictionary {
 
-        private sealed partial class l {
+        private sealed partial class SocialActivityTemplateLoader {
             internal object[] parentValues;
             internal ControlTemplates root;
 

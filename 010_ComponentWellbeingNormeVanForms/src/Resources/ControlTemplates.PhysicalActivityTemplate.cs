@@ -14,7 +14,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 {
     public partial class ControlTemplates : ResourceDictionary
     {
-        private sealed partial class k
+        private sealed partial class PhysicalActivityTemplateLoader
         {
             internal object LoadDataTemplate() => LoadActivityTileTemplate();
         }

@@ -6,7 +6,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 {
 	public partial class ControlTemplates : ResourceDictionary
 	{
-		private sealed partial class t
+		private sealed partial class StepCounterHistoryChartLegendLoader
 		{
 			internal object[] parentValues;
 			internal ControlTemplates root;

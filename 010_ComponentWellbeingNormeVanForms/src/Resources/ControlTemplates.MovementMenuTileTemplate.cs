@@ -9,7 +9,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 {
     public partial class ControlTemplates : ResourceDictionary
     {
-        private sealed partial class w
+        private sealed partial class MovementMenuTileTemplateLoader
         {
             internal object[] parentValues;
             internal ControlTemplates root;

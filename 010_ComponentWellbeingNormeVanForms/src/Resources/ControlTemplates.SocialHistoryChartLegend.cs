@@ -7,7 +7,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources {
     
     public partial class ControlTemplates : Xamarin.Forms.ResourceDictionary {
         
-        private sealed partial class r {
+        private sealed partial class SocialHistoryChartLegendLoader {
             internal object[] parentValues;
             internal ControlTemplates root;
 

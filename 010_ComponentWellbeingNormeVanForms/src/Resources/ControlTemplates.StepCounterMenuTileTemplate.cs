@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 namespace Component.Wellbeing.NormeVan.Forms.Resources {
     public partial class ControlTemplates : global::Xamarin.Forms.ResourceDictionary {
 
-        private sealed partial class v {
+        private sealed partial class StepCounterMenuTileTemplateLoader {
             internal object[] parentValues;
             internal ControlTemplates root;
 

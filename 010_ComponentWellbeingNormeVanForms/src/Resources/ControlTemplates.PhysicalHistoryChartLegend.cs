@@ -7,7 +7,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 {
     public partial class ControlTemplates
     {
-        private sealed partial class q
+        private sealed partial class PhysicalHistoryChartLegendLoader
         {
             internal object[] parentValues;
             internal ControlTemplates root;

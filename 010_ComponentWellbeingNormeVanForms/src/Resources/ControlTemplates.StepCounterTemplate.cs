@@ -4,7 +4,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 {
 	public partial class ControlTemplates : global::Xamarin.Forms.ResourceDictionary
 	{
-		private sealed partial class n
+		private sealed partial class StepCounterTemplateLoader
 		{
 			internal object[] parentValues;
 			internal ControlTemplates root;

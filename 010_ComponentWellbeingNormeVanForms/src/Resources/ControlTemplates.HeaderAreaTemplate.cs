@@ -8,7 +8,7 @@ using Xamarin.Forms.Xaml;
 namespace Component.Wellbeing.NormeVan.Forms.Resources {
     public partial class ControlTemplates : global::Xamarin.Forms.ResourceDictionary {
 
-        private sealed partial class aa {
+        private sealed partial class HeaderAreaTemplateLoader {
             internal object[] parentValues;
             internal ControlTemplates root;
 

@@ -8,7 +8,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 {
     public partial class ControlTemplates : ResourceDictionary
     {
-        private sealed partial class o
+        private sealed partial class PhysicalActivityDetailsTemplateLoader
         {
             internal object[] parentValues;
             internal ControlTemplates root;

@@ -8,7 +8,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 {
     public partial class ControlTemplates : ResourceDictionary
     {
-        private sealed partial class y
+        private sealed partial class HearingActivityMenuTileTemplateLoader
         {
             internal object[] parentValues;
             internal ControlTemplates root;

@@ -4,7 +4,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 {
 	public partial class ControlTemplates : ResourceDictionary
 	{
-		private sealed partial class ab
+		private sealed partial class EmptyActivityLoaderTemplateLoader
 		{
 			internal object[] parentValues;
 			internal ControlTemplates root;

@@ -7,7 +7,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 {
     public partial class ControlTemplates : global::Xamarin.Forms.ResourceDictionary
     {
-        private sealed partial class s
+        private sealed partial class HearingHistoryChartLegendLoader
         {
             internal object[] parentValues;
             internal ControlTemplates root;

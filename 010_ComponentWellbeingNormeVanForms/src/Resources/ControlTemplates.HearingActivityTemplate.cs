@@ -9,7 +9,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 {
     public partial class ControlTemplates : ResourceDictionary
     {
-        private sealed partial class m
+        private sealed partial class HearingActivityTemplateLoader
         {
             internal object[] parentValues;
             internal ControlTemplates root;

@@ -8,7 +8,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 {
     public partial class ControlTemplates : ResourceDictionary
     {
-        private sealed partial class z
+        private sealed partial class SocialActivityMenuTileTemplateLoader
         {
             internal object[] parentValues;
             internal ControlTemplates root;

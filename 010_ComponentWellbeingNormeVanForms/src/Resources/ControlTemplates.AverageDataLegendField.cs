@@ -7,7 +7,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources {
 
     public partial class ControlTemplates : ResourceDictionary {
 
-        private sealed partial class u {
+        private sealed partial class AverageDataLegendFieldLoader {
             internal object[] parentValues;
             internal ControlTemplates root;
 

@@ -7,7 +7,7 @@ namespace Component.Wellbeing.NormeVan.Forms.Resources
 {
     public partial class ControlTemplates : ResourceDictionary
     {
-        private sealed partial class p
+        private sealed partial class DistanceAndCaloriesTemplateLoader
         {
             internal object[] parentValues;
             internal ControlTemplates root;
