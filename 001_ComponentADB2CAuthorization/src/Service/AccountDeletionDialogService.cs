@@ -106,8 +106,7 @@ namespace Component.ADB2CAuthorization.Service {
             await _popupNavigationService.ShowPopupAsync("Component.ADB2CAuthorization/view/dialogue", _dialogAndPopUpPageViewModel);
 
             // Never returns if the popup is dismissed without using either command.
-            var result = await taskCompletionSource.Task;
-            return result;
+            return await taskCompletionSource.Task;
         }
     }
 }

@@ -39,8 +39,7 @@ namespace Component.Wellbeing.Data.DeviceReadout.Services
 
             if (packetOffsetSet)
             {
-                FitPacketDto packet = await ReadFitPacketForCurrentOffset(cancellationToken);
-                return packet;
+                return await ReadFitPacketForCurrentOffset(cancellationToken);
             }
 
             return null;

@@ -42,16 +42,14 @@ namespace Component.Wellbeing.Data.Processing.Services
         {
             var fitbitPackages = await GetFitbitPackages();
 
-            var actualActivities = CalculateActualActivities(fitbitPackages);
-            return actualActivities;
+            return CalculateActualActivities(fitbitPackages);
         }
 
         internal async Task<IEnumerable<HistoricActivity>> HistoricActivities()
         {
             var fitbitPackages = await GetFitbitPackages();
 
-            var historicActivities = CalculateHistoricActivities(fitbitPackages);
-            return historicActivities;
+            return CalculateHistoricActivities(fitbitPackages);
         }
 
         /// <summary>

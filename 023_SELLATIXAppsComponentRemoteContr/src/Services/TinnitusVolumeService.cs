@@ -100,8 +100,7 @@ namespace SELLATIX.Apps.Component.RemoteControl.Services
         public async Task<bool> IsSupportedAsync(Side side, CancellationToken cancellationToken)
         {
             var programId = await _programService.GetCurrentProgramIdAsync(side);
-            var sideRet = await IsSupportedAsync(programId, side, cancellationToken);
-            return sideRet;
+            return await IsSupportedAsync(programId, side, cancellationToken);
         }
 
         /// <summary>

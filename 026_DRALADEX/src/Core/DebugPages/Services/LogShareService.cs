@@ -135,8 +135,7 @@ namespace DRALADEX.Core.DebugPages.Services
         private static ShareFileRequest CreateShareRequest(string path)
         {
             var shareFile = new ShareFile(path);
-            var shareRequest = new ShareFileRequest("Share log file", shareFile);
-            return shareRequest;
+            return new ShareFileRequest("Share log file", shareFile);
         }
     }
 }
