@@ -1,10 +1,18 @@
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace Component.Wellbeing.NormeVan.Extensions
 {
     public static class StringExtensions
     {
+        /// <summary>
+        /// Whether the text parses as a number in the UI culture, as the height and weight
+        /// settings parse their fields; null, empty and whitespace do not.
+        /// </summary>
+        public static bool IsNumber(this string input) =>
+            double.TryParse(input, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out _);
+
         /// <summary>
         /// This mirrors the C# implementation of String.Format
         /// https://referencesource.microsoft.com/#mscorlib/system/string.cs,5093

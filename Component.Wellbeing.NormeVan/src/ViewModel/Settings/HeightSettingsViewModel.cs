@@ -158,7 +158,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.Settings
 
         public bool HasValues()
         {
-            return IsNumber(DisplayHeightInCm) && IsNumber(DisplayHeightInFeet) && IsNumber(DisplayHeightInInches);
+            return DisplayHeightInCm.IsNumber() && DisplayHeightInFeet.IsNumber() && DisplayHeightInInches.IsNumber();
         }
 
         public async Task Reset()
@@ -187,13 +187,6 @@ namespace Component.Wellbeing.NormeVan.ViewModel.Settings
             return Math.Round(double.Parse(input, CultureInfo.CurrentUICulture));
         }
 
-        /// <summary>
-        /// Parses as the ParseCurrentInput methods do, so a field that fails here would make them
-        /// throw.
-        /// </summary>
-        private static bool IsNumber(string input) =>
-            double.TryParse(input, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out _);
-
         private double ParseCurrentInputInFeetAndInches(string feetInput, string inchesInput)
         {
             // Parses with the UI culture. Feet and inches are both rounded, for example 5 ft and
@@ -204,7 +197,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.Settings
 
         private void SetHeightInCm()
         {
-            if (!IsNumber(DisplayHeightInCm))
+            if (!DisplayHeightInCm.IsNumber())
             {
                 return;
             }
@@ -217,7 +210,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.Settings
 
         private void SetHeightInFeetAndInches()
         {
-            if (!IsNumber(DisplayHeightInFeet) || !IsNumber(DisplayHeightInInches))
+            if (!DisplayHeightInFeet.IsNumber() || !DisplayHeightInInches.IsNumber())
             {
                 return;
             }

@@ -143,7 +143,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.Settings
 
         public bool HasValues()
         {
-            return IsNumber(DisplayWeightInKg) && IsNumber(DisplayWeightInLbs);
+            return DisplayWeightInKg.IsNumber() && DisplayWeightInLbs.IsNumber();
         }
 
         public async Task Reset()
@@ -165,7 +165,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.Settings
         {
             // Input that does not parse, whitespace included, is skipped here, and HasValues does
             // not count it as a value.
-            if (!IsNumber(DisplayWeightInKg))
+            if (!DisplayWeightInKg.IsNumber())
             {
                 return;
             }
@@ -178,7 +178,7 @@ namespace Component.Wellbeing.NormeVan.ViewModel.Settings
 
         private void SetWeightInLbs()
         {
-            if (!IsNumber(DisplayWeightInLbs))
+            if (!DisplayWeightInLbs.IsNumber())
             {
                 return;
             }
@@ -198,12 +198,6 @@ namespace Component.Wellbeing.NormeVan.ViewModel.Settings
         {
             DisplayWeightInLbs = weightInLbs.ToString(NumberFormatString, CultureInfo.CurrentUICulture);
         }
-
-        /// <summary>
-        /// Parses as ParseCurrentInput does, so a field that fails here would make it throw.
-        /// </summary>
-        private static bool IsNumber(string input) =>
-            double.TryParse(input, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out _);
 
         private double ParseCurrentInput(string input)
         {
