@@ -241,6 +241,7 @@ namespace FrontEnd.Tests
             TestApp.Run(_app.Get<IDigitalAssistantFacade>().WaitForInitilizationCompletionAsync);
 
             Assert.Contains("Something went wrong. Please try again later.", Screen.Render());
+            Assert.False(_app.Get<DigitalAssistantViewModel>().IsBusy);
         }
 
         [Fact]

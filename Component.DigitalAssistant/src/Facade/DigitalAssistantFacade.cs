@@ -134,8 +134,8 @@ namespace Component.DigitalAssistant.Facade
         private async Task WelcomeUser()
         {
             // Makes later NavigatedTo calls wait until this welcome has finished; the status is
-            // reset after TryConversation, even if the conversation failed, because
-            // TryConversation catches every exception.
+            // reset and the UI unlocked after TryConversation, even if the conversation failed,
+            // because TryConversation catches every exception.
             UpdateInitilizationCompletetionStatus(true);
 
             await TryConversation(async () =>
@@ -147,8 +147,8 @@ namespace Component.DigitalAssistant.Facade
                 // Marked as started only after the root node has been processed, so a failed
                 // welcome lets the next navigation try again.
                 _conversationState.ConversationJustStarted();
-                LockUiInteraction?.Invoke(false);
             });
+            LockUiInteraction?.Invoke(false);
 
             UpdateInitilizationCompletetionStatus(false);
         }

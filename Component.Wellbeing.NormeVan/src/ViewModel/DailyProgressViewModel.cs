@@ -199,7 +199,9 @@ namespace Component.Wellbeing.NormeVan.ViewModel
         private void UpdateDailyGoal(T dailyGoal)
         {
             DailyGoal = dailyGoal;
-            _activityTargetDisplayViewModel.UpdateForGoal(dailyGoal);
+            // A goal change can arrive while Initialize awaits, before the target display is
+            // assigned; Initialize then reads the stored goal itself.
+            _activityTargetDisplayViewModel?.UpdateForGoal(dailyGoal);
         }
 
         private void DrawProgressBar(double percentage, Color foregroundColor)
